@@ -20,7 +20,7 @@ using Android.Net;
 using Android.Database.Sqlite;
 
 using Xamarin.Media;
-using SourceChooserEnum = RensaVan.SourceChooserAlertDialog.SourceChooserEnum;
+using SourceChooserEnum = RensaVan.SourceChooserEnum;
 using SupportFragment = Android.Support.V4.App.Fragment;
 
 namespace RensaVan

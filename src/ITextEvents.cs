@@ -67,8 +67,8 @@ namespace RensaVan
         public override void OnEndPage(PdfWriter writer, Document document)
         {
             base.OnEndPage(writer, document);
-            Font headerFont = new Font(Font.HELVETICA, 12, Font.NORMAL, iTextSharp.text.Color.BLACK);
-            Font titleFont = new Font(Font.HELVETICA, 14, Font.BOLD, iTextSharp.text.Color.BLACK);
+            Font headerFont = new Font(Font.HELVETICA, 12, Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            Font titleFont = new Font(Font.HELVETICA, 14, Font.BOLD, iTextSharp.text.BaseColor.Black);
 
             Phrase phrase = new Phrase(_title, titleFont);
             PdfPTable table = new PdfPTable(1);

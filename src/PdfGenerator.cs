@@ -35,11 +35,11 @@ namespace RensaVan
 			get {return _PdfFile;}
 		}
 
-		private iTextSharp.text.Font fontSectionTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-		private iTextSharp.text.Font fontSectionObject = iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-		private iTextSharp.text.Font fontItemTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-		private iTextSharp.text.Font fontText = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.Color.BLACK);
-		private LineSeparator UNDERLINE = new LineSeparator(1.0f, 100f, iTextSharp.text.Color.BLACK, Element.ALIGN_CENTER, 2);
+		private iTextSharp.text.Font fontSectionTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+		private iTextSharp.text.Font fontSectionObject = iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+		private iTextSharp.text.Font fontItemTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+		private iTextSharp.text.Font fontText = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+		private LineSeparator UNDERLINE = new LineSeparator(1.0f, 100f, iTextSharp.text.BaseColor.Black, Element.ALIGN_CENTER, 2);
 
 		private List<Beat>Beats = new List<Beat>();
 		private List<AttachedObject>Attachements = new List<AttachedObject>();
@@ -58,7 +58,7 @@ namespace RensaVan
 			utilityFunctions = new UtilityFunctions();
 			// Letter page with 36-point (half-inch) margins on the left, right and top, and 34
 			// points at the bottom.
-			document = new iTextSharp.text.Document(PageSize.LETTER, 36, 36, 36, 34);
+			document = new iTextSharp.text.Document(PageSize.Letter, 36, 36, 36, 34);
 			screenplay = new Screenplay();
 			screenplay.InitWithDatabase(myActionBarActivity.db);
 			// Copies the board's page count, zoom and panel size into the helper that AddSceneCard
@@ -157,7 +157,7 @@ namespace RensaVan
 							document.Add(image);
 						}
 						document.Add(new Paragraph(scc.Description, fontText));
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 					}
 
 				}
@@ -194,7 +194,7 @@ namespace RensaVan
 							}
 						}
 					}
-					document.Add(Chunk.NEWLINE);
+					document.Add(Chunk.Newline);
 					document.Add(UNDERLINE);
 				}
 			}
@@ -228,7 +228,7 @@ namespace RensaVan
 							}
 						}
 					}
-					document.Add(Chunk.NEWLINE);
+					document.Add(Chunk.Newline);
 					document.Add(UNDERLINE);
 				}
 			}
@@ -251,7 +251,7 @@ namespace RensaVan
 						// thumbnail instead of a visible frame.
 						image.Border = Rectangle.LEFT_BORDER|Rectangle.RIGHT_BORDER|Rectangle.TOP_BORDER|Rectangle.BOTTOM_BORDER;
 						image.BorderWidth = 10;
-						image.BorderColor = iTextSharp.text.Color.WHITE;
+						image.BorderColor = iTextSharp.text.BaseColor.White;
 						image.Alignment = Image.ALIGN_LEFT;
 						document.Add(new Paragraph(ao.Title, fontItemTitle));
 						document.Add(image);
@@ -260,7 +260,7 @@ namespace RensaVan
 							document.Add(new Paragraph(sco.Description, fontText));
 						}
 					}
-					document.Add(Chunk.NEWLINE);
+					document.Add(Chunk.Newline);
 					document.Add(UNDERLINE);
 				}
 				sc.SceneCardObjects.Clear();
@@ -491,7 +491,7 @@ namespace RensaVan
 								image.ScaleToFit(1000, 30);
 								image.Border = Rectangle.LEFT_BORDER|Rectangle.RIGHT_BORDER|Rectangle.TOP_BORDER|Rectangle.BOTTOM_BORDER;
 								image.BorderWidth = 10;
-								image.BorderColor = iTextSharp.text.Color.WHITE;
+								image.BorderColor = iTextSharp.text.BaseColor.White;
 								image.Alignment = Image.ALIGN_LEFT;
 								document.Add(new Paragraph(ao.Title, fontItemTitle));
 								document.Add(image);
@@ -502,11 +502,11 @@ namespace RensaVan
 							}
 						}
 						cc.CharacterObjects.Clear();
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.Characters.Clear();
-					document.Add(Chunk.NEWLINE);
+					document.Add(Chunk.Newline);
 					document.Add(UNDERLINE);
 					// Locations
 					document.Add(new Paragraph("Locations", fontSectionTitle));
@@ -540,7 +540,7 @@ namespace RensaVan
 								image.ScaleToFit(1000, 30);
 								image.Border = Rectangle.LEFT_BORDER|Rectangle.RIGHT_BORDER|Rectangle.TOP_BORDER|Rectangle.BOTTOM_BORDER;
 								image.BorderWidth = 10;
-								image.BorderColor = iTextSharp.text.Color.WHITE;
+								image.BorderColor = iTextSharp.text.BaseColor.White;
 								image.Alignment = Image.ALIGN_LEFT;
 								document.Add(new Paragraph(ao.Title, fontItemTitle));
 								document.Add(image);
@@ -551,7 +551,7 @@ namespace RensaVan
 							}
 						}
 						sl.SceneLocationObjects.Clear();
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					// Set ups
@@ -597,13 +597,13 @@ namespace RensaVan
 									}
 								}
 							}
-							document.Add(Chunk.NEWLINE);
+							document.Add(Chunk.Newline);
 							document.Add(UNDERLINE);
 						}
 					}
 					if (!olss)
 					{
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.SceneSetups.Clear();
@@ -647,12 +647,12 @@ namespace RensaVan
 								}
 							}
 						}
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					if (!olsp)
 					{
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.ScenePayoffs.Clear();
@@ -669,7 +669,7 @@ namespace RensaVan
 						{
 							AddSceneCard(ssc);
 						}
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.SceneCards.Clear();
@@ -684,7 +684,7 @@ namespace RensaVan
 							AddSceneCard(lbsc);
 						}
 						screenplay.SceneCards.Clear();
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					// Attachments
@@ -711,7 +711,7 @@ namespace RensaVan
 							}
 
 						}
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.AttachedObjects.Clear();
@@ -728,7 +728,7 @@ namespace RensaVan
 								document.Add(new Paragraph(sn.Note,fontText));
 							}
 						}
-						document.Add(Chunk.NEWLINE);
+						document.Add(Chunk.Newline);
 						document.Add(UNDERLINE);
 					}
 					screenplay.StickyNotes.Clear();
@@ -843,15 +843,15 @@ namespace RensaVan
 			var task = new TaskCompletionSource<bool>();
 			Int32 ctr = 0;
 			String screenPlayTitle = screenplay.ScreenplayTitle;
-			iTextSharp.text.Font fontTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-			iTextSharp.text.Font pageTitleFont = iTextSharp.text.FontFactory.GetFont("Helvetica", 10, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-			iTextSharp.text.Font fontBeatTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.BOLD, iTextSharp.text.Color.BLACK);
-			iTextSharp.text.Font fontBeatText = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.Color.BLACK);
+			iTextSharp.text.Font fontTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+			iTextSharp.text.Font pageTitleFont = iTextSharp.text.FontFactory.GetFont("Helvetica", 10, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+			iTextSharp.text.Font fontBeatTitle = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
+			iTextSharp.text.Font fontBeatText = iTextSharp.text.FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
 			// Both loaders append to instance lists, so calling this method twice duplicates the
 			// beats and attachments.
 			getBeats();
 			GetAttachmentObjects();
-			LineSeparator UNDERLINE = new LineSeparator(1.0f, 100f, iTextSharp.text.Color.BLACK, Element.ALIGN_CENTER, 2);
+			LineSeparator UNDERLINE = new LineSeparator(1.0f, 100f, iTextSharp.text.BaseColor.Black, Element.ALIGN_CENTER, 2);
 			try
 			{
 				Paragraph p = new Paragraph(screenPlayTitle,fontTitle);

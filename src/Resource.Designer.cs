@@ -12,12 +12,16 @@ namespace RensaVan {
 		}
 		
 		public static void UpdateIdValues() {
-			global::iTextSharpLGPLMonoForAndroid.Resource.String.library_name = global::RensaVan.Resource.String.library_name;
 			global::Xamarin.InAppBilling.Resource.String.library_name = global::RensaVan.Resource.String.library_name;
-			global::XamiTextSharpLGPL.Droid.Resource.String.library_name = global::RensaVan.Resource.String.library_name;
 		}
 		
 		public class Array {
+			
+			// aapt resource value: 0x7f060003
+			public const int GenreListArray = 2131099651;
+			
+			// aapt resource value: 0x7f060004
+			public const int LoglineStyleList = 2131099652;
 			
 			// aapt resource value: 0x7f060002
 			public const int addLogline_array = 2131099650;
@@ -25,8 +29,14 @@ namespace RensaVan {
 			// aapt resource value: 0x7f060001
 			public const int gender_array = 2131099649;
 			
+			// aapt resource value: 0x7f060005
+			public const int genders_array = 2131099653;
+			
 			// aapt resource value: 0x7f060000
 			public const int genres_array = 2131099648;
+			
+			// aapt resource value: 0x7f060006
+			public const int sectionTypes = 2131099654;
 			
 			static Array() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -50,6 +60,21 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f050002
 			public const int act_break_brown = 2131034114;
+			
+			// aapt resource value: 0x7f050004
+			public const int attachment_color4 = 2131034116;
+			
+			// aapt resource value: 0x7f050005
+			public const int darkGray = 2131034117;
+			
+			// aapt resource value: 0x7f050006
+			public const int darker_yellow = 2131034118;
+			
+			// aapt resource value: 0x7f050007
+			public const int icon_bver_green = 2131034119;
+			
+			// aapt resource value: 0x7f050008
+			public const int my_list_background = 2131034120;
 			
 			// aapt resource value: 0x7f050003
 			public const int stc_gray = 2131034115;
@@ -85,11 +110,41 @@ namespace RensaVan {
 			// aapt resource value: 0x7f020004
 			public const int alertroundinside = 2130837508;
 			
+			// aapt resource value: 0x7f02005c
+			public const int arrow_down = 2130837596;
+			
+			// aapt resource value: 0x7f02005d
+			public const int arrow_up = 2130837597;
+			
 			// aapt resource value: 0x7f020005
 			public const int ArrowRight = 2130837509;
 			
+			// aapt resource value: 0x7f02005e
+			public const int attachment_view_detail = 2130837598;
+			
+			// aapt resource value: 0x7f02005f
+			public const int attachment_view_list = 2130837599;
+			
+			// aapt resource value: 0x7f020060
+			public const int attachments = 2130837600;
+			
+			// aapt resource value: 0x7f020061
+			public const int background_list_view = 2130837601;
+			
+			// aapt resource value: 0x7f020062
+			public const int beatsheet = 2130837602;
+			
+			// aapt resource value: 0x7f020063
+			public const int BeatSheetPreview = 2130837603;
+			
+			// aapt resource value: 0x7f020064
+			public const int bk_beat = 2130837604;
+			
 			// aapt resource value: 0x7f020006
 			public const int blue_button = 2130837510;
+			
+			// aapt resource value: 0x7f020065
+			public const int btnScriptPageClicked = 2130837605;
 			
 			// aapt resource value: 0x7f020007
 			public const int button_orange = 2130837511;
@@ -100,8 +155,26 @@ namespace RensaVan {
 			// aapt resource value: 0x7f020009
 			public const int Calendar = 2130837513;
 			
+			// aapt resource value: 0x7f020066
+			public const int card_background = 2130837606;
+			
+			// aapt resource value: 0x7f020067
+			public const int card_boarder = 2130837607;
+			
 			// aapt resource value: 0x7f02000a
 			public const int cat = 2130837514;
+			
+			// aapt resource value: 0x7f020068
+			public const int char_icon = 2130837608;
+			
+			// aapt resource value: 0x7f020069
+			public const int CharacterPortraitIcon = 2130837609;
+			
+			// aapt resource value: 0x7f02006a
+			public const int characters = 2130837610;
+			
+			// aapt resource value: 0x7f02006b
+			public const int CharactersListButton = 2130837611;
 			
 			// aapt resource value: 0x7f02000b
 			public const int Checkmark = 2130837515;
@@ -118,11 +191,23 @@ namespace RensaVan {
 			// aapt resource value: 0x7f02000f
 			public const int ColorCodeBorder = 2130837519;
 			
+			// aapt resource value: 0x7f02006c
+			public const int colorcodes = 2130837612;
+			
 			// aapt resource value: 0x7f020010
 			public const int cork_repeating_02 = 2130837520;
 			
+			// aapt resource value: 0x7f02006d
+			public const int CorkBoardPreview = 2130837613;
+			
+			// aapt resource value: 0x7f02006e
+			public const int dashboard_background = 2130837614;
+			
 			// aapt resource value: 0x7f020011
 			public const int exit_button = 2130837521;
+			
+			// aapt resource value: 0x7f02006f
+			public const int FieldsPreview = 2130837615;
 			
 			// aapt resource value: 0x7f020012
 			public const int file_pdf = 2130837522;
@@ -135,6 +220,15 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f020015
 			public const int GenericLocation = 2130837525;
+			
+			// aapt resource value: 0x7f020070
+			public const int greenlight = 2130837616;
+			
+			// aapt resource value: 0x7f020071
+			public const int guy = 2130837617;
+			
+			// aapt resource value: 0x7f020072
+			public const int ic_person_white = 2130837618;
 			
 			// aapt resource value: 0x7f020016
 			public const int Icon = 2130837526;
@@ -250,11 +344,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f02003b
 			public const int icon_title_tab = 2130837563;
 			
+			// aapt resource value: 0x7f020073
+			public const int icon_view_outline = 2130837619;
+			
+			// aapt resource value: 0x7f020074
+			public const int journal = 2130837620;
+			
 			// aapt resource value: 0x7f02003c
 			public const int layout_cork_bg = 2130837564;
 			
 			// aapt resource value: 0x7f02003d
 			public const int layout_orange_bg = 2130837565;
+			
+			// aapt resource value: 0x7f020075
+			public const int ListIcon = 2130837621;
 			
 			// aapt resource value: 0x7f02003e
 			public const int ListSmall = 2130837566;
@@ -262,8 +365,17 @@ namespace RensaVan {
 			// aapt resource value: 0x7f02003f
 			public const int ListSmallWhite = 2130837567;
 			
+			// aapt resource value: 0x7f020076
+			public const int litterbox = 2130837622;
+			
+			// aapt resource value: 0x7f020077
+			public const int locationcard = 2130837623;
+			
 			// aapt resource value: 0x7f020040
 			public const int LocationIcon = 2130837568;
+			
+			// aapt resource value: 0x7f020078
+			public const int locations = 2130837624;
 			
 			// aapt resource value: 0x7f020041
 			public const int Logline = 2130837569;
@@ -282,6 +394,21 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f020046
 			public const int mini_scenecard_previous = 2130837574;
+			
+			// aapt resource value: 0x7f020079
+			public const int no_image = 2130837625;
+			
+			// aapt resource value: 0x7f02007a
+			public const int note = 2130837626;
+			
+			// aapt resource value: 0x7f02007b
+			public const int OlympusCatManual = 2130837627;
+			
+			// aapt resource value: 0x7f02007c
+			public const int picture = 2130837628;
+			
+			// aapt resource value: 0x7f02007d
+			public const int placeholder = 2130837629;
 			
 			// aapt resource value: 0x7f020047
 			public const int PrimaryImage = 2130837575;
@@ -313,6 +440,21 @@ namespace RensaVan {
 			// aapt resource value: 0x7f020050
 			public const int scene_card_layout = 2130837584;
 			
+			// aapt resource value: 0x7f02007e
+			public const int scenecardsonboard = 2130837630;
+			
+			// aapt resource value: 0x7f02007f
+			public const int scenelocations = 2130837631;
+			
+			// aapt resource value: 0x7f020080
+			public const int scenepayoffs = 2130837632;
+			
+			// aapt resource value: 0x7f020081
+			public const int scenesetups = 2130837633;
+			
+			// aapt resource value: 0x7f020082
+			public const int ScenesLargeIcon = 2130837634;
+			
 			// aapt resource value: 0x7f020051
 			public const int ShareFile = 2130837585;
 			
@@ -322,8 +464,23 @@ namespace RensaVan {
 			// aapt resource value: 0x7f020053
 			public const int ShareScript = 2130837587;
 			
+			// aapt resource value: 0x7f020083
+			public const int snaphot = 2130837635;
+			
 			// aapt resource value: 0x7f020054
 			public const int SquareButton = 2130837588;
+			
+			// aapt resource value: 0x7f020084
+			public const int SwitchDown = 2130837636;
+			
+			// aapt resource value: 0x7f020085
+			public const int SwitchUp = 2130837637;
+			
+			// aapt resource value: 0x7f020086
+			public const int Thumbnail = 2130837638;
+			
+			// aapt resource value: 0x7f020087
+			public const int titlelogline = 2130837639;
 			
 			// aapt resource value: 0x7f020055
 			public const int toolbar_button_orange = 2130837589;
@@ -337,8 +494,17 @@ namespace RensaVan {
 			// aapt resource value: 0x7f020058
 			public const int TrashSmallWhite = 2130837592;
 			
+			// aapt resource value: 0x7f020088
+			public const int view_icon = 2130837640;
+			
+			// aapt resource value: 0x7f020089
+			public const int wallet = 2130837641;
+			
 			// aapt resource value: 0x7f020059
 			public const int Whitecloud = 2130837593;
+			
+			// aapt resource value: 0x7f02008a
+			public const int xicon = 2130837642;
 			
 			// aapt resource value: 0x7f02005a
 			public const int zoomout = 2130837594;
@@ -356,14 +522,164 @@ namespace RensaVan {
 		
 		public class Id {
 			
+			// aapt resource value: 0x7f08017c
+			public const int CancelButton = 2131231100;
+			
 			// aapt resource value: 0x7f08000e
 			public const int ExitBtn = 2131230734;
+			
+			// aapt resource value: 0x7f08017d
+			public const int ItemDetail = 2131231101;
+			
+			// aapt resource value: 0x7f08017e
+			public const int ItemImage = 2131231102;
+			
+			// aapt resource value: 0x7f08017f
+			public const int ItemText = 2131231103;
 			
 			// aapt resource value: 0x7f080122
 			public const int MyButton = 2131231010;
 			
 			// aapt resource value: 0x7f08000c
 			public const int PlayBtn = 2131230732;
+			
+			// aapt resource value: 0x7f080180
+			public const int ProjectNameTextBox = 2131231104;
+			
+			// aapt resource value: 0x7f080181
+			public const int SaveButton = 2131231105;
+			
+			// aapt resource value: 0x7f080182
+			public const int _BoardCardAttachmentCellDescriptionImageView = 2131231106;
+			
+			// aapt resource value: 0x7f080183
+			public const int _BoardCardAttachmentCellDescriptionLabel = 2131231107;
+			
+			// aapt resource value: 0x7f080184
+			public const int _BoardCardAttachmentCellDescriptionTextGoToButton = 2131231108;
+			
+			// aapt resource value: 0x7f080185
+			public const int _BoardCardAttachmentCellImageView = 2131231109;
+			
+			// aapt resource value: 0x7f080186
+			public const int _BoardCardAttachmentCellLinkedAttachmentImageView = 2131231110;
+			
+			// aapt resource value: 0x7f080187
+			public const int _BoardCardAttachmentCellMainTextGoToButton = 2131231111;
+			
+			// aapt resource value: 0x7f080188
+			public const int _BoardCardAttachmentCellSubTextGoToButton = 2131231112;
+			
+			// aapt resource value: 0x7f080189
+			public const int _BoardCardAttachmentCellTitleText = 2131231113;
+			
+			// aapt resource value: 0x7f08018a
+			public const int _BoardCardSetupCellMainTextGoToButton = 2131231114;
+			
+			// aapt resource value: 0x7f08018b
+			public const int _BoardCardSetupCellMainTextTextView = 2131231115;
+			
+			// aapt resource value: 0x7f08018c
+			public const int _BoardCardSetupCellSubTextGoToButton = 2131231116;
+			
+			// aapt resource value: 0x7f08018d
+			public const int _BoardCardSetupCellSubTextTextView = 2131231117;
+			
+			// aapt resource value: 0x7f08018e
+			public const int _SplitBeatThumbNailCellImageView = 2131231118;
+			
+			// aapt resource value: 0x7f08018f
+			public const int _SplitBeatThumbNailCellTitleText = 2131231119;
+			
+			// aapt resource value: 0x7f080190
+			public const int _StructureActsListCellTitleText = 2131231120;
+			
+			// aapt resource value: 0x7f080191
+			public const int _StructureScenesSequencesCellTitleText = 2131231121;
+			
+			// aapt resource value: 0x7f080192
+			public const int acceptSuggestionImageButton = 2131231122;
+			
+			// aapt resource value: 0x7f080193
+			public const int ataudioButton = 2131231123;
+			
+			// aapt resource value: 0x7f080194
+			public const int atcameraButton = 2131231124;
+			
+			// aapt resource value: 0x7f080195
+			public const int atcancelButton = 2131231125;
+			
+			// aapt resource value: 0x7f080196
+			public const int atpictureButton = 2131231126;
+			
+			// aapt resource value: 0x7f080197
+			public const int attachmentImage = 2131231127;
+			
+			// aapt resource value: 0x7f080198
+			public const int attachmentListViewLayout = 2131231128;
+			
+			// aapt resource value: 0x7f080199
+			public const int btnCamera = 2131231129;
+			
+			// aapt resource value: 0x7f08019a
+			public const int btnCancelPicker = 2131231130;
+			
+			// aapt resource value: 0x7f08019b
+			public const int btnDocument = 2131231131;
+			
+			// aapt resource value: 0x7f08019c
+			public const int btnFromAlbum = 2131231132;
+			
+			// aapt resource value: 0x7f08019d
+			public const int btnFromCamera = 2131231133;
+			
+			// aapt resource value: 0x7f08019e
+			public const int btnGallery = 2131231134;
+			
+			// aapt resource value: 0x7f08019f
+			public const int btnLibrary = 2131231135;
+			
+			// aapt resource value: 0x7f0801a0
+			public const int btnPicture = 2131231136;
+			
+			// aapt resource value: 0x7f0801a1
+			public const int btnSavePhoto = 2131231137;
+			
+			// aapt resource value: 0x7f0801a2
+			public const int btn_Delete = 2131231138;
+			
+			// aapt resource value: 0x7f0801a3
+			public const int btn_Edit = 2131231139;
+			
+			// aapt resource value: 0x7f0801a4
+			public const int cancelSuggestionImageButton = 2131231140;
+			
+			// aapt resource value: 0x7f0801a5
+			public const int cardPayoff = 2131231141;
+			
+			// aapt resource value: 0x7f0801a6
+			public const int cardSetup = 2131231142;
+			
+			// aapt resource value: 0x7f0801a7
+			public const int charListCheckMark = 2131231143;
+			
+			// aapt resource value: 0x7f0801a8
+			public const int charListDeleteButton = 2131231144;
+			
+			// aapt resource value: 0x7f0801a9
+			public const int charListDescription = 2131231145;
+			
+			// aapt resource value: 0x7f0801aa
+			public const int charListImage = 2131231146;
+			
+			// aapt resource value: 0x7f0801ab
+			public const int charListSortButton = 2131231147;
+			
+			// aapt resource value: 0x7f0801ac
+			public const int charListSortSequence = 2131231148;
+			
+			// aapt resource value: 0x7f0801ad
+			public const int charListTitle = 2131231149;
 			
 			// aapt resource value: 0x7f08004e
 			public const int chkOptionalBadGuys = 2131230798;
@@ -403,6 +719,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080173
 			public const int cmbGenre = 2131231091;
+			
+			// aapt resource value: 0x7f0801ae
+			public const int cmdAdd = 2131231150;
 			
 			// aapt resource value: 0x7f080091
 			public const int cmdAddAttachment = 2131230865;
@@ -449,6 +768,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080140
 			public const int cmdAddSetups = 2131231040;
 			
+			// aapt resource value: 0x7f0801af
+			public const int cmdAdvice = 2131231151;
+			
 			// aapt resource value: 0x7f08002f
 			public const int cmdAdviceBeats = 2131230767;
 			
@@ -491,11 +813,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080040
 			public const int cmdAdviceSceneCards = 2131230784;
 			
+			// aapt resource value: 0x7f0801b0
+			public const int cmdAdviceSetup = 2131231152;
+			
 			// aapt resource value: 0x7f080142
 			public const int cmdAdviceSetups = 2131231042;
 			
 			// aapt resource value: 0x7f080170
 			public const int cmdAdviceTitle = 2131231088;
+			
+			// aapt resource value: 0x7f0801b1
+			public const int cmdAttachPhoto = 2131231153;
+			
+			// aapt resource value: 0x7f0801b2
+			public const int cmdAttachmentDone = 2131231154;
 			
 			// aapt resource value: 0x7f080001
 			public const int cmdCamera = 2131230721;
@@ -509,6 +840,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800ed
 			public const int cmdCancelColorCodePicker = 2131230957;
 			
+			// aapt resource value: 0x7f0801b3
+			public const int cmdCancelColorPicker = 2131231155;
+			
 			// aapt resource value: 0x7f080100
 			public const int cmdCancelFiltering = 2131230976;
 			
@@ -518,11 +852,26 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080008
 			public const int cmdCancelNewProject = 2131230728;
 			
+			// aapt resource value: 0x7f0801b4
+			public const int cmdCancelSelectPayoff = 2131231156;
+			
+			// aapt resource value: 0x7f0801b5
+			public const int cmdCancelSelectSceneCard = 2131231157;
+			
+			// aapt resource value: 0x7f0801b6
+			public const int cmdCancelSelectSetup = 2131231158;
+			
 			// aapt resource value: 0x7f080167
 			public const int cmdCancelSelectSub = 2131231079;
 			
+			// aapt resource value: 0x7f0801b7
+			public const int cmdChooseFromExisting = 2131231159;
+			
 			// aapt resource value: 0x7f0800ee
 			public const int cmdClear = 2131230958;
+			
+			// aapt resource value: 0x7f0801b8
+			public const int cmdClose = 2131231160;
 			
 			// aapt resource value: 0x7f080011
 			public const int cmdColor1 = 2131230737;
@@ -557,17 +906,38 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08001f
 			public const int cmdColorCode = 2131230751;
 			
+			// aapt resource value: 0x7f0801b9
+			public const int cmdConflictAdvice = 2131231161;
+			
+			// aapt resource value: 0x7f0801ba
+			public const int cmdDelete = 2131231162;
+			
 			// aapt resource value: 0x7f080177
 			public const int cmdDeleteLogline = 2131231095;
+			
+			// aapt resource value: 0x7f0801bb
+			public const int cmdDeletePayoffScene = 2131231163;
 			
 			// aapt resource value: 0x7f08016e
 			public const int cmdDeleteProject = 2131231086;
 			
+			// aapt resource value: 0x7f0801bc
+			public const int cmdDeleteSetup = 2131231164;
+			
+			// aapt resource value: 0x7f0801bd
+			public const int cmdDeleteSetupScene = 2131231165;
+			
 			// aapt resource value: 0x7f08009e
 			public const int cmdDone = 2131230878;
 			
+			// aapt resource value: 0x7f0801be
+			public const int cmdDown = 2131231166;
+			
 			// aapt resource value: 0x7f080064
 			public const int cmdEmotionalChange = 2131230820;
+			
+			// aapt resource value: 0x7f0801bf
+			public const int cmdEmotionalChangeAdvice = 2131231167;
 			
 			// aapt resource value: 0x7f080075
 			public const int cmdEndDate = 2131230837;
@@ -581,6 +951,30 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08003e
 			public const int cmdFilter = 2131230782;
 			
+			// aapt resource value: 0x7f0801c0
+			public const int cmdGenreAdvice = 2131231168;
+			
+			// aapt resource value: 0x7f0801c1
+			public const int cmdGoToAttachment = 2131231169;
+			
+			// aapt resource value: 0x7f0801c2
+			public const int cmdGoToDescription = 2131231170;
+			
+			// aapt resource value: 0x7f0801c3
+			public const int cmdGoToPayoffScene = 2131231171;
+			
+			// aapt resource value: 0x7f0801c4
+			public const int cmdGoToSetupScene = 2131231172;
+			
+			// aapt resource value: 0x7f0801c5
+			public const int cmdGotoPayoffScene = 2131231173;
+			
+			// aapt resource value: 0x7f0801c6
+			public const int cmdGotoSetupScene = 2131231174;
+			
+			// aapt resource value: 0x7f0801c7
+			public const int cmdHelp = 2131231175;
+			
 			// aapt resource value: 0x7f080148
 			public const int cmdLinkMainToScene = 2131231048;
 			
@@ -589,6 +983,12 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080156
 			public const int cmdLinkSubToScene = 2131231062;
+			
+			// aapt resource value: 0x7f0801c8
+			public const int cmdLinkToPayoff = 2131231176;
+			
+			// aapt resource value: 0x7f0801c9
+			public const int cmdLinkToSetup = 2131231177;
 			
 			// aapt resource value: 0x7f08001e
 			public const int cmdListAttachments = 2131230750;
@@ -611,6 +1011,18 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08006a
 			public const int cmdLocation = 2131230826;
 			
+			// aapt resource value: 0x7f0801ca
+			public const int cmdLocationGoTo = 2131231178;
+			
+			// aapt resource value: 0x7f0801cb
+			public const int cmdLocationGoToDescription = 2131231179;
+			
+			// aapt resource value: 0x7f0801cc
+			public const int cmdLocationPrimaryImage = 2131231180;
+			
+			// aapt resource value: 0x7f0801cd
+			public const int cmdLoglineAdvice = 2131231181;
+			
 			// aapt resource value: 0x7f080176
 			public const int cmdLoglines = 2131231094;
 			
@@ -620,8 +1032,17 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080151
 			public const int cmdMainRemoveSub = 2131231057;
 			
+			// aapt resource value: 0x7f0801ce
+			public const int cmdOptionalProceed = 2131231182;
+			
+			// aapt resource value: 0x7f0801cf
+			public const int cmdPayoffLinkToScene = 2131231183;
+			
 			// aapt resource value: 0x7f080002
 			public const int cmdPhotos = 2131230722;
+			
+			// aapt resource value: 0x7f0801d0
+			public const int cmdPrimaryImage = 2131231184;
 			
 			// aapt resource value: 0x7f080052
 			public const int cmdProceedAddingSceneCards = 2131230802;
@@ -631,6 +1052,18 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f08003f
 			public const int cmdRearrange = 2131230783;
+			
+			// aapt resource value: 0x7f0801d1
+			public const int cmdRemoveAttachment = 2131231185;
+			
+			// aapt resource value: 0x7f0801d2
+			public const int cmdRemoveLinkToPayoff = 2131231186;
+			
+			// aapt resource value: 0x7f0801d3
+			public const int cmdRemoveLinkToSetup = 2131231187;
+			
+			// aapt resource value: 0x7f0801d4
+			public const int cmdRowAdd = 2131231188;
 			
 			// aapt resource value: 0x7f0800e5
 			public const int cmdSave = 2131230949;
@@ -647,11 +1080,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800fd
 			public const int cmdSelectLocation = 2131230973;
 			
+			// aapt resource value: 0x7f0801d5
+			public const int cmdSetupLinkToScene = 2131231189;
+			
+			// aapt resource value: 0x7f0801d6
+			public const int cmdShare = 2131231190;
+			
 			// aapt resource value: 0x7f080020
 			public const int cmdShareAttachment = 2131230752;
 			
 			// aapt resource value: 0x7f08016c
 			public const int cmdShareFile = 2131231084;
+			
+			// aapt resource value: 0x7f0801d7
+			public const int cmdSharePdf = 2131231191;
 			
 			// aapt resource value: 0x7f08016b
 			public const int cmdShareReport = 2131231083;
@@ -665,8 +1107,14 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080071
 			public const int cmdStartTime = 2131230833;
 			
+			// aapt resource value: 0x7f0801d8
+			public const int cmdStrikeThrough = 2131231192;
+			
 			// aapt resource value: 0x7f08015a
 			public const int cmdSubRemoveScene = 2131231066;
+			
+			// aapt resource value: 0x7f0801d9
+			public const int cmdTakePhoto = 2131231193;
 			
 			// aapt resource value: 0x7f080133
 			public const int cmdTestCancelled = 2131231027;
@@ -679,6 +1127,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080135
 			public const int cmdTestUnavailable = 2131231029;
+			
+			// aapt resource value: 0x7f0801da
+			public const int cmdTitleAdvice = 2131231194;
 			
 			// aapt resource value: 0x7f08016d
 			public const int cmdToCloud = 2131231085;
@@ -704,14 +1155,41 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080145
 			public const int cmdTrashSetups = 2131231045;
 			
+			// aapt resource value: 0x7f0801db
+			public const int cmdUp = 2131231195;
+			
 			// aapt resource value: 0x7f080139
 			public const int cmdUpgrade = 2131231033;
+			
+			// aapt resource value: 0x7f0801dc
+			public const int cmdUseEnvelope = 2131231196;
+			
+			// aapt resource value: 0x7f0801dd
+			public const int cmdView = 2131231197;
+			
+			// aapt resource value: 0x7f0801de
+			public const int cmdViewSetup = 2131231198;
+			
+			// aapt resource value: 0x7f0801df
+			public const int colorCodesList = 2131231199;
+			
+			// aapt resource value: 0x7f0801e0
+			public const int contentFrame = 2131231200;
 			
 			// aapt resource value: 0x7f080132
 			public const int flProject = 2131231026;
 			
+			// aapt resource value: 0x7f0801e1
+			public const int imageViewDotLogline = 2131231201;
+			
+			// aapt resource value: 0x7f0801e2
+			public const int imgAttachedCheckMark = 2131231202;
+			
 			// aapt resource value: 0x7f080026
 			public const int imgAttachment = 2131230758;
+			
+			// aapt resource value: 0x7f0801e3
+			public const int imgCameraIconOverlay = 2131231203;
 			
 			// aapt resource value: 0x7f0800a5
 			public const int imgCharacter = 2131230885;
@@ -737,8 +1215,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080115
 			public const int imgLocation = 2131230997;
 			
+			// aapt resource value: 0x7f0801e4
+			public const int imgLocationAttachment = 2131231204;
+			
 			// aapt resource value: 0x7f08013c
 			public const int imgMainGoTo = 2131231036;
+			
+			// aapt resource value: 0x7f0801e5
+			public const int imgObject1 = 2131231205;
+			
+			// aapt resource value: 0x7f0801e6
+			public const int imgPreview = 2131231206;
+			
+			// aapt resource value: 0x7f0801e7
+			public const int imgPrimaryDisplay = 2131231207;
 			
 			// aapt resource value: 0x7f08010e
 			public const int imgPrimaryImage = 2131230990;
@@ -746,11 +1236,47 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080130
 			public const int imgProgressStage = 2131231024;
 			
+			// aapt resource value: 0x7f0801e8
+			public const int imgRowCircle = 2131231208;
+			
+			// aapt resource value: 0x7f0801e9
+			public const int imgSceneLocation = 2131231209;
+			
 			// aapt resource value: 0x7f08013e
 			public const int imgSubGoTo = 2131231038;
 			
+			// aapt resource value: 0x7f0801ea
+			public const int img_OwnerSourceIndicator = 2131231210;
+			
+			// aapt resource value: 0x7f0801eb
+			public const int img_selectedIndicator = 2131231211;
+			
+			// aapt resource value: 0x7f0801ec
+			public const int ivSelected = 2131231212;
+			
+			// aapt resource value: 0x7f0801ed
+			public const int layoutMain = 2131231213;
+			
+			// aapt resource value: 0x7f0801ee
+			public const int layoutPayoffLinkToScene = 2131231214;
+			
+			// aapt resource value: 0x7f0801ef
+			public const int layoutPayoffScene = 2131231215;
+			
+			// aapt resource value: 0x7f0801f0
+			public const int layoutSetupScene = 2131231216;
+			
+			// aapt resource value: 0x7f0801f1
+			public const int layout_payoff_list = 2131231217;
+			
+			// aapt resource value: 0x7f0801f2
+			public const int layout_scene_list = 2131231218;
+			
 			// aapt resource value: 0x7f080039
 			public const int lblAct = 2131230777;
+			
+			// aapt resource value: 0x7f0801f3
+			public const int lblAddNewSceneCharacter = 2131231219;
 			
 			// aapt resource value: 0x7f08009d
 			public const int lblAdvice = 2131230877;
@@ -811,6 +1337,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f0800ad
 			public const int lblDescription = 2131230893;
+			
+			// aapt resource value: 0x7f0801f4
+			public const int lblDescriptionTitle = 2131231220;
 			
 			// aapt resource value: 0x7f08017b
 			public const int lblDesktop = 2131231099;
@@ -935,6 +1464,21 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080033
 			public const int lblPages = 2131230771;
 			
+			// aapt resource value: 0x7f0801f5
+			public const int lblPayoff = 2131231221;
+			
+			// aapt resource value: 0x7f0801f6
+			public const int lblPayoffSceneBeat = 2131231222;
+			
+			// aapt resource value: 0x7f0801f7
+			public const int lblPayoffSceneHeading = 2131231223;
+			
+			// aapt resource value: 0x7f0801f8
+			public const int lblPickerTitle = 2131231224;
+			
+			// aapt resource value: 0x7f0801f9
+			public const int lblPosition = 2131231225;
+			
 			// aapt resource value: 0x7f080178
 			public const int lblPreparingReport = 2131231096;
 			
@@ -980,11 +1524,23 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800bb
 			public const int lblSecondFixNotes = 2131230907;
 			
+			// aapt resource value: 0x7f0801fa
+			public const int lblSectionHeading = 2131231226;
+			
 			// aapt resource value: 0x7f080105
 			public const int lblSectionTitle = 2131230981;
 			
+			// aapt resource value: 0x7f0801fb
+			public const int lblSelectColorTitle = 2131231227;
+			
+			// aapt resource value: 0x7f0801fc
+			public const int lblSelectPayoff = 2131231228;
+			
 			// aapt resource value: 0x7f080162
 			public const int lblSelectScene = 2131231074;
+			
+			// aapt resource value: 0x7f0801fd
+			public const int lblSelectSetup = 2131231229;
 			
 			// aapt resource value: 0x7f080166
 			public const int lblSelectSub = 2131231078;
@@ -997,6 +1553,18 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f0800fe
 			public const int lblSelectedLocation = 2131230974;
+			
+			// aapt resource value: 0x7f0801fe
+			public const int lblSetup = 2131231230;
+			
+			// aapt resource value: 0x7f0801ff
+			public const int lblSetupSceneBeat = 2131231231;
+			
+			// aapt resource value: 0x7f080200
+			public const int lblSetupSceneHeading = 2131231232;
+			
+			// aapt resource value: 0x7f080201
+			public const int lblSharingReport = 2131231233;
 			
 			// aapt resource value: 0x7f0800c9
 			public const int lblSixthFix = 2131230921;
@@ -1043,6 +1611,18 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800b1
 			public const int lblWants = 2131230897;
 			
+			// aapt resource value: 0x7f080202
+			public const int lbl_purchasedOnServer = 2131231234;
+			
+			// aapt resource value: 0x7f080203
+			public const int lbl_rensaVanMoment = 2131231235;
+			
+			// aapt resource value: 0x7f080204
+			public const int lbl_stageName = 2131231236;
+			
+			// aapt resource value: 0x7f080205
+			public const int lblnosetup = 2131231237;
+			
 			// aapt resource value: 0x7f0800e8
 			public const int lineColorCodes = 2131230952;
 			
@@ -1082,11 +1662,17 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800f9
 			public const int llCharacter = 2131230969;
 			
+			// aapt resource value: 0x7f080206
+			public const int llCharacterNameSection = 2131231238;
+			
 			// aapt resource value: 0x7f0800f5
 			public const int llColor = 2131230965;
 			
 			// aapt resource value: 0x7f0800ea
 			public const int llColorPickerPopUp = 2131230954;
+			
+			// aapt resource value: 0x7f080207
+			public const int llDetailSection = 2131231239;
 			
 			// aapt resource value: 0x7f080074
 			public const int llEndDate = 2131230836;
@@ -1100,14 +1686,29 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080117
 			public const int llLocationDetailSection = 2131230999;
 			
+			// aapt resource value: 0x7f080208
+			public const int llMainCard = 2131231240;
+			
+			// aapt resource value: 0x7f080209
+			public const int llMainCardLocation = 2131231241;
+			
+			// aapt resource value: 0x7f08020a
+			public const int llMainCardNote = 2131231242;
+			
 			// aapt resource value: 0x7f0800d2
 			public const int llNoCharacters = 2131230930;
 			
 			// aapt resource value: 0x7f08012c
 			public const int llNotesList = 2131231020;
 			
+			// aapt resource value: 0x7f08020b
+			public const int llPayoffList = 2131231243;
+			
 			// aapt resource value: 0x7f080010
 			public const int llPopUp = 2131230736;
+			
+			// aapt resource value: 0x7f08020c
+			public const int llRowFrame = 2131231244;
 			
 			// aapt resource value: 0x7f080095
 			public const int llSceneCardsList = 2131230869;
@@ -1154,11 +1755,17 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080121
 			public const int lstLoglines = 2131231009;
 			
+			// aapt resource value: 0x7f08020d
+			public const int lstMain = 2131231245;
+			
 			// aapt resource value: 0x7f08012d
 			public const int lstNotes = 2131231021;
 			
 			// aapt resource value: 0x7f08008e
 			public const int lstPayoffs = 2131230862;
+			
+			// aapt resource value: 0x7f08020e
+			public const int lstPickerColorCodes = 2131231246;
 			
 			// aapt resource value: 0x7f08013b
 			public const int lstProjects = 2131231035;
@@ -1169,14 +1776,32 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080097
 			public const int lstSceneCards = 2131230871;
 			
+			// aapt resource value: 0x7f08020f
+			public const int lstSceneLocations = 2131231247;
+			
+			// aapt resource value: 0x7f080210
+			public const int lstSelectPayoff = 2131231248;
+			
+			// aapt resource value: 0x7f080211
+			public const int lstSelectSceneCard = 2131231249;
+			
 			// aapt resource value: 0x7f080164
 			public const int lstSelectSceneCards = 2131231076;
+			
+			// aapt resource value: 0x7f080212
+			public const int lstSelectSetup = 2131231250;
 			
 			// aapt resource value: 0x7f080168
 			public const int lstSelectSub = 2131231080;
 			
 			// aapt resource value: 0x7f080088
 			public const int lstSetups = 2131230856;
+			
+			// aapt resource value: 0x7f080213
+			public const int lstSetupsView = 2131231251;
+			
+			// aapt resource value: 0x7f080214
+			public const int lvChecklist = 2131231252;
 			
 			// aapt resource value: 0x7f080123
 			public const int monkeyImg = 2131231011;
@@ -1187,6 +1812,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080125
 			public const int monkeySummary = 2131231013;
 			
+			// aapt resource value: 0x7f080215
+			public const int nameTextView = 2131231253;
+			
 			// aapt resource value: 0x7f0800f3
 			public const int radChronologically = 2131230963;
 			
@@ -1195,6 +1823,12 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f0800f1
 			public const int radSort = 2131230961;
+			
+			// aapt resource value: 0x7f080216
+			public const int radSortChronologically = 2131231254;
+			
+			// aapt resource value: 0x7f080217
+			public const int radSortScene = 2131231255;
 			
 			// aapt resource value: 0x7f0800e1
 			public const int relativeLayoutAlpha = 2131230945;
@@ -1219,6 +1853,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080118
 			public const int rlAttachmentHeader = 2131231000;
+			
+			// aapt resource value: 0x7f080218
+			public const int rlAttachmentSection = 2131231256;
 			
 			// aapt resource value: 0x7f0800cd
 			public const int rlAttachments = 2131230925;
@@ -1250,6 +1887,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080114
 			public const int rlLocationNameSection = 2131230996;
 			
+			// aapt resource value: 0x7f080219
+			public const int rlMainCard = 2131231257;
+			
 			// aapt resource value: 0x7f080021
 			public const int rlMainLayout = 2131230753;
 			
@@ -1262,6 +1902,12 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08014b
 			public const int rlMainSceneHeading = 2131231051;
 			
+			// aapt resource value: 0x7f08021a
+			public const int rlMethodology = 2131231258;
+			
+			// aapt resource value: 0x7f08021b
+			public const int rlNameSection = 2131231259;
+			
 			// aapt resource value: 0x7f08002c
 			public const int rlNoAttachments = 2131230764;
 			
@@ -1270,6 +1916,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f08012e
 			public const int rlNoNotes = 2131231022;
+			
+			// aapt resource value: 0x7f08021c
+			public const int rlNoPayoffs = 2131231260;
 			
 			// aapt resource value: 0x7f080098
 			public const int rlNoSceneCards = 2131230872;
@@ -1298,11 +1947,26 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080043
 			public const int rlOptionalSetup = 2131230787;
 			
+			// aapt resource value: 0x7f08021d
+			public const int rlPayoffScene = 2131231261;
+			
 			// aapt resource value: 0x7f08008a
 			public const int rlPayoffsSection = 2131230858;
 			
 			// aapt resource value: 0x7f080056
 			public const int rlSceneHeading = 2131230806;
+			
+			// aapt resource value: 0x7f08021e
+			public const int rlSceneSelector = 2131231262;
+			
+			// aapt resource value: 0x7f08021f
+			public const int rlSetupLinkToScene = 2131231263;
+			
+			// aapt resource value: 0x7f080220
+			public const int rlSetupScene = 2131231264;
+			
+			// aapt resource value: 0x7f080221
+			public const int rlSetupSelector = 2131231265;
 			
 			// aapt resource value: 0x7f080084
 			public const int rlSetupsSection = 2131230852;
@@ -1328,8 +1992,35 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08001c
 			public const int rlToolbar = 2131230748;
 			
+			// aapt resource value: 0x7f080222
+			public const int sb1Alpha = 2131231266;
+			
+			// aapt resource value: 0x7f080223
+			public const int sb1Blue = 2131231267;
+			
+			// aapt resource value: 0x7f080224
+			public const int sb1Green = 2131231268;
+			
+			// aapt resource value: 0x7f080225
+			public const int sb1Red = 2131231269;
+			
+			// aapt resource value: 0x7f080226
+			public const int scrLocations = 2131231270;
+			
 			// aapt resource value: 0x7f080053
 			public const int scrScrollView = 2131230803;
+			
+			// aapt resource value: 0x7f080227
+			public const int scrvCharacterScrollView = 2131231271;
+			
+			// aapt resource value: 0x7f080228
+			public const int segue_scene_setups = 2131231272;
+			
+			// aapt resource value: 0x7f080229
+			public const int selectedImageViewNumberSDItem = 2131231273;
+			
+			// aapt resource value: 0x7f08022a
+			public const int setupMain = 2131231274;
 			
 			// aapt resource value: 0x7f0800e3
 			public const int sliAlpha = 2131230947;
@@ -1343,6 +2034,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800da
 			public const int sliRed = 2131230938;
 			
+			// aapt resource value: 0x7f08022b
+			public const int spGender = 2131231275;
+			
 			// aapt resource value: 0x7f08000d
 			public const int space1 = 2131230733;
 			
@@ -1352,11 +2046,23 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08000b
 			public const int space3 = 2131230731;
 			
+			// aapt resource value: 0x7f08022c
+			public const int tabledSetup = 2131231276;
+			
 			// aapt resource value: 0x7f0800f0
 			public const int textView1 = 2131230960;
 			
 			// aapt resource value: 0x7f0800f4
 			public const int textView2 = 2131230964;
+			
+			// aapt resource value: 0x7f08022d
+			public const int textViewLoglineItemDetail = 2131231277;
+			
+			// aapt resource value: 0x7f08022e
+			public const int textViewLoglineItemText = 2131231278;
+			
+			// aapt resource value: 0x7f08022f
+			public const int textViewRejectedSuggestionText = 2131231279;
 			
 			// aapt resource value: 0x7f0800ab
 			public const int tfAge = 2131230891;
@@ -1369,6 +2075,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080034
 			public const int tfBeat = 2131230772;
+			
+			// aapt resource value: 0x7f080230
+			public const int tfCardNumber = 2131231280;
 			
 			// aapt resource value: 0x7f080068
 			public const int tfConflict = 2131230824;
@@ -1403,6 +2112,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800c4
 			public const int tfFourthFixNotes = 2131230916;
 			
+			// aapt resource value: 0x7f080231
+			public const int tfGender = 2131231281;
+			
 			// aapt resource value: 0x7f08006b
 			public const int tfLocation = 2131230827;
 			
@@ -1424,6 +2136,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080005
 			public const int tfNewProjectFileName = 2131230725;
 			
+			// aapt resource value: 0x7f080232
+			public const int tfNote = 2131231282;
+			
 			// aapt resource value: 0x7f08012b
 			public const int tfNoteNotes = 2131231019;
 			
@@ -1436,6 +2151,15 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080174
 			public const int tfPages = 2131231092;
 			
+			// aapt resource value: 0x7f080233
+			public const int tfPayoff = 2131231283;
+			
+			// aapt resource value: 0x7f080234
+			public const int tfPayoffSceneDescription = 2131231284;
+			
+			// aapt resource value: 0x7f080235
+			public const int tfRowTitle = 2131231285;
+			
 			// aapt resource value: 0x7f08005b
 			public const int tfSceneDescription = 2131230811;
 			
@@ -1445,11 +2169,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08007d
 			public const int tfSceneNotes = 2131230845;
 			
+			// aapt resource value: 0x7f080236
+			public const int tfSceneSetting = 2131231286;
+			
 			// aapt resource value: 0x7f0800ba
 			public const int tfSecondFix = 2131230906;
 			
 			// aapt resource value: 0x7f0800bc
 			public const int tfSecondFixNotes = 2131230908;
+			
+			// aapt resource value: 0x7f080237
+			public const int tfSetup = 2131231287;
+			
+			// aapt resource value: 0x7f080238
+			public const int tfSetupSceneDescription = 2131231288;
 			
 			// aapt resource value: 0x7f0800ca
 			public const int tfSixthFix = 2131230922;
@@ -1484,17 +2217,71 @@ namespace RensaVan {
 			// aapt resource value: 0x7f0800b2
 			public const int tfWants = 2131230898;
 			
+			// aapt resource value: 0x7f080239
+			public const int toolbar = 2131231289;
+			
+			// aapt resource value: 0x7f08023a
+			public const int tvAttachmentNote = 2131231290;
+			
+			// aapt resource value: 0x7f08023b
+			public const int tvAttachmentTitle = 2131231291;
+			
+			// aapt resource value: 0x7f08023c
+			public const int tvClick1 = 2131231292;
+			
+			// aapt resource value: 0x7f08023d
+			public const int tvClick9 = 2131231293;
+			
+			// aapt resource value: 0x7f08023e
+			public const int txtAttachment = 2131231294;
+			
+			// aapt resource value: 0x7f08023f
+			public const int txtAttachmentDescription = 2131231295;
+			
+			// aapt resource value: 0x7f080240
+			public const int txtColorName = 2131231296;
+			
 			// aapt resource value: 0x7f080009
 			public const int txtConfirm = 2131230729;
+			
+			// aapt resource value: 0x7f080241
+			public const int txtGreenlightHeading = 2131231297;
+			
+			// aapt resource value: 0x7f080242
+			public const int txtHeader = 2131231298;
+			
+			// aapt resource value: 0x7f080243
+			public const int txtLocationAttachmentDescription = 2131231299;
+			
+			// aapt resource value: 0x7f080244
+			public const int txtLocationAttachmentPrimaryDisplay = 2131231300;
+			
+			// aapt resource value: 0x7f080245
+			public const int txtLocationAttachmentTitle = 2131231301;
+			
+			// aapt resource value: 0x7f080246
+			public const int txtPrimaryDisplay = 2131231302;
 			
 			// aapt resource value: 0x7f080131
 			public const int txtProjectTitle = 2131231025;
 			
+			// aapt resource value: 0x7f080247
+			public const int txtQuestion = 2131231303;
+			
+			// aapt resource value: 0x7f080248
+			public const int txtSubText = 2131231304;
+			
 			// aapt resource value: 0x7f08000a
 			public const int txtWishOut = 2131230730;
 			
+			// aapt resource value: 0x7f080249
+			public const int typeTextView = 2131231305;
+			
 			// aapt resource value: 0x7f08009f
 			public const int webAdvice = 2131230879;
+			
+			// aapt resource value: 0x7f08024a
+			public const int wvAdvice = 2131231306;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1506,8 +2293,32 @@ namespace RensaVan {
 		
 		public class Layout {
 			
+			// aapt resource value: 0x7f030029
+			public const int _BoardCardAttachmentCell = 2130903081;
+			
+			// aapt resource value: 0x7f03002a
+			public const int _BoardCardSetupCell = 2130903082;
+			
+			// aapt resource value: 0x7f03002b
+			public const int _SceneToChangeListCell = 2130903083;
+			
+			// aapt resource value: 0x7f03002c
+			public const int _SplitBeatThumbNailCell = 2130903084;
+			
+			// aapt resource value: 0x7f03002d
+			public const int _StructureActsListCell = 2130903085;
+			
+			// aapt resource value: 0x7f03002e
+			public const int _StructureScenesSequencesCell = 2130903086;
+			
 			// aapt resource value: 0x7f030000
 			public const int AddAttachmentSourceSelectorLayout = 2130903040;
+			
+			// aapt resource value: 0x7f03002f
+			public const int addingattachments = 2130903087;
+			
+			// aapt resource value: 0x7f030030
+			public const int AddProject = 2130903088;
 			
 			// aapt resource value: 0x7f030001
 			public const int AddProjectLayout = 2130903041;
@@ -1515,14 +2326,41 @@ namespace RensaVan {
 			// aapt resource value: 0x7f030002
 			public const int alert = 2130903042;
 			
+			// aapt resource value: 0x7f030031
+			public const int ALV_AttachedMainRow = 2130903089;
+			
+			// aapt resource value: 0x7f030032
+			public const int Attachment = 2130903090;
+			
+			// aapt resource value: 0x7f030033
+			public const int attachment_cell_layout = 2130903091;
+			
+			// aapt resource value: 0x7f030034
+			public const int attachment_main = 2130903092;
+			
+			// aapt resource value: 0x7f030035
+			public const int attachment_note_color_picker = 2130903093;
+			
+			// aapt resource value: 0x7f030036
+			public const int Attachment_Picker = 2130903094;
+			
+			// aapt resource value: 0x7f030037
+			public const int AttachmentLayout = 2130903095;
+			
 			// aapt resource value: 0x7f030003
 			public const int AttachmentNoteColorPickerLayout = 2130903043;
 			
 			// aapt resource value: 0x7f030004
 			public const int AttachmentsLayout = 2130903044;
 			
+			// aapt resource value: 0x7f030038
+			public const int beats_fragment = 2130903096;
+			
 			// aapt resource value: 0x7f030005
 			public const int BeatsLayout = 2130903045;
+			
+			// aapt resource value: 0x7f030039
+			public const int BeatsMainLayout = 2130903097;
 			
 			// aapt resource value: 0x7f030006
 			public const int BoardActLayout = 2130903046;
@@ -1533,11 +2371,32 @@ namespace RensaVan {
 			// aapt resource value: 0x7f030008
 			public const int BoardLayout = 2130903048;
 			
+			// aapt resource value: 0x7f03003a
+			public const int BoardSceneCard = 2130903098;
+			
 			// aapt resource value: 0x7f030009
 			public const int CatAdvice = 2130903049;
 			
+			// aapt resource value: 0x7f03003b
+			public const int CharacterAttachmentMenu = 2130903099;
+			
+			// aapt resource value: 0x7f03003c
+			public const int characterListItem = 2130903100;
+			
+			// aapt resource value: 0x7f03003d
+			public const int CharactersFragment = 2130903101;
+			
 			// aapt resource value: 0x7f03000a
 			public const int CharactersLayout = 2130903050;
+			
+			// aapt resource value: 0x7f03003e
+			public const int CharacterView = 2130903102;
+			
+			// aapt resource value: 0x7f03003f
+			public const int ChooseButtEndingRow = 2130903103;
+			
+			// aapt resource value: 0x7f030040
+			public const int color_picker = 2130903104;
 			
 			// aapt resource value: 0x7f03000b
 			public const int ColorCodeEditLayout = 2130903051;
@@ -1545,17 +2404,50 @@ namespace RensaVan {
 			// aapt resource value: 0x7f03000c
 			public const int ColorCodeLayout = 2130903052;
 			
+			// aapt resource value: 0x7f030041
+			public const int ColorCodePickerLayout = 2130903105;
+			
+			// aapt resource value: 0x7f030042
+			public const int colorCodesFragmentLayout = 2130903106;
+			
 			// aapt resource value: 0x7f03000d
 			public const int ColorCodesLayout = 2130903053;
+			
+			// aapt resource value: 0x7f030043
+			public const int colorCodesListItem = 2130903107;
 			
 			// aapt resource value: 0x7f03000e
 			public const int ColorCodesPickerLayout = 2130903054;
 			
+			// aapt resource value: 0x7f030044
+			public const int ColorPicker = 2130903108;
+			
+			// aapt resource value: 0x7f030045
+			public const int ColorPickerPopup = 2130903109;
+			
 			// aapt resource value: 0x7f03000f
 			public const int EditAttachmentLayout = 2130903055;
 			
+			// aapt resource value: 0x7f030046
+			public const int editColor = 2130903110;
+			
+			// aapt resource value: 0x7f030047
+			public const int FilterBoard = 2130903111;
+			
 			// aapt resource value: 0x7f030010
 			public const int FilterBoardLayout = 2130903056;
+			
+			// aapt resource value: 0x7f030048
+			public const int fragment_Title_Logline = 2130903112;
+			
+			// aapt resource value: 0x7f030049
+			public const int fragment_Upgrade = 2130903113;
+			
+			// aapt resource value: 0x7f03004a
+			public const int Greenlight = 2130903114;
+			
+			// aapt resource value: 0x7f03004b
+			public const int GreenlightCell = 2130903115;
 			
 			// aapt resource value: 0x7f030011
 			public const int GreenlightLayout = 2130903057;
@@ -1569,6 +2461,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f030014
 			public const int ItemList = 2130903060;
 			
+			// aapt resource value: 0x7f03004c
+			public const int ItemsListActivity = 2130903116;
+			
 			// aapt resource value: 0x7f030015
 			public const int ListItemNoImage = 2130903061;
 			
@@ -1580,6 +2475,12 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f030018
 			public const int LitterboxLayout = 2130903064;
+			
+			// aapt resource value: 0x7f03004d
+			public const int LocationEditAttachmentLayout = 2130903117;
+			
+			// aapt resource value: 0x7f03004e
+			public const int locations = 2130903118;
 			
 			// aapt resource value: 0x7f030019
 			public const int LocationsLayout = 2130903065;
@@ -1593,8 +2494,23 @@ namespace RensaVan {
 			// aapt resource value: 0x7f03001c
 			public const int MonkeyPageLayout = 2130903068;
 			
+			// aapt resource value: 0x7f03004f
+			public const int notes = 2130903119;
+			
+			// aapt resource value: 0x7f030050
+			public const int NotesCard = 2130903120;
+			
+			// aapt resource value: 0x7f030051
+			public const int NotesColorsDialog = 2130903121;
+			
 			// aapt resource value: 0x7f03001d
 			public const int NotesLayout = 2130903069;
+			
+			// aapt resource value: 0x7f030052
+			public const int NumberedSDListLocationsView = 2130903122;
+			
+			// aapt resource value: 0x7f030053
+			public const int PayOffCardLayout = 2130903123;
 			
 			// aapt resource value: 0x7f03001e
 			public const int project_list_item = 2130903070;
@@ -1602,8 +2518,14 @@ namespace RensaVan {
 			// aapt resource value: 0x7f03001f
 			public const int ProjectActionBarLayout = 2130903071;
 			
+			// aapt resource value: 0x7f030054
+			public const int ProjectActionBars = 2130903124;
+			
 			// aapt resource value: 0x7f030020
 			public const int projects_list_item = 2130903072;
+			
+			// aapt resource value: 0x7f03005f
+			public const int ProjectsList = 2130903135;
 			
 			// aapt resource value: 0x7f030021
 			public const int projectslist = 2130903073;
@@ -1611,14 +2533,41 @@ namespace RensaVan {
 			// aapt resource value: 0x7f030022
 			public const int ProjectTabLayout = 2130903074;
 			
+			// aapt resource value: 0x7f030055
+			public const int scene_row_all_features = 2130903125;
+			
 			// aapt resource value: 0x7f030023
 			public const int SceneCardSetupPayoffLayout = 2130903075;
+			
+			// aapt resource value: 0x7f030056
+			public const int SceneCharacterPicker = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int SceneLocation = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int SceneSetup = 2130903128;
 			
 			// aapt resource value: 0x7f030024
 			public const int SetupsLayout = 2130903076;
 			
+			// aapt resource value: 0x7f030059
+			public const int SignatureListLogLineView = 2130903129;
+			
+			// aapt resource value: 0x7f03005a
+			public const int SourceChooserAlertDialog = 2130903130;
+			
+			// aapt resource value: 0x7f03005b
+			public const int spinner_item = 2130903131;
+			
+			// aapt resource value: 0x7f03005c
+			public const int SpinnerItem = 2130903132;
+			
 			// aapt resource value: 0x7f030025
 			public const int SpinnerLayout = 2130903077;
+			
+			// aapt resource value: 0x7f03005d
+			public const int TakeOrAddImageForScreenplay = 2130903133;
 			
 			// aapt resource value: 0x7f030026
 			public const int Test = 2130903078;
@@ -1628,6 +2577,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f030028
 			public const int UpgradeLayout = 2130903080;
+			
+			// aapt resource value: 0x7f03005e
+			public const int Window_AttachImageActions = 2130903134;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1641,6 +2593,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f040002
 			public const int ApplicationName = 2130968578;
+			
+			// aapt resource value: 0x7f040083
+			public const int Attachments = 2130968707;
 			
 			// aapt resource value: 0x7f04000b
 			public const int AttachmentsLabel = 2130968587;
@@ -1756,14 +2711,26 @@ namespace RensaVan {
 			// aapt resource value: 0x7f040028
 			public const int BOARDBEAT9 = 2130968616;
 			
+			// aapt resource value: 0x7f040084
+			public const int BeatSheet = 2130968708;
+			
 			// aapt resource value: 0x7f040004
 			public const int BeatsLabel = 2130968580;
+			
+			// aapt resource value: 0x7f040085
+			public const int Board = 2130968709;
 			
 			// aapt resource value: 0x7f040005
 			public const int BoardLabel = 2130968581;
 			
+			// aapt resource value: 0x7f040086
+			public const int Characters = 2130968710;
+			
 			// aapt resource value: 0x7f040007
 			public const int CharactersLabel = 2130968583;
+			
+			// aapt resource value: 0x7f040087
+			public const int ColorCodes = 2130968711;
 			
 			// aapt resource value: 0x7f04000e
 			public const int ColorCodesLabel = 2130968590;
@@ -1990,6 +2957,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f04003f
 			public const int GC9 = 2130968639;
 			
+			// aapt resource value: 0x7f040088
+			public const int Greenlight = 2130968712;
+			
 			// aapt resource value: 0x7f04000d
 			public const int GreenlightLabel = 2130968589;
 			
@@ -1999,11 +2969,20 @@ namespace RensaVan {
 			// aapt resource value: 0x7f040082
 			public const int LONGFORMTEMPLATE = 2130968706;
 			
+			// aapt resource value: 0x7f040089
+			public const int LitterBox = 2130968713;
+			
 			// aapt resource value: 0x7f040006
 			public const int LitterBoxLabel = 2130968582;
 			
+			// aapt resource value: 0x7f04008a
+			public const int Locations = 2130968714;
+			
 			// aapt resource value: 0x7f040008
 			public const int LocationsLabel = 2130968584;
+			
+			// aapt resource value: 0x7f04008b
+			public const int Notes = 2130968715;
 			
 			// aapt resource value: 0x7f04000c
 			public const int NotesLabel = 2130968588;
@@ -2014,14 +2993,257 @@ namespace RensaVan {
 			// aapt resource value: 0x7f040036
 			public const int PAGES = 2130968630;
 			
+			// aapt resource value: 0x7f04008c
+			public const int Page = 2130968716;
+			
+			// aapt resource value: 0x7f04008d
+			public const int Pages = 2130968717;
+			
+			// aapt resource value: 0x7f04008e
+			public const int Payoffs = 2130968718;
+			
 			// aapt resource value: 0x7f04000a
 			public const int PayoffsLabel = 2130968586;
+			
+			// aapt resource value: 0x7f04008f
+			public const int RecessiveLogline = 2130968719;
+			
+			// aapt resource value: 0x7f040090
+			public const int RequestorLogline = 2130968720;
+			
+			// aapt resource value: 0x7f040091
+			public const int SEC1CHARACTER = 2130968721;
+			
+			// aapt resource value: 0x7f040092
+			public const int SEC1GENRE = 2130968722;
+			
+			// aapt resource value: 0x7f040093
+			public const int SEC1HEROJOURNEY = 2130968723;
+			
+			// aapt resource value: 0x7f040094
+			public const int SEC1PREMISE = 2130968724;
+			
+			// aapt resource value: 0x7f040095
+			public const int SEC1Q1 = 2130968725;
+			
+			// aapt resource value: 0x7f040096
+			public const int SEC1Q10 = 2130968726;
+			
+			// aapt resource value: 0x7f040097
+			public const int SEC1Q11 = 2130968727;
+			
+			// aapt resource value: 0x7f040098
+			public const int SEC1Q12 = 2130968728;
+			
+			// aapt resource value: 0x7f040099
+			public const int SEC1Q13 = 2130968729;
+			
+			// aapt resource value: 0x7f04009a
+			public const int SEC1Q14 = 2130968730;
+			
+			// aapt resource value: 0x7f04009b
+			public const int SEC1Q15 = 2130968731;
+			
+			// aapt resource value: 0x7f04009c
+			public const int SEC1Q16 = 2130968732;
+			
+			// aapt resource value: 0x7f04009d
+			public const int SEC1Q17 = 2130968733;
+			
+			// aapt resource value: 0x7f04009e
+			public const int SEC1Q18 = 2130968734;
+			
+			// aapt resource value: 0x7f04009f
+			public const int SEC1Q19 = 2130968735;
+			
+			// aapt resource value: 0x7f0400a0
+			public const int SEC1Q2 = 2130968736;
+			
+			// aapt resource value: 0x7f0400a1
+			public const int SEC1Q20 = 2130968737;
+			
+			// aapt resource value: 0x7f0400a2
+			public const int SEC1Q21 = 2130968738;
+			
+			// aapt resource value: 0x7f0400a3
+			public const int SEC1Q22 = 2130968739;
+			
+			// aapt resource value: 0x7f0400a4
+			public const int SEC1Q23 = 2130968740;
+			
+			// aapt resource value: 0x7f0400a5
+			public const int SEC1Q24 = 2130968741;
+			
+			// aapt resource value: 0x7f0400a6
+			public const int SEC1Q25 = 2130968742;
+			
+			// aapt resource value: 0x7f0400a7
+			public const int SEC1Q26 = 2130968743;
+			
+			// aapt resource value: 0x7f0400a8
+			public const int SEC1Q27 = 2130968744;
+			
+			// aapt resource value: 0x7f0400a9
+			public const int SEC1Q28 = 2130968745;
+			
+			// aapt resource value: 0x7f0400aa
+			public const int SEC1Q29 = 2130968746;
+			
+			// aapt resource value: 0x7f0400ab
+			public const int SEC1Q3 = 2130968747;
+			
+			// aapt resource value: 0x7f0400ac
+			public const int SEC1Q30 = 2130968748;
+			
+			// aapt resource value: 0x7f0400ad
+			public const int SEC1Q31 = 2130968749;
+			
+			// aapt resource value: 0x7f0400ae
+			public const int SEC1Q32 = 2130968750;
+			
+			// aapt resource value: 0x7f0400af
+			public const int SEC1Q33 = 2130968751;
+			
+			// aapt resource value: 0x7f0400b0
+			public const int SEC1Q34 = 2130968752;
+			
+			// aapt resource value: 0x7f0400b1
+			public const int SEC1Q35 = 2130968753;
+			
+			// aapt resource value: 0x7f0400b2
+			public const int SEC1Q36 = 2130968754;
+			
+			// aapt resource value: 0x7f0400b3
+			public const int SEC1Q37 = 2130968755;
+			
+			// aapt resource value: 0x7f0400b4
+			public const int SEC1Q38 = 2130968756;
+			
+			// aapt resource value: 0x7f0400b5
+			public const int SEC1Q39 = 2130968757;
+			
+			// aapt resource value: 0x7f0400b6
+			public const int SEC1Q4 = 2130968758;
+			
+			// aapt resource value: 0x7f0400b7
+			public const int SEC1Q40 = 2130968759;
+			
+			// aapt resource value: 0x7f0400b8
+			public const int SEC1Q41 = 2130968760;
+			
+			// aapt resource value: 0x7f0400b9
+			public const int SEC1Q42 = 2130968761;
+			
+			// aapt resource value: 0x7f0400ba
+			public const int SEC1Q43 = 2130968762;
+			
+			// aapt resource value: 0x7f0400bb
+			public const int SEC1Q44 = 2130968763;
+			
+			// aapt resource value: 0x7f0400bc
+			public const int SEC1Q45 = 2130968764;
+			
+			// aapt resource value: 0x7f0400bd
+			public const int SEC1Q46 = 2130968765;
+			
+			// aapt resource value: 0x7f0400be
+			public const int SEC1Q47 = 2130968766;
+			
+			// aapt resource value: 0x7f0400bf
+			public const int SEC1Q48 = 2130968767;
+			
+			// aapt resource value: 0x7f0400c0
+			public const int SEC1Q49 = 2130968768;
+			
+			// aapt resource value: 0x7f0400c1
+			public const int SEC1Q5 = 2130968769;
+			
+			// aapt resource value: 0x7f0400c2
+			public const int SEC1Q50 = 2130968770;
+			
+			// aapt resource value: 0x7f0400c3
+			public const int SEC1Q51 = 2130968771;
+			
+			// aapt resource value: 0x7f0400c4
+			public const int SEC1Q52 = 2130968772;
+			
+			// aapt resource value: 0x7f0400c5
+			public const int SEC1Q53 = 2130968773;
+			
+			// aapt resource value: 0x7f0400c6
+			public const int SEC1Q54 = 2130968774;
+			
+			// aapt resource value: 0x7f0400c7
+			public const int SEC1Q55 = 2130968775;
+			
+			// aapt resource value: 0x7f0400c8
+			public const int SEC1Q56 = 2130968776;
+			
+			// aapt resource value: 0x7f0400c9
+			public const int SEC1Q57 = 2130968777;
+			
+			// aapt resource value: 0x7f0400ca
+			public const int SEC1Q58 = 2130968778;
+			
+			// aapt resource value: 0x7f0400cb
+			public const int SEC1Q59 = 2130968779;
+			
+			// aapt resource value: 0x7f0400cc
+			public const int SEC1Q6 = 2130968780;
+			
+			// aapt resource value: 0x7f0400cd
+			public const int SEC1Q60 = 2130968781;
+			
+			// aapt resource value: 0x7f0400ce
+			public const int SEC1Q61 = 2130968782;
+			
+			// aapt resource value: 0x7f0400cf
+			public const int SEC1Q7 = 2130968783;
+			
+			// aapt resource value: 0x7f0400d0
+			public const int SEC1Q8 = 2130968784;
+			
+			// aapt resource value: 0x7f0400d1
+			public const int SEC1Q9 = 2130968785;
+			
+			// aapt resource value: 0x7f0400d2
+			public const int SEC1RENSAVAN = 2130968786;
+			
+			// aapt resource value: 0x7f0400d3
+			public const int SEC1RENSAVAN1 = 2130968787;
+			
+			// aapt resource value: 0x7f0400d4
+			public const int SEC1RENSAVAN2 = 2130968788;
+			
+			// aapt resource value: 0x7f0400d5
+			public const int SEC1RENSAVAN3 = 2130968789;
+			
+			// aapt resource value: 0x7f0400d6
+			public const int SEC1RENSAVAN4 = 2130968790;
+			
+			// aapt resource value: 0x7f0400d7
+			public const int SEC1RENSAVAN5 = 2130968791;
+			
+			// aapt resource value: 0x7f0400d8
+			public const int SEC1RENSAVAN6 = 2130968792;
+			
+			// aapt resource value: 0x7f0400d9
+			public const int SEC1SYNOPSIS = 2130968793;
+			
+			// aapt resource value: 0x7f0400da
+			public const int SEC1TITLE = 2130968794;
 			
 			// aapt resource value: 0x7f040081
 			public const int SHORTFORMTEMPLATE = 2130968705;
 			
+			// aapt resource value: 0x7f0400db
+			public const int Setups = 2130968795;
+			
 			// aapt resource value: 0x7f040009
 			public const int SetupsLabel = 2130968585;
+			
+			// aapt resource value: 0x7f0400dc
+			public const int TitleLogline = 2130968796;
 			
 			// aapt resource value: 0x7f040003
 			public const int TitleLoglineTabLabel = 2130968579;

@@ -7,8 +7,8 @@ namespace RensaVan
     public class TableHeader : PdfPageEventHelper
     {
 
-        Font fontPageNumber = FontFactory.GetFont("Helvetica", 12, Font.NORMAL, Color.BLACK);
-        Font fontTitle = FontFactory.GetFont("Helvetica", 16, Font.BOLD, Color.BLACK);
+        Font fontPageNumber = FontFactory.GetFont("Helvetica", 12, Font.NORMAL, BaseColor.Black);
+        Font fontTitle = FontFactory.GetFont("Helvetica", 16, Font.BOLD, BaseColor.Black);
         private string header;
         PdfTemplate total;
         PdfTemplate title;

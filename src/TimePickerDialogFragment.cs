@@ -8,7 +8,7 @@ using Android.Support.V4.App;
 
 namespace RensaVan
 {
-	public class TimePickerDialogFragment : DialogFragment
+	public class TimePickerDialogFragment : Android.Support.V4.App.DialogFragment
 	{	
 		readonly Context _context;
 		DateTime _date;

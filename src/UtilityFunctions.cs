@@ -41,6 +41,27 @@ namespace RensaVan
 		public const int THUMBNAIL_SAMPLE_HEIGHT = 96;
 		public const int TAKE_PHOTO = 1;
 		public const int PICK_PHOTO = 2;
+
+		// Row kinds of SceneCardListObject.ObjectType, the numbers SceneCardsListAdapter switches
+		// on: 1 heading, 2 beat section, 3 scene card.
+		public static class SceneCardListObjectType
+		{
+			public const int SectionHeading = 1;
+			public const int SceneSection = 2;
+			public const int SceneCard = 3;
+		}
+
+		public enum flags
+		{
+			FALSE = 0,
+			TRUE = 1
+		}
+
+		// AttachedObject.ObjectType: 1 is a picture.
+		public enum classTypes
+		{
+			PHOTO = 1
+		}
 		
 		// Class Properties
 		public short Section1From

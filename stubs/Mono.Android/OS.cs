@@ -1,0 +1,149 @@
+// Android stand-in: Android.OS — bundles, the UI thread's message queue, handlers, storage folders.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Android.OS
+{
+	public interface IParcelable : Android.Runtime.IJavaObject { }
+
+	public class Bundle : Java.Lang.Object
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
+		public void PutInt (string key, int value) { values [key] = value; }
+		public void PutString (string key, string value) { values [key] = value; }
+		public void PutBoolean (string key, bool value) { values [key] = value; }
+		public void PutLong (string key, long value) { values [key] = value; }
+		public int GetInt (string key) { return GetInt (key, 0); }
+		public int GetInt (string key, int defaultValue) { return values.TryGetValue (key, out var v) ? (int)v : defaultValue; }
+		public long GetLong (string key) { return values.TryGetValue (key, out var v) ? (long)v : 0; }
+		public string GetString (string key) { return values.TryGetValue (key, out var v) ? (string)v : null; }
+		public bool GetBoolean (string key) { return values.TryGetValue (key, out var v) && (bool)v; }
+		public bool ContainsKey (string key) { return values.ContainsKey (key); }
+		internal void PutAll (Bundle other) { foreach (var kv in other.values) values [kv.Key] = kv.Value; }
+		internal void Put (string key, object value) { values [key] = value; }
+		internal object Get (string key) { return values.TryGetValue (key, out var v) ? v : null; }
+	}
+
+	/// <summary>
+	/// The one UI thread's message queue. The phone runs it until idle after each command; a delayed
+	/// message runs then too, in the order of its time.
+	/// </summary>
+	public sealed class Looper
+	{
+		static readonly Looper main = new Looper ();
+		readonly object gate = new object ();
+		readonly List<Tuple<long, long, Action>> queue = new List<Tuple<long, long, Action>> ();
+		long sequence;
+		long virtualTime;
+		Thread thread;
+
+		public static Looper MainLooper { get { return main; } }
+		public static Looper MyLooper () { return main; }
+		public Thread Thread { get { return thread; } }
+
+		/// <summary>Makes the calling thread the UI thread, with a SynchronizationContext that posts here.</summary>
+		public static void PrepareMainLooper ()
+		{
+			main.thread = System.Threading.Thread.CurrentThread;
+			SynchronizationContext.SetSynchronizationContext (new UiSynchronizationContext ());
+		}
+
+		public static bool IsUiThread { get { return main.thread == null || main.thread == System.Threading.Thread.CurrentThread; } }
+
+		internal void Enqueue (Action action, long delayMillis)
+		{
+			lock (gate) {
+				queue.Add (Tuple.Create (virtualTime + Math.Max (0, delayMillis), sequence++, action));
+				Monitor.PulseAll (gate);
+			}
+		}
+
+		Action Next ()
+		{
+			lock (gate) {
+				if (queue.Count == 0)
+					return null;
+				var first = queue [0];
+				foreach (var m in queue)
+					if (m.Item1 < first.Item1 || (m.Item1 == first.Item1 && m.Item2 < first.Item2))
+						first = m;
+				queue.Remove (first);
+				virtualTime = Math.Max (virtualTime, first.Item1);
+				return first.Item3;
+			}
+		}
+
+		/// <summary>Runs queued messages until none is left; while busy() says work goes on elsewhere, waits for it.</summary>
+		public void RunUntilIdle (Func<bool> busy = null)
+		{
+			var limit = DateTime.UtcNow.AddSeconds (60);
+			while (true) {
+				var next = Next ();
+				if (next != null) {
+					next ();
+					continue;
+				}
+				if (busy == null || !busy () || DateTime.UtcNow > limit)
+					return;
+				lock (gate) {
+					if (queue.Count == 0)
+						Monitor.Wait (gate, 20);
+				}
+			}
+		}
+	}
+
+	sealed class UiSynchronizationContext : SynchronizationContext
+	{
+		public override void Post (SendOrPostCallback d, object state) { Looper.MainLooper.Enqueue (() => d (state), 0); }
+		public override void Send (SendOrPostCallback d, object state)
+		{
+			if (Looper.IsUiThread) { d (state); return; }
+			using (var done = new ManualResetEventSlim ()) {
+				Looper.MainLooper.Enqueue (() => { d (state); done.Set (); }, 0);
+				done.Wait ();
+			}
+		}
+		public override SynchronizationContext CreateCopy () { return this; }
+	}
+
+	public class Handler : Java.Lang.Object
+	{
+		public Handler () { }
+		public Handler (Looper looper) { }
+		public bool Post (Action action) { Looper.MainLooper.Enqueue (action, 0); return true; }
+		public bool Post (Java.Lang.IRunnable runnable) { return Post (runnable.Run); }
+		public bool PostDelayed (Action action, long delayMillis) { Looper.MainLooper.Enqueue (action, delayMillis); return true; }
+		public bool PostDelayed (Java.Lang.IRunnable runnable, long delayMillis) { return PostDelayed (runnable.Run, delayMillis); }
+	}
+
+	/// <summary>Storage: external storage is $HOME/sdcard.</summary>
+	public static class Environment
+	{
+		public const string DirectoryPictures = "Pictures";
+		public const string DirectoryDownloads = "Download";
+		public const string DirectoryDocuments = "Documents";
+		public const string MediaMounted = "mounted";
+		public static string ExternalStorageState { get { return MediaMounted; } }
+		public static Java.IO.File ExternalStorageDirectory
+		{
+			get {
+				var path = System.IO.Path.Combine (System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal), "sdcard");
+				System.IO.Directory.CreateDirectory (path);
+				return new Java.IO.File (path);
+			}
+		}
+		public static Java.IO.File GetExternalStoragePublicDirectory (string type)
+		{
+			return new Java.IO.File (ExternalStorageDirectory, type);
+		}
+	}
+
+	public static class Build
+	{
+		public static class VERSION { public static BuildVersionCodes SdkInt { get { return BuildVersionCodes.Kitkat; } } }
+	}
+
+	public enum BuildVersionCodes { Honeycomb = 11, IceCreamSandwich = 14, JellyBean = 16, Kitkat = 19, Lollipop = 21 }
+}
