@@ -158,7 +158,7 @@ namespace RensaVan
 		{
 			base.OnPause ();
 			
-			var state = db.State;
+			var state = _db.State;
 			
 		}
 		
@@ -498,7 +498,7 @@ namespace RensaVan
 				
 		public Intent SupportParentActivityIntent()
 		{
-			return new Intent(this, typeof(ProjectsListActivity)).SetFlags(ActivityFlags.ReorderToFront);
+			return new Intent(this, typeof(ProjectsListActivity)).SetFlags(ActivityFlags.ClearTop);
 		}
 		
 		public override bool OnMenuItemSelected (int featureId, IMenuItem item)

@@ -174,9 +174,8 @@ namespace RensaVan
             {
                 myActionBarActivity.db.Close();
                 System.IO.File.Delete(myActionBarActivity.fileName);
-                // ReorderToFront brings an existing projects list forward instead of stacking a
-                // new one on top.
-                var intent = new Intent(thisContext, typeof(ProjectsListActivity)).SetFlags(ActivityFlags.ReorderToFront);
+                // ClearTop brings the existing projects list forward and closes this project above it.
+                var intent = new Intent(thisContext, typeof(ProjectsListActivity)).SetFlags(ActivityFlags.ClearTop);
                 StartActivity(intent);
 
             });
