@@ -195,12 +195,14 @@ namespace RensaVan
 		public void InsertIntoDatabase(SqliteConnection db)
 		{
 			_database = db;
-			SqliteCommand c = new SqliteCommand("INSERT INTO ColorCode (ScreenplayID,Description,RedValue,GreenValue,BlueValue) " + 
-				                                    "VALUES (@ScreenplayID,@Description,@RedValue,@GreenValue,@BlueValue);SELECT last_insert_rowid() FROM ColorCode", _database);
+			SqliteCommand c = new SqliteCommand("INSERT INTO ColorCode (ColorCodeID,ScreenplayID,Description,RedValue,GreenValue,BlueValue,AlphaValue) " + 
+				                                    "VALUES (NULLIF(@ColorCodeID,0),@ScreenplayID,@Description,@RedValue,@GreenValue,@BlueValue,@AlphaValue);SELECT last_insert_rowid() FROM ColorCode", _database);
 			AddParameters(ref c);
+			c.Parameters.Add("@ColorCodeID", DbType.Int32);
+			c.Parameters["@ColorCodeID"].Value = _colorCodeID;
 
-			// The id returned by the database replaces any id set earlier, and the object is then
-			// treated as saved.
+			// An id set earlier is kept; a new code (id 0) gets the next id from the database.
+			// Either way the object then holds the stored id and is treated as saved.
 			_colorCodeID = Convert.ToInt32(c.ExecuteScalar());
 			_dirty = false;
 			c.Dispose();

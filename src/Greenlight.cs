@@ -91,6 +91,7 @@ namespace RensaVan
 		{
 			GreenlightChecklistQuestion question;
 			question = greenlightListAdapter.GetItemAtPosition(e.Position);
+			if (question == null) return; // a section heading: nothing to toggle
 
 			// Any answer other than "Y" becomes "Y". The change is saved first, then
 			// NotifyDataSetChanged redraws the rows so the checkmark follows it.
@@ -234,8 +235,11 @@ namespace RensaVan
 			try
 			{
 				// This uses the same position+1 mapping as GetView, so a tapped row resolves to
-				// the question whose checkmark it shows.
-				return questions[_utilityFunctions.GreenlightQuestionNumberForPosition(position+1)];
+				// the question whose checkmark it shows. A heading maps to 0 like the first
+				// question (position 1) but holds no question, so it gives null.
+				int number = _utilityFunctions.GreenlightQuestionNumberForPosition(position+1);
+				if (number == 0 && position != 1) return null;
+				return questions[number];
 			}
 			catch (Exception e)
 			{

@@ -453,6 +453,9 @@ namespace Android.Views
 				c.Checked = true;
 			var enabled = (string)e.Attribute (android + "enabled");
 			if (enabled == "false") view.Enabled = false;
+			var max = (string)e.Attribute (android + "max");
+			if (max != null && view is Android.Widget.ProgressBar pb)
+				pb.Max = int.Parse (max);
 			var orientation = (string)e.Attribute (android + "orientation");
 			if (orientation != null && view is Android.Widget.LinearLayout ll)
 				ll.Orientation = orientation == "horizontal" ? Android.Widget.Orientation.Horizontal : Android.Widget.Orientation.Vertical;
