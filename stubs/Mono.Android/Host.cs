@@ -50,6 +50,7 @@ namespace Android.App
 
 		public static int ResourceId (string kind, string name)
 		{
+			if (kind == "id" && int.TryParse (name, out int plain)) return plain; // a view id set in code, shown by IdName as its number
 			var f = ResourceClass (kind).GetField (name, BindingFlags.Public | BindingFlags.Static);
 			if (f == null)
 				throw new Android.Content.Res.Resources.NotFoundException ("No Resource." + kind + "." + name + " in the app");
