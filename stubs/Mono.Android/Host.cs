@@ -50,6 +50,8 @@ namespace Android.App
 
 		public static int ResourceId (string kind, string name)
 		{
+			int number;
+			if (kind == "id" && int.TryParse (name, out number)) return number; // an id set in code, shown by its number
 			var f = ResourceClass (kind).GetField (name, BindingFlags.Public | BindingFlags.Static);
 			if (f == null)
 				throw new Android.Content.Res.Resources.NotFoundException ("No Resource." + kind + "." + name + " in the app");

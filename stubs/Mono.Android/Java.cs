@@ -41,7 +41,7 @@ namespace Java.Lang
 	}
 
 	/// <summary>A managed value carried where the Java API hands objects around.</summary>
-	public class Boxed : Object
+	public partial class Boxed : Object
 	{
 		public readonly object Value;
 		public Boxed (object value) { Value = value; }
