@@ -912,7 +912,7 @@ namespace RensaVan
 		private void cmdDelete_Click(object sender, EventArgs e)
 		{
 			var alert = new Android.App.AlertDialog.Builder(thisContext);
-			alert.SetTitle("Remove the link to the set-up?");
+			alert.SetTitle("Delete this pay-off?");
 			alert.SetNegativeButton("No", CancelClicked);
 			alert.SetPositiveButton("Yes", (s, eargs) =>
 			{

@@ -193,8 +193,7 @@ namespace RensaVan
 			//Find the fragment that contains the sceneSetup to be deleted
 			for (int i = 0; i < fragments.Length; i++)
 			{
-				// The match is made on ScenePayoffID, not SceneSetupID.
-				if ((fragments [i] != null) && (fragments [i].SceneSetup.ScenePayoffID == sceneSetup.ScenePayoffID))
+				if ((fragments [i] != null) && (fragments [i].SceneSetup.SceneSetupID == sceneSetup.SceneSetupID))
 				{
 					//Remove the SceneSetup from the database
 					sceneSetup.Delete ();
