@@ -176,6 +176,8 @@ namespace RensaVan
 		protected override void OnRestart ()
 		{
 			base.OnRestart ();
+			// Back from an activity that closed the connection (ItemsListActivity, ObjectAttachmentActivity)
+			if (_db != null && _db.State == System.Data.ConnectionState.Closed) { _db.Open(); }
 		}
 		
 		protected override void OnNewIntent (Intent intent)

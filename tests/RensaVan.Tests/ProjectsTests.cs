@@ -99,5 +99,17 @@ namespace RensaVan.Tests
 			Assert.Null (activity.SupportFragmentManager.FindFragmentByTag ("UPGRADE"));
 			Assert.NotNull (activity.SupportFragmentManager.FindFragmentByTag ("THEBOARD"));
 		}
+
+		[Fact]
+		public void BackFromTheItemsListLeavesTheProjectUsable ()
+		{
+			var phone = OpenNewProject (owned: true);
+			phone.Tab (6);
+			phone.Tap ("cmdAddSetup");
+			phone.Tap ("cmdViewSetup");
+			phone.Back ();
+			phone.Type ("cardSetup", "The gun in the drawer");
+			Assert.Equal ("The gun in the drawer", Scalar ("SELECT SceneSetup FROM SceneSetup"));
+		}
 	}
 }
