@@ -50,6 +50,8 @@ namespace Android.App
 
 		public static int ResourceId (string kind, string name)
 		{
+			// A view whose id the app set in code has no name: the screen shows its number, which names it too.
+			if (kind == "id" && int.TryParse (name, out int number)) return number;
 			var f = ResourceClass (kind).GetField (name, BindingFlags.Public | BindingFlags.Static);
 			if (f == null)
 				throw new Android.Content.Res.Resources.NotFoundException ("No Resource." + kind + "." + name + " in the app");

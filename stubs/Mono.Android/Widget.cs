@@ -610,7 +610,9 @@ namespace Android.Widget
 		{
 			if (Count > 0 && SelectedItemPosition < 0) {
 				var self = this;
-				Post (() => { if (self.SelectedItemPosition < 0 && self.Count > 0) self.SetSelection (0); });
+				// Android reports the first selection at the next layout pass, after the messages already queued,
+				// and never while the spinner is hidden (a Gone parent is not laid out).
+				Post (() => self.Post (() => { if (self.SelectedItemPosition < 0 && self.Count > 0 && self.IsShown) self.SetSelection (0); }));
 			}
 		}
 		public void SetSelection (int position, bool animate) { SetSelection (position); }

@@ -19,7 +19,7 @@ namespace Xamarin.Media
 	{
 		public MediaFile (string path) { Path = path; }
 		public string Path { get; private set; }
-		public Stream GetStream () { return File.OpenRead (Path); }
+		public Stream GetStream () { return new FileStream (Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete); }
 		public void Dispose () { }
 	}
 
@@ -38,7 +38,9 @@ namespace Xamarin.Media
 				var dir = System.IO.Path.Combine (Android.OS.Environment.GetExternalStoragePublicDirectory (Android.OS.Environment.DirectoryPictures).Path, intent.GetStringExtra ("directory") ?? "");
 				System.IO.Directory.CreateDirectory (dir);
 				var path = System.IO.Path.Combine (dir, intent.GetStringExtra ("name") ?? System.IO.Path.GetFileName (chosen));
-				File.Copy (chosen, path, true);
+				// A new shot replaces the file as Android does, even while a stream on the last one is still open.
+				if (File.Exists (path)) File.Delete (path);
+				File.Copy (chosen, path);
 				return new Intent ().PutExtra (PathExtra, path);
 			};
 			// The gallery hands over the picture where it lies.
