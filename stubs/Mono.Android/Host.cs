@@ -51,6 +51,8 @@ namespace Android.App
 		public static int ResourceId (string kind, string name)
 		{
 			var f = ResourceClass (kind).GetField (name, BindingFlags.Public | BindingFlags.Static);
+			// A view id set in code has no name; the screen shows it as its number.
+			if (f == null && kind == "id" && int.TryParse (name, out int number)) return number;
 			if (f == null)
 				throw new Android.Content.Res.Resources.NotFoundException ("No Resource." + kind + "." + name + " in the app");
 			return (int)f.GetRawConstantValue ();

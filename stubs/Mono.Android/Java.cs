@@ -41,10 +41,28 @@ namespace Java.Lang
 	}
 
 	/// <summary>A managed value carried where the Java API hands objects around.</summary>
-	public class Boxed : Object
+	public class Boxed : Object, IConvertible
 	{
 		public readonly object Value;
 		public Boxed (object value) { Value = value; }
+		// As Java.Lang.Integer and its kin are in Xamarin, so that Convert.ToInt32 (view.Tag) reads a boxed number back.
+		TypeCode IConvertible.GetTypeCode () { return Convert.GetTypeCode (Value); }
+		bool IConvertible.ToBoolean (IFormatProvider p) { return Convert.ToBoolean (Value, p); }
+		byte IConvertible.ToByte (IFormatProvider p) { return Convert.ToByte (Value, p); }
+		char IConvertible.ToChar (IFormatProvider p) { return Convert.ToChar (Value, p); }
+		DateTime IConvertible.ToDateTime (IFormatProvider p) { return Convert.ToDateTime (Value, p); }
+		decimal IConvertible.ToDecimal (IFormatProvider p) { return Convert.ToDecimal (Value, p); }
+		double IConvertible.ToDouble (IFormatProvider p) { return Convert.ToDouble (Value, p); }
+		short IConvertible.ToInt16 (IFormatProvider p) { return Convert.ToInt16 (Value, p); }
+		int IConvertible.ToInt32 (IFormatProvider p) { return Convert.ToInt32 (Value, p); }
+		long IConvertible.ToInt64 (IFormatProvider p) { return Convert.ToInt64 (Value, p); }
+		sbyte IConvertible.ToSByte (IFormatProvider p) { return Convert.ToSByte (Value, p); }
+		float IConvertible.ToSingle (IFormatProvider p) { return Convert.ToSingle (Value, p); }
+		string IConvertible.ToString (IFormatProvider p) { return Convert.ToString (Value, p); }
+		object IConvertible.ToType (Type t, IFormatProvider p) { return Convert.ChangeType (Value, t, p); }
+		ushort IConvertible.ToUInt16 (IFormatProvider p) { return Convert.ToUInt16 (Value, p); }
+		uint IConvertible.ToUInt32 (IFormatProvider p) { return Convert.ToUInt32 (Value, p); }
+		ulong IConvertible.ToUInt64 (IFormatProvider p) { return Convert.ToUInt64 (Value, p); }
 		public override string ToString () { return Convert.ToString (Value); }
 		public override bool Equals (object obj) { return obj is Boxed b && Equals (Value, b.Value); }
 		public override int GetHashCode () { return Value == null ? 0 : Value.GetHashCode (); }
