@@ -3333,7 +3333,7 @@ namespace RensaVan
 					var nullDate = Convert.ToDateTime ("1/1/0001 12:00:00 am");
 					sceneCard.EndDateTime = nullDate;
 					sceneCard.Save ();
-					tfEndDate.Text = "";
+					tfEndTime.Text = "";
 				} else {
 					tfEndDate.Text = sceneCard.EndDateTime.ToShortDateString ();
 					tfEndTime.Text = sceneCard.EndDateTime.ToShortTimeString ();

@@ -563,9 +563,7 @@ namespace RensaVan
 					// Every card in the beat gets the same left offset, one spacing step past the
 					// beat's left edge; only PageNumber changes with j.
 					sceneCard.PositionLeft = Convert.ToInt16 (_utilityFunctions.LeftForBoardBeatSection (theSceneCard.CurrentBeatSection) + screenDistanceBetweenCards);
-					// If PositionLeft and the board width are both integer types, this is integer
-					// division and gives 0 for any card inside the board.
-					sceneCard.PercentageHorizontal = sceneCard.PositionLeft / _utilityFunctions.BoardWidthForBoardBeatSection (theSceneCard.CurrentBeatSection);
+					sceneCard.PercentageHorizontal = (float)sceneCard.PositionLeft / _utilityFunctions.BoardWidthForBoardBeatSection (theSceneCard.CurrentBeatSection);
 					sceneCard.PositionTop = _utilityFunctions.TopForBoardBeatSection (theSceneCard.CurrentBeatSection);
 					sceneCard.PercentageVertical = (float)sceneCard.PositionTop / (float)screenplay.BoardHeight;
 					sceneCard.Save ();

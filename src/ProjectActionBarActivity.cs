@@ -290,11 +290,11 @@ namespace RensaVan
 				}
 				else if (section.Equals("SceneCardObject"))
 				{
-					boardViewPager.RefreshSceneCardObject(itemID);
+					(ActionBar.SelectedNavigationIndex == 3 ? litterBoxViewPager : boardViewPager).RefreshSceneCardObject(itemID);
 				}
 				else if (section.Equals("SceneCardCharacter"))
 				{
-					boardViewPager.RefreshSceneCardCharacter(itemID);
+					(ActionBar.SelectedNavigationIndex == 3 ? litterBoxViewPager : boardViewPager).RefreshSceneCardCharacter(itemID);
 				}
 
 			}
