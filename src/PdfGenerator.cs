@@ -674,7 +674,7 @@ namespace RensaVan
 					}
 					screenplay.SceneCards.Clear();
 					// Litter Box
-					screenplay.LoadSceneCards(1);
+					screenplay.LoadSceneCards(2);
 					if (screenplay.SceneCards.Count > 0)
 					{
 						document.Add(new Paragraph("Litter Box", fontSectionTitle));
