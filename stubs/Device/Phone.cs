@@ -146,7 +146,7 @@ namespace Device
 
 		void Act (Action action)
 		{
-			action ();
+			Looper.MainLooper.Run (action);
 			Idle ();
 		}
 		void Act (Func<bool> action) { Act (() => { action (); }); }

@@ -252,8 +252,11 @@ namespace Android.App
 			if (!IsShowing) return;
 			IsShowing = false;
 			Host.Windows.Remove (this);
-			DismissEvent?.Invoke (this, EventArgs.Empty);
-			dismissListener?.OnDismiss (this);
+			// As on Android, the dismiss listeners run from a message posted to the UI thread, after the caller's code.
+			Looper.MainLooper.Enqueue (() => {
+				DismissEvent?.Invoke (this, EventArgs.Empty);
+				dismissListener?.OnDismiss (this);
+			}, 0);
 		}
 		public void Hide () { Dismiss (); }
 		public virtual void Cancel ()

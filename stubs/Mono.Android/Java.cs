@@ -40,14 +40,33 @@ namespace Java.Lang
 		public static Object FromObject (object value) { return value as Object ?? new Boxed (value); }
 	}
 
-	/// <summary>A managed value carried where the Java API hands objects around.</summary>
-	public class Boxed : Object
+	/// <summary>A managed value carried where the Java API hands objects around. Like Xamarin's Java.Lang.Integer
+	/// and its kin it is IConvertible, so Convert.ToInt16 (view.Tag) gives the number back.</summary>
+	public class Boxed : Object, IConvertible
 	{
 		public readonly object Value;
 		public Boxed (object value) { Value = value; }
 		public override string ToString () { return Convert.ToString (Value); }
 		public override bool Equals (object obj) { return obj is Boxed b && Equals (Value, b.Value); }
 		public override int GetHashCode () { return Value == null ? 0 : Value.GetHashCode (); }
+		IConvertible V { get { return (IConvertible)Value; } }
+		public TypeCode GetTypeCode () { return V.GetTypeCode (); }
+		public bool ToBoolean (IFormatProvider p) { return V.ToBoolean (p); }
+		public char ToChar (IFormatProvider p) { return V.ToChar (p); }
+		public sbyte ToSByte (IFormatProvider p) { return V.ToSByte (p); }
+		public byte ToByte (IFormatProvider p) { return V.ToByte (p); }
+		public short ToInt16 (IFormatProvider p) { return V.ToInt16 (p); }
+		public ushort ToUInt16 (IFormatProvider p) { return V.ToUInt16 (p); }
+		public int ToInt32 (IFormatProvider p) { return V.ToInt32 (p); }
+		public uint ToUInt32 (IFormatProvider p) { return V.ToUInt32 (p); }
+		public long ToInt64 (IFormatProvider p) { return V.ToInt64 (p); }
+		public ulong ToUInt64 (IFormatProvider p) { return V.ToUInt64 (p); }
+		public float ToSingle (IFormatProvider p) { return V.ToSingle (p); }
+		public double ToDouble (IFormatProvider p) { return V.ToDouble (p); }
+		public decimal ToDecimal (IFormatProvider p) { return V.ToDecimal (p); }
+		public DateTime ToDateTime (IFormatProvider p) { return V.ToDateTime (p); }
+		public string ToString (IFormatProvider p) { return V.ToString (p); }
+		public object ToType (Type type, IFormatProvider p) { return V.ToType (type, p); }
 	}
 
 	public interface ICharSequence : IEnumerable<char> { int Length (); }

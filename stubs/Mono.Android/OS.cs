@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Android.OS
 {
@@ -74,6 +75,16 @@ namespace Android.OS
 			}
 		}
 
+		readonly PoolScheduler pool = new PoolScheduler ();
+
+		/// <summary>Runs a message or a phone command on the UI thread, under the counting scheduler; its exception comes out as it was thrown.</summary>
+		public void Run (Action action)
+		{
+			var task = new Task (action);
+			task.RunSynchronously (pool);
+			if (task.IsFaulted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture (task.Exception.InnerException).Throw ();
+		}
+
 		/// <summary>Runs queued messages until none is left; while busy() says work goes on elsewhere, waits for it.</summary>
 		public void RunUntilIdle (Func<bool> busy = null)
 		{
@@ -81,10 +92,10 @@ namespace Android.OS
 			while (true) {
 				var next = Next ();
 				if (next != null) {
-					next ();
+					Run (next);
 					continue;
 				}
-				if (busy == null || !busy () || DateTime.UtcNow > limit)
+				if ((busy == null || !busy ()) && !pool.Busy || DateTime.UtcNow > limit)
 					return;
 				lock (gate) {
 					if (queue.Count == 0)
@@ -92,6 +103,23 @@ namespace Android.OS
 				}
 			}
 		}
+	}
+
+	/// <summary>UI code runs under this scheduler, so that work the app continues from it on the thread pool
+	/// (ContinueWith with no scheduler) runs on a pool thread, as on Android, and is counted: RunUntilIdle waits for it.</summary>
+	sealed class PoolScheduler : TaskScheduler
+	{
+		int pending;
+		public bool Busy { get { return Volatile.Read (ref pending) > 0; } }
+		protected override void QueueTask (Task task)
+		{
+			Interlocked.Increment (ref pending);
+			ThreadPool.UnsafeQueueUserWorkItem (_ => {
+				try { TryExecuteTask (task); } finally { Interlocked.Decrement (ref pending); }
+			}, null);
+		}
+		protected override bool TryExecuteTaskInline (Task task, bool queued) { return !queued && Looper.IsUiThread && TryExecuteTask (task); }
+		protected override IEnumerable<Task> GetScheduledTasks () { return null; }
 	}
 
 	sealed class UiSynchronizationContext : SynchronizationContext
