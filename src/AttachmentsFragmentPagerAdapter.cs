@@ -80,11 +80,11 @@ namespace RensaVan
 			tempAttachments.Sort(comparer);
 
 			bool needsReset = false;
-			// Walks the freshly read list and indexes the current list by the same position, so
-			// the current list must have at least as many entries as the new one.
+			// Walks the freshly read list and compares the current list at the same position; a
+			// position past the end of the current list (an item was added) also needs a reset.
 			for(var x=0;x<tempAttachments.Count;x++)
 			{
-				if(tempAttachments[x].AttachedObjectID != attachments[x].AttachedObjectID)
+				if(x >= attachments.Count || tempAttachments[x].AttachedObjectID != attachments[x].AttachedObjectID)
 				{
 					needsReset = true;
                     // Hides the keyboard through the first live fragment only, before the pages it

@@ -944,7 +944,7 @@ namespace RensaVan
 				Android.Content.PM.ApplicationInfo applicationInfo = new Android.Content.PM.ApplicationInfo();
 
 				int currentTab = this.ActionBar.SelectedNavigationIndex;
-				if (this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
+				if (OwnsComplete && this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
 				{
 					attachmentsViewPager.ResetAttachments();
 					
@@ -1095,7 +1095,7 @@ namespace RensaVan
 			}
 			
 			int currentTab = this.ActionBar.SelectedNavigationIndex;
-			if (this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
+			if (OwnsComplete && this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
 			{
 				attachmentsViewPager.ResetAttachments();
 				
