@@ -946,7 +946,7 @@ namespace RensaVan
 				Android.Content.PM.ApplicationInfo applicationInfo = new Android.Content.PM.ApplicationInfo();
 
 				int currentTab = this.ActionBar.SelectedNavigationIndex;
-				if (this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
+				if (OwnsComplete && this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
 				{
 					attachmentsViewPager.ResetAttachments();
 					
@@ -1097,7 +1097,7 @@ namespace RensaVan
 			}
 			
 			int currentTab = this.ActionBar.SelectedNavigationIndex;
-			if (this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
+			if (OwnsComplete && this.ActionBar.GetTabAt(currentTab).Text.Equals("Attachments"))
 			{
 				attachmentsViewPager.ResetAttachments();
 				
