@@ -27,6 +27,7 @@ namespace Android.App
 		internal Result ResultCode = Result.Canceled;
 		internal Intent ResultData;
 		internal bool Resumed;
+		internal bool Creating;
 
 		public Intent Intent { get; set; }
 		public bool IsFinishing { get; private set; }
@@ -104,7 +105,7 @@ namespace Android.App
 		public virtual void Finish ()
 		{
 			IsFinishing = true;
-			if (Host.Activities.Contains (this) && content != null || Host.Activities.Contains (this) && Resumed)
+			if (!Creating)
 				Host.Finish (this);
 		}
 

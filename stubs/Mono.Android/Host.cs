@@ -138,7 +138,9 @@ namespace Android.App
 			activity.RequestCode = requestCode;
 			Current?.PerformPause ();
 			Activities.Add (activity);
+			activity.Creating = true;
 			activity.PerformCreate ();
+			activity.Creating = false;
 			if (!activity.IsFinishing)
 				activity.PerformResume (false);
 			else
