@@ -11,17 +11,6 @@ namespace RensaVan.Tests
 	/// <summary>H: attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
 	public class AttachmentsTests : PhoneTest
 	{
-		/// <summary>A small real picture, as the camera, the gallery or another app hands it over.</summary>
-		static string Picture (string name, ImageFormat format)
-		{
-			var path = Path.Combine (Home, name);
-			using (var bmp = new Bitmap (40, 30)) {
-				using (var g = Graphics.FromImage (bmp)) g.Clear (System.Drawing.Color.Red);
-				bmp.Save (path, format);
-			}
-			return path;
-		}
-
 		static string Pdf ()
 		{
 			var path = Path.Combine (Home, "notes.pdf");

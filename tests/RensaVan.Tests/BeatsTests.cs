@@ -9,7 +9,6 @@ namespace RensaVan.Tests
 	/// <summary>C: the beat sheet (tab 1); D: the advice pages.</summary>
 	public class BeatsTests : PhoneTest
 	{
-		const string Pager = "214322";
 
 		static Phone BeatSheet (bool owned = false)
 		{
@@ -66,13 +65,7 @@ namespace RensaVan.Tests
 		[Fact]
 		public void EditingABeatCopiesItsTextToTheBoardCardForThatBeat ()
 		{
-			var phone = BeatSheet (owned: true);
-			for (int i = 0; i < 15; i++) {
-				phone.Page (Pager, i);
-				phone.Type ("tfBeat", "Beat text " + (i + 1));
-			}
-			phone.Tab (2);
-			phone.Tap ("cmdOptionalProceed");
+			var phone = OpenBoard ();
 			phone.Tab (1);
 			phone.Page (Pager, 4);
 			phone.Type ("tfBeat", "The clerk trains.");

@@ -13,31 +13,6 @@ namespace RensaVan.Tests
 	/// <summary>E: the board and the litter box (tabs 2 and 3, behind the purchase).</summary>
 	public class BoardTests : PhoneTest
 	{
-		const string Pager = "214322";	// the pager's id, set in code
-
-		/// <summary>A project with title, logline, genre and all 15 beats, as the board needs, on the Board tab.</summary>
-		static Phone OpenReadyBoard ()
-		{
-			var phone = OpenNewProject (owned: true);
-			phone.Type ("tfLogline", "A man must fight.");
-			phone.Select ("cmbGenre", 1);
-			phone.Tab (1);
-			for (int i = 0; i < 15; i++) {
-				phone.Page (Pager, i);
-				phone.Type ("tfBeat", "Beat text " + (i + 1));
-			}
-			phone.Tab (2);
-			return phone;
-		}
-
-		/// <summary>The board seeded from the beats alone: 15 cards, SceneCardID 1 to 15 in beat order.</summary>
-		static Phone OpenBoard ()
-		{
-			var phone = OpenReadyBoard ();
-			phone.Tap ("cmdOptionalProceed");
-			return phone;
-		}
-
 		static ViewPager Cards (Phone phone) { return phone.Find<ViewPager> (Pager); }
 
 		static void InProject (Action<SqliteConnection> action)
@@ -222,8 +197,7 @@ namespace RensaVan.Tests
 		public void APhotoFromTheCameraOrGalleryIsAttachedToTheCardAndItsLinkDescribed ()
 		{
 			var phone = OpenBoard ();
-			var jpeg = Path.Combine (Home, "shot.jpg");
-			using (var bmp = new System.Drawing.Bitmap (40, 30)) bmp.Save (jpeg, System.Drawing.Imaging.ImageFormat.Jpeg);
+			var jpeg = Picture ("shot.jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
 			phone.Tap ("cmdAddAttachment");
 			phone.Tap ("cmdTakePhoto");	// nothing chosen: the pick is cancelled
 			Assert.Equal (0L, Scalar ("SELECT COUNT(*) FROM SceneCardObject"));

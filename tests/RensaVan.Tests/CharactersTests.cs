@@ -9,8 +9,6 @@ namespace RensaVan.Tests
 	/// <summary>F: characters (tab 4) and locations (tab 5), behind the purchase gate.</summary>
 	public class CharactersTests : PhoneTest
 	{
-		const string Pager = "214322"; // both pagers get this id in code
-
 		static Phone OpenTab (int tab)
 		{
 			var phone = OpenNewProject (owned: true);
@@ -27,12 +25,7 @@ namespace RensaVan.Tests
 		/// <summary>A small real JPEG for the camera or the gallery to hand over next.</summary>
 		static void NextPhoto (Phone phone)
 		{
-			var file = Path.Combine (Home, "shot.jpg");
-			using (var bmp = new System.Drawing.Bitmap (64, 48)) {
-				using (var g = System.Drawing.Graphics.FromImage (bmp)) g.Clear (System.Drawing.Color.SteelBlue);
-				bmp.Save (file, System.Drawing.Imaging.ImageFormat.Jpeg);
-			}
-			phone.Photo (file);
+			phone.Photo (Picture ("shot.jpg", System.Drawing.Imaging.ImageFormat.Jpeg, 64, 48));
 		}
 
 		static string Row (Phone phone, string list, int row, string id)

@@ -52,29 +52,15 @@ namespace RensaVan.Tests
 		[Fact]
 		public void OwnedReportAddsCardsLitterBoxCharactersAttachmentsAndChecklist ()
 		{
-			var phone = OpenNewProject (owned: true);
-			phone.Type ("tfLogline", "A porter must stop a heist before dawn.");
-			phone.Select ("cmbGenre", 2);
+			var phone = OpenBoard ();
 			var db = ((ProjectActionBarActivity)phone.Activity).db;
 			var screenplay = new Screenplay ();
 			screenplay.InitWithDatabase (db);
-			for (int n = 1; n <= 15; n++) {
-				var beat = screenplay.BeatForBeatNumber (n);
-				beat.Description = "Beat text " + n;
-				beat.Save ();
-			}
 			new Character { ScreenplayID = screenplay.ScreenplayID, CharacterName = "SAM", Description = "The night porter" }.InsertIntoDatabase (db);
-			phone.Tab (2);
-			phone.Tap ("cmdOptionalProceed");
 			phone.Type ("tfSceneHeading", "INT. DINING CAR - NIGHT");
 			phone.Tap ("cmdDelete");
 			phone.PressDialog ("Move to Litter Box");
-			var png = Path.Combine (Home, "ticket.png");
-			using (var bmp = new Bitmap (40, 20, PixelFormat.Format24bppRgb)) {
-				using (var g = Graphics.FromImage (bmp)) g.Clear (Color.Orange);
-				bmp.Save (png, ImageFormat.Png);
-			}
-			phone.Send (png, "image/png");
+			phone.Send (Picture ("ticket.png", ImageFormat.Png, 40, 20), "image/png");
 			phone.Tab (10);
 			phone.Item ("lvChecklist", 1);
 			phone.Tab (0);

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using Device;
 using Mono.Data.Sqlite;
@@ -12,6 +14,8 @@ namespace RensaVan.Tests
 	/// <summary>Starts the phone on an emptied Personal folder of the tests' own.</summary>
 	public abstract class PhoneTest
 	{
+		protected const string Pager = "214322";	// the id that the tabs' pagers get in code
+
 		protected static string Home { get { return Environment.GetFolderPath (Environment.SpecialFolder.Personal); } }
 
 		protected static Phone StartPhone (bool owned = false)
@@ -33,6 +37,40 @@ namespace RensaVan.Tests
 			phone.Tap ("SaveButton");
 			phone.Item ("lstProjects", 0);
 			return phone;
+		}
+
+		/// <summary>An owned project with logline, genre and the 15 beats ("Beat text N"), as the board needs, on the Board tab.</summary>
+		protected static Phone OpenReadyBoard ()
+		{
+			var phone = OpenNewProject (owned: true);
+			phone.Type ("tfLogline", "A man must fight.");
+			phone.Select ("cmbGenre", 2);
+			phone.Tab (1);
+			for (int i = 0; i < 15; i++) {
+				phone.Page (Pager, i);
+				phone.Type ("tfBeat", "Beat text " + (i + 1));
+			}
+			phone.Tab (2);
+			return phone;
+		}
+
+		/// <summary>The board seeded from the beats alone: 15 cards, SceneCardID 1 to 15 in beat order.</summary>
+		protected static Phone OpenBoard ()
+		{
+			var phone = OpenReadyBoard ();
+			phone.Tap ("cmdOptionalProceed");
+			return phone;
+		}
+
+		/// <summary>A small real picture, as the camera, the gallery or another app hands it over.</summary>
+		protected static string Picture (string name, ImageFormat format, int width = 40, int height = 30)
+		{
+			var path = Path.Combine (Home, name);
+			using (var bmp = new Bitmap (width, height, PixelFormat.Format24bppRgb)) {
+				using (var g = Graphics.FromImage (bmp)) g.Clear (System.Drawing.Color.Red);
+				bmp.Save (path, format);
+			}
+			return path;
 		}
 
 		protected static string ProjectFile (string name = "My Script") { return Path.Combine (Home, name + ".stcsf"); }

@@ -8,25 +8,7 @@ namespace RensaVan.Tests
 	/// <summary>G: set-ups and pay-offs (tabs 6 and 7), behind the gate.</summary>
 	public class SetupsTests : PhoneTest
 	{
-		const string Pager = "214322"; // the pager that the set-ups and pay-offs adapters make, id set in code
-
 		static string Rows (string sql) { return (string)Scalar ("SELECT group_concat(x, '|') FROM (" + sql + ")"); }
-
-		/// <summary>Fills in title, logline, genre and the 15 beats, then seeds the board (tab 2) with its cards.</summary>
-		static Phone OpenProjectWithBoard ()
-		{
-			var phone = OpenNewProject (owned: true);
-			phone.Type ("tfLogline", "A cat learns to fly.");
-			phone.Select ("cmbGenre", 2);
-			phone.Tab (1);
-			for (int i = 0; i < 15; i++) {
-				phone.Page (Pager, i);
-				phone.Type ("tfBeat", "Beat " + (i + 1));
-			}
-			phone.Tab (2);
-			phone.Tap ("cmdOptionalProceed");
-			return phone;
-		}
 
 		[Fact]
 		public void SetupsAreAddedEditedPagedListedAdvisedAndDeleted ()
@@ -103,7 +85,7 @@ namespace RensaVan.Tests
 		[Fact]
 		public void SetupAndPayoffAreLinkedToEachOtherAndToScenesThenUnlinked ()
 		{
-			var phone = OpenProjectWithBoard ();
+			var phone = OpenBoard ();
 			phone.Tab (6);
 			phone.Tap ("cmdAddSetup");
 			phone.Type ("cardSetup", "The gun");
@@ -111,7 +93,7 @@ namespace RensaVan.Tests
 			phone.Item ("lstSelectSceneCard", 0); // a heading row links nothing
 			Assert.True (phone.Shows ("lstSelectSceneCard"));
 			phone.Item ("lstSelectSceneCard", 5);
-			Assert.Equal ("Theme Stated\nBeat 2", phone.Text ("tfSetupSceneDescription"));
+			Assert.Equal ("Theme Stated\nBeat text 2", phone.Text ("tfSetupSceneDescription"));
 
 			phone.Tab (7);
 			phone.Tap ("cmdAdd");
@@ -121,16 +103,16 @@ namespace RensaVan.Tests
 			Assert.Equal ("The gun", phone.Text ("tfSetup"));
 			phone.Tap ("cmdLinkMainToScene");
 			phone.Item ("lstSelectSceneCards", 35);
-			Assert.Equal ("Final Image\nBeat 15", phone.Text ("tfPayoffSceneDescription"));
+			Assert.Equal ("Final Image\nBeat text 15", phone.Text ("tfPayoffSceneDescription"));
 			Assert.Equal ("2|1", Rows ("SELECT SceneCardID || '|' || ScenePayoffID AS x FROM SceneSetup"));
 			Assert.Equal (15L, Scalar ("SELECT SceneCardID FROM ScenePayoff"));
 
 			phone.Tab (6);
 			Assert.Equal ("She fires it", phone.Text ("cardPayoff"));
-			Assert.Equal ("Final Image\nBeat 15", phone.Text ("tfPayoffSceneDescription"));
+			Assert.Equal ("Final Image\nBeat text 15", phone.Text ("tfPayoffSceneDescription"));
 			phone.Tap ("cmdGotoPayoffScene");
 			Assert.Equal (2, phone.Activity.ActionBar.SelectedNavigationIndex);
-			Assert.Equal ("Final Image\nBeat 15", phone.Text ("tfDescription"));
+			Assert.Equal ("Final Image\nBeat text 15", phone.Text ("tfDescription"));
 
 			phone.Tab (6);
 			phone.Tap ("cmdDeletePayoffScene");
