@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Android.Content;
 using Android.OS;
 using Android.Views;
@@ -12,7 +11,6 @@ namespace Android.App
 {
 	public class Application : ContextWrapper
 	{
-		public Application () { }
 		public Application (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
 		public virtual void OnCreate () { }
 	}
@@ -24,21 +22,15 @@ namespace Android.App
 		internal Activity Caller;
 		internal Android.Support.V4.App.Fragment CallerFragment;
 		internal int RequestCode = -1;
-		internal Result ResultCode = Result.Canceled;
-		internal Intent ResultData;
 		internal bool Resumed;
 		internal bool Creating;
 
 		public Intent Intent { get; set; }
 		public bool IsFinishing { get; private set; }
-		public bool IsDestroyed { get; private set; }
 		public string Title { get; set; }
-		public Window Window { get; } = new Window ();
 		public LayoutInflater LayoutInflater { get { return new LayoutInflater (this); } }
 		public virtual ActionBar ActionBar { get { return actionBar ?? (actionBar = new ActionBar (this)); } }
 		public View ContentView { get { return content; } }
-		public Application Application { get { return Host.Application; } }
-		public override Context ApplicationContext { get { return (Context)Host.Application ?? this; } }
 		public virtual Android.Support.V4.App.FragmentManager SupportFragmentManager { get { return null; } }
 
 		public void SetContentView (int layoutResId) { SetContentView (LayoutInflater.Inflate (layoutResId, null)); }
@@ -46,15 +38,12 @@ namespace Android.App
 		{
 			var old = content;
 			content = view;
-			view.OwnerActivity = this;
 			old?.DispatchDetached ();
 			view.DispatchAttached ();
 		}
 
 		public View FindViewById (int id) { return content?.FindViewById (id); }
 		public T FindViewById<T> (int id) where T : View { return (T)content?.FindViewById (id); }
-
-		public bool RequestWindowFeature (WindowFeatures feature) { return true; }
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
 		protected virtual void OnStart () { }
@@ -67,13 +56,10 @@ namespace Android.App
 		protected virtual void OnNewIntent (Intent intent) { }
 		protected virtual void OnSaveInstanceState (Bundle outState) { }
 		protected virtual void OnActivityResult (int requestCode, Result resultCode, Intent data) { }
-		public virtual void OnConfigurationChanged (Android.Content.Res.Configuration newConfig) { }
-		public virtual bool OnCreateOptionsMenu (IMenu menu) { return true; }
 		public virtual bool OnOptionsItemSelected (IMenuItem item) { return false; }
 		public virtual bool OnMenuItemSelected (int featureId, IMenuItem item) { return OnOptionsItemSelected (item); }
 		public virtual bool OnTouchEvent (MotionEvent e) { return false; }
 		public virtual void OnBackPressed () { Finish (); }
-		public virtual void OnAttachedToWindow () { }
 
 		internal virtual void PerformCreate () { OnCreate (null); }
 		internal virtual void PerformResume (bool restart)
@@ -95,7 +81,6 @@ namespace Android.App
 		internal virtual void PerformDestroy ()
 		{
 			PerformPause ();
-			IsDestroyed = true;
 			OnDestroy ();
 			content?.DispatchDetached ();
 		}
@@ -109,29 +94,16 @@ namespace Android.App
 				Host.Finish (this);
 		}
 
-		public void SetResult (Result resultCode) { ResultCode = resultCode; }
-		public void SetResult (Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
-
 		public override void StartActivity (Intent intent) { Host.StartActivity (this, intent, -1, null); }
-		public virtual void StartActivityForResult (Intent intent, int requestCode) { Host.StartActivity (this, intent, requestCode, null); }
-		public void StartActivityForResult (Type type, int requestCode) { StartActivityForResult (new Intent (this, type), requestCode); }
 
 		public void RunOnUiThread (Action action)
 		{
 			if (Looper.IsUiThread) action ();
 			else Looper.MainLooper.Enqueue (action, 0);
 		}
-
-		public Intent ParentActivityIntent
-		{
-			get {
-				var parent = GetType ().GetCustomAttribute<ActivityAttribute> ()?.ParentActivity;
-				return parent == null ? null : new Intent (this, parent);
-			}
-		}
 	}
 
-	public enum ActionBarNavigationMode { Standard = 0, List = 1, Tabs = 2 }
+	public enum ActionBarNavigationMode { Tabs = 2 }
 
 	/// <summary>The action bar: title, home (up) and tabs; the first tab added is selected, as Android does.</summary>
 	public class ActionBar : Java.Lang.Object
@@ -144,18 +116,10 @@ namespace Android.App
 
 		public ActionBarNavigationMode NavigationMode { get; set; }
 		public string Title { get; set; }
-		public string Subtitle { get; set; }
 		public int TabCount { get { return tabs.Count; } }
 		public Tab SelectedTab { get { return selected; } }
 		public int SelectedNavigationIndex { get { return selected == null ? -1 : selected.Position; } }
 		public IReadOnlyList<Tab> Tabs { get { return tabs; } }
-
-		public void SetDisplayHomeAsUpEnabled (bool enabled) { }
-		public void SetHomeButtonEnabled (bool enabled) { }
-		public void SetDisplayShowTitleEnabled (bool enabled) { }
-		public void SetDisplayShowHomeEnabled (bool enabled) { }
-		public void Hide () { }
-		public void Show () { }
 
 		public Tab NewTab () { return new Tab (this); }
 		public Tab GetTabAt (int index) { return tabs [index]; }
@@ -172,14 +136,9 @@ namespace Android.App
 
 		public void SelectTab (Tab tab)
 		{
-			var ft = new FragmentTransaction ();
-			if (selected == tab) {
-				tab.RaiseReselected (ft);
-				return;
-			}
-			selected?.RaiseUnselected (ft);
+			if (selected == tab) return;
 			selected = tab;
-			tab.RaiseSelected (ft);
+			tab.RaiseSelected ();
 		}
 
 		public class Tab : Java.Lang.Object
@@ -188,49 +147,28 @@ namespace Android.App
 			internal Tab (ActionBar bar) { this.bar = bar; }
 			public int Position { get; internal set; }
 			public string Text { get; private set; }
-			public object Tag { get; set; }
 			public event EventHandler<TabEventArgs> TabSelected;
-			public event EventHandler<TabEventArgs> TabUnselected;
-			public event EventHandler<TabEventArgs> TabReselected;
 			public Tab SetText (int resId) { Text = bar.activity.Resources.GetString (resId); return this; }
-			public Tab SetText (string text) { Text = text; return this; }
 			public Tab SetIcon (int resId) { bar.activity.Resources.GetDrawable (resId); return this; }
-			public void Select () { bar.SelectTab (this); }
-			internal void RaiseSelected (FragmentTransaction ft) { TabSelected?.Invoke (this, new TabEventArgs (ft)); }
-			internal void RaiseUnselected (FragmentTransaction ft) { TabUnselected?.Invoke (this, new TabEventArgs (ft)); }
-			internal void RaiseReselected (FragmentTransaction ft) { TabReselected?.Invoke (this, new TabEventArgs (ft)); }
+			internal void RaiseSelected () { TabSelected?.Invoke (this, new TabEventArgs ()); }
 		}
 
-		public class TabEventArgs : EventArgs
-		{
-			public TabEventArgs (FragmentTransaction ft) { FragmentTransaction = ft; }
-			public FragmentTransaction FragmentTransaction { get; private set; }
-		}
+		public class TabEventArgs : EventArgs { }
 	}
-
-	/// <summary>The platform transaction that the tab events carry; the app uses the Support one.</summary>
-	public class FragmentTransaction : Java.Lang.Object { }
 
 	public class Dialog : Java.Lang.Object, IDialogInterface
 	{
-		protected readonly Context context;
 		View content;
 		IDialogInterfaceOnDismissListener dismissListener;
-		public Dialog (Context context) { this.context = context; }
-		public Dialog (Context context, int theme) : this (context) { }
-		public Context Context { get { return context; } }
+		public Dialog (Context context) { }
 		public bool IsShowing { get; private set; }
 		public string Title { get; protected set; }
 		public virtual View ContentView { get { return content; } }
 		public Window Window { get; } = new Window ();
-		public event EventHandler DismissEvent;
-		public event EventHandler CancelEvent;
 		public bool Cancelable { get; private set; } = true;
 
 		public bool RequestWindowFeature (int feature) { return true; }
 		public void SetTitle (string title) { Title = title; }
-		public void SetTitle (int resId) { Title = context.Resources.GetString (resId); }
-		public void SetContentView (int layoutResId) { SetContentView (new LayoutInflater (context).Inflate (layoutResId, null)); }
 		public void SetContentView (View view) { content = view; }
 		public View FindViewById (int id) { return ContentView?.FindViewById (id); }
 		public T FindViewById<T> (int id) where T : View { return (T)FindViewById (id); }
@@ -254,16 +192,12 @@ namespace Android.App
 			IsShowing = false;
 			Host.Windows.Remove (this);
 			// As on Android, the dismiss listeners run from a message posted to the UI thread, after the caller's code.
-			Looper.MainLooper.Enqueue (() => {
-				DismissEvent?.Invoke (this, EventArgs.Empty);
-				dismissListener?.OnDismiss (this);
-			}, 0);
+			Looper.MainLooper.Enqueue (() => dismissListener?.OnDismiss (this), 0);
 		}
 		public void Hide () { Dismiss (); }
 		public virtual void Cancel ()
 		{
 			if (!Cancelable) return;
-			CancelEvent?.Invoke (this, EventArgs.Empty);
 			Dismiss ();
 		}
 		/// <summary>The buttons that the phone can press, by their text.</summary>
@@ -286,15 +220,12 @@ namespace Android.App
 		internal string[] items;
 		internal EventHandler<DialogClickEventArgs> itemHandler;
 		internal readonly List<Tuple<string, int, EventHandler<DialogClickEventArgs>>> buttons = new List<Tuple<string, int, EventHandler<DialogClickEventArgs>>> ();
-		internal View view;
 
 		protected AlertDialog (Context context) : base (context) { }
-		public override View ContentView { get { return view ?? base.ContentView; } }
 		public override string Message { get { return message; } }
 		public override IList<string> Items { get { return items ?? new string[0]; } }
 		public override IEnumerable<string> Buttons { get { return buttons.Select (b => b.Item1); } }
 		public void SetMessage (string text) { message = text; }
-		public void SetView (View v) { view = v; }
 		public void SetButton (int which, string text, EventHandler<DialogClickEventArgs> handler) { buttons.Add (Tuple.Create (text, which, handler)); }
 
 		public override void Press (string button)
@@ -316,21 +247,12 @@ namespace Android.App
 		{
 			readonly AlertDialog dialog;
 			public Builder (Context context) { dialog = new AlertDialog (context); }
-			public Builder (Context context, int theme) : this (context) { }
 			public Builder SetTitle (string title) { dialog.SetTitle (title); return this; }
-			public Builder SetTitle (int resId) { dialog.SetTitle (resId); return this; }
-			public Builder SetMessage (string message) { dialog.message = message; return this; }
-			public Builder SetMessage (int resId) { dialog.message = dialog.context.Resources.GetString (resId); return this; }
-			public Builder SetIcon (int resId) { return this; }
-			public Builder SetView (View view) { dialog.view = view; return this; }
 			public Builder SetCancelable (bool cancelable) { dialog.SetCancelable (cancelable); return this; }
 			public Builder SetItems (string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.items = items; dialog.itemHandler = handler; return this; }
-			public Builder SetItems (int resId, EventHandler<DialogClickEventArgs> handler) { return SetItems (dialog.context.Resources.GetStringArray (resId), handler); }
 			public Builder SetPositiveButton (string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton (DialogInterface.ButtonPositive, text, handler); return this; }
 			public Builder SetNegativeButton (string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton (DialogInterface.ButtonNegative, text, handler); return this; }
 			public Builder SetNeutralButton (string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton (DialogInterface.ButtonNeutral, text, handler); return this; }
-			public Builder SetOnDismissListener (IDialogInterfaceOnDismissListener listener) { dialog.SetOnDismissListener (listener); return this; }
-			public AlertDialog Create () { return dialog; }
 			public AlertDialog Show () { dialog.Show (); return dialog; }
 		}
 	}
@@ -346,7 +268,6 @@ namespace Android.App
 			d.Show ();
 			return d;
 		}
-		public static ProgressDialog Show (Context context, string title, string message, bool indeterminate) { return Show (context, title, message); }
 		public override void Dismiss ()
 		{
 			if (!Looper.IsUiThread) { Looper.MainLooper.Enqueue (Dismiss, 0); return; }

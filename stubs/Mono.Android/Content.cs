@@ -9,24 +9,19 @@ using Android.OS;
 
 namespace Android.Content
 {
-	public enum FileCreationMode { Private = 0, Append = 32768, WorldReadable = 1, WorldWriteable = 2 }
+	public enum FileCreationMode { Private = 0, Append = 32768 }
 
 	[Flags]
-	public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, ReorderToFront = 0x00020000, SingleTop = 0x20000000, GrantReadUriPermission = 1, NoHistory = 0x40000000 }
+	public enum ActivityFlags { ClearTop = 0x04000000, ReorderToFront = 0x00020000 }
 
 	public abstract class Context : Java.Lang.Object
 	{
 		public const string InputMethodService = "input_method";
 		public const string LayoutInflaterService = "layout_inflater";
-		public const string WindowService = "window";
 
 		public virtual Android.Content.Res.Resources Resources { get { return Android.Content.Res.Resources.Instance; } }
 		public virtual Android.Content.Res.AssetManager Assets { get { return Android.Content.Res.AssetManager.Instance; } }
 		public virtual ContentResolver ContentResolver { get { return ContentResolver.Instance; } }
-		public virtual Context ApplicationContext { get { return Host.Application ?? this; } }
-		public virtual Java.IO.File FilesDir { get { return new Java.IO.File (Host.PersonalFolder); } }
-		public virtual Java.IO.File GetExternalFilesDir (string type) { return Android.OS.Environment.GetExternalStoragePublicDirectory (type); }
-		public virtual string PackageName { get { return "RensaVan"; } }
 
 		public string GetString (int resId) { return Resources.GetString (resId); }
 
@@ -36,8 +31,6 @@ namespace Android.Content
 				return new Android.Views.LayoutInflater (this);
 			if (name == InputMethodService)
 				return new Android.Views.InputMethods.InputMethodManager ();
-			if (name == WindowService)
-				return new Android.Views.WindowManager ();
 			return null;
 		}
 
@@ -48,18 +41,11 @@ namespace Android.Content
 			return new FileStream (path, mode == FileCreationMode.Append ? FileMode.Append : FileMode.Create);
 		}
 
-		public virtual Stream OpenFileInput (string name) { return File.OpenRead (Path.Combine (Host.PersonalFolder, name)); }
-
 		public virtual void StartActivity (Intent intent) { Host.StartActivity (null, intent, -1, null); }
-		public virtual void StartActivity (Type type) { StartActivity (new Intent (this, type)); }
 		public virtual void SendBroadcast (Intent intent) { Host.Broadcasts.Add (intent); }
 	}
 
-	public class ContextWrapper : Context
-	{
-		public ContextWrapper () { }
-		public ContextWrapper (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
-	}
+	public class ContextWrapper : Context { }
 
 	public class ContentResolver : Java.Lang.Object
 	{
@@ -76,21 +62,16 @@ namespace Android.Content
 	public class Intent : Java.Lang.Object
 	{
 		public const string ActionSend = "android.intent.action.SEND";
-		public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
 		public const string ActionView = "android.intent.action.VIEW";
 		public const string ActionMain = "android.intent.action.MAIN";
 		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-		public const string ActionPick = "android.intent.action.PICK";
 		public const string ActionChooser = "android.intent.action.CHOOSER";
 		public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
 		public const string CategoryDefault = "android.intent.category.DEFAULT";
 		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-		public const string CategoryOpenable = "android.intent.category.OPENABLE";
 		public const string ExtraStream = "android.intent.extra.STREAM";
 		public const string ExtraText = "android.intent.extra.TEXT";
 		public const string ExtraSubject = "android.intent.extra.SUBJECT";
-		public const string ExtraEmail = "android.intent.extra.EMAIL";
 		public const string ExtraTitle = "android.intent.extra.TITLE";
 		public const string ExtraIntent = "android.intent.extra.INTENT";
 
@@ -98,7 +79,6 @@ namespace Android.Content
 
 		public Intent () { }
 		public Intent (string action) { Action = action; }
-		public Intent (string action, Android.Net.Uri data) { Action = action; Data = data; }
 		public Intent (Context context, Type type) { Component = type; }
 
 		public string Action { get; set; }
@@ -107,32 +87,22 @@ namespace Android.Content
 		public ClipData ClipData { get; set; }
 		public Type Component { get; set; }
 		public ActivityFlags Flags { get; set; }
-		public Bundle Extras { get { return extras; } }
 
 		public Intent SetClass (Context context, Type type) { Component = type; return this; }
 		public Intent SetAction (string action) { Action = action; return this; }
 		public Intent SetType (string type) { Type = type; return this; }
 		public Intent SetData (Android.Net.Uri data) { Data = data; return this; }
-		public Intent SetDataAndType (Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
 		public Intent SetFlags (ActivityFlags flags) { Flags = flags; return this; }
-		public Intent AddFlags (ActivityFlags flags) { Flags |= flags; return this; }
 
 		public Intent PutExtra (string name, string value) { extras.Put (name, value); return this; }
 		public Intent PutExtra (string name, int value) { extras.Put (name, value); return this; }
-		public Intent PutExtra (string name, long value) { extras.Put (name, value); return this; }
 		public Intent PutExtra (string name, bool value) { extras.Put (name, value); return this; }
-		public Intent PutExtra (string name, string[] value) { extras.Put (name, value); return this; }
 		public Intent PutExtra (string name, IParcelable value) { extras.Put (name, value); return this; }
-		public Intent PutExtras (Bundle bundle) { extras.PutAll (bundle); return this; }
 
-		public bool HasExtra (string name) { return extras.ContainsKey (name); }
 		public string GetStringExtra (string name) { return extras.Get (name) as string; }
 		public int GetIntExtra (string name, int defaultValue) { return extras.Get (name) is int i ? i : defaultValue; }
-		public long GetLongExtra (string name, long defaultValue) { return extras.Get (name) is long l ? l : defaultValue; }
 		public bool GetBooleanExtra (string name, bool defaultValue) { return extras.Get (name) is bool b ? b : defaultValue; }
-		public Java.Lang.Object GetParcelableExtra (string name) { return extras.Get (name) as Java.Lang.Object; }
 		public IList<IParcelable> GetParcelableArrayListExtra (string name) { return extras.Get (name) as IList<IParcelable>; }
-		internal object GetExtra (string name) { return extras.Get (name); }
 
 		public static Intent CreateChooser (Intent target, string title)
 		{
@@ -170,15 +140,9 @@ namespace Android.Content
 		}
 	}
 
-	public interface IDialogInterface : Android.Runtime.IJavaObject
-	{
-		void Dismiss ();
-		void Cancel ();
-	}
+	public interface IDialogInterface : Android.Runtime.IJavaObject { }
 
 	public interface IDialogInterfaceOnDismissListener : Android.Runtime.IJavaObject { void OnDismiss (IDialogInterface dialog); }
-	public interface IDialogInterfaceOnClickListener : Android.Runtime.IJavaObject { void OnClick (IDialogInterface dialog, int which); }
-	public interface IDialogInterfaceOnCancelListener : Android.Runtime.IJavaObject { void OnCancel (IDialogInterface dialog); }
 
 	public static class DialogInterface
 	{
@@ -196,30 +160,18 @@ namespace Android.Content
 		public string DataMimeType { get; set; }
 		public string DataScheme { get; set; }
 		public string DataPathPattern { get; set; }
-		public string DataHost { get; set; }
-		public string Label { get; set; }
-		public string Icon { get; set; }
 	}
 }
 
 namespace Android.Content.PM
 {
-	public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Sensor = 4 }
-	[Flags]
-	public enum ConfigChanges { Orientation = 128, ScreenSize = 1024, KeyboardHidden = 32, Keyboard = 16 }
-	public enum Permission { Granted = 0, Denied = -1 }
+	public enum LaunchMode { SingleTask = 2 }
 	public class ApplicationInfo : Java.Lang.Object { }
 }
 
 namespace Android.Content.Res
 {
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
-
-	public class Configuration : Java.Lang.Object
-	{
-		public Orientation Orientation { get; set; } = Orientation.Portrait;
-	}
+	public class Configuration : Java.Lang.Object { }
 
 	/// <summary>Reads the app's res/values files under the names that the app's Resource class gives the ids.</summary>
 	public class Resources : Java.Lang.Object
@@ -228,7 +180,6 @@ namespace Android.Content.Res
 		Dictionary<string, XElement> values;
 
 		public Android.Util.DisplayMetrics DisplayMetrics { get { return new Android.Util.DisplayMetrics (); } }
-		public Configuration Configuration { get { return new Configuration (); } }
 
 		XElement Value (string kind, int id)
 		{
@@ -258,8 +209,6 @@ namespace Android.Content.Res
 		internal static string Unescape (string text) { return text.Replace ("\\'", "'").Replace ("\\\"", "\"").Replace ("\\n", "\n"); }
 
 		public string GetString (int id) { return Unescape (Value ("string", id).Value); }
-		public string GetString (int id, params object[] args) { return string.Format (GetString (id), args); }
-		public string GetText (int id) { return GetString (id); }
 		public string[] GetStringArray (int id) { return Value ("array", id).Elements ("item").Select (i => Unescape (i.Value)).ToArray (); }
 		public int GetInteger (int id)
 		{
@@ -278,6 +227,5 @@ namespace Android.Content.Res
 	{
 		internal static readonly AssetManager Instance = new AssetManager ();
 		public Stream Open (string fileName) { return File.OpenRead (Path.Combine (Host.AssetsFolder, fileName)); }
-		public string[] List (string path) { return Directory.GetFiles (Path.Combine (Host.AssetsFolder, path)).Select (Path.GetFileName).ToArray (); }
 	}
 }

@@ -6,9 +6,7 @@ namespace Android.Database
 	public interface ICursor : Android.Runtime.IJavaObject
 	{
 		bool MoveToFirst ();
-		bool MoveToNext ();
 		string GetString (int column);
-		int Count { get; }
 		void Close ();
 	}
 
@@ -18,9 +16,7 @@ namespace Android.Database
 		readonly IList<string> rows;
 		int position = -1;
 		public ListCursor (IList<string> rows) { this.rows = rows; }
-		public int Count { get { return rows.Count; } }
 		public bool MoveToFirst () { position = 0; return rows.Count > 0; }
-		public bool MoveToNext () { position++; return position < rows.Count; }
 		public string GetString (int column) { return rows [position]; }
 		public void Close () { }
 	}

@@ -160,7 +160,7 @@ namespace Android.App
 			bool wasTop = activity == Current;
 			Destroy (activity);
 			if (activity.Caller != null && activity.RequestCode >= 0 && Activities.Contains (activity.Caller))
-				DeliverResult (activity.Caller, activity.CallerFragment, activity.RequestCode, activity.ResultCode, activity.ResultData);
+				DeliverResult (activity.Caller, activity.CallerFragment, activity.RequestCode, Result.Canceled, null);
 			if (wasTop && Current != null)
 				Current.PerformResume (true);
 		}
@@ -184,12 +184,7 @@ namespace Android.App
 	}
 
 	[AttributeUsage (AttributeTargets.Class)]
-	public class ApplicationAttribute : Attribute
-	{
-		public string Label { get; set; }
-		public string Icon { get; set; }
-		public string Theme { get; set; }
-	}
+	public class ApplicationAttribute : Attribute { }
 
 	[AttributeUsage (AttributeTargets.Class)]
 	public class ActivityAttribute : Attribute
@@ -197,17 +192,11 @@ namespace Android.App
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public bool MainLauncher { get; set; }
-		public string Theme { get; set; }
 		public Type ParentActivity { get; set; }
 		public Android.Content.PM.LaunchMode LaunchMode { get; set; }
-		public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-		public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
-		public bool NoHistory { get; set; }
-		public string Name { get; set; }
-		public Android.Views.SoftInput WindowSoftInputMode { get; set; }
 	}
 
-	public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+	public enum Result { Canceled = 0, Ok = -1 }
 }
 
 namespace Android
@@ -217,7 +206,6 @@ namespace Android
 		public static class Id
 		{
 			public const int Home = 16908332;
-			public const int Content = 16908290;
 		}
 		public static class Integer
 		{
@@ -227,8 +215,6 @@ namespace Android
 		}
 		public static class Layout
 		{
-			public const int SimpleListItem1 = 17367043;
-			public const int SimpleSpinnerItem = 17367048;
 			public const int SimpleSpinnerDropDownItem = 17367049;
 		}
 	}

@@ -1,6 +1,5 @@
 // Android stand-in: Android.Net, Android.Text, Android.Webkit and Android.Provider — the few members the app calls.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -10,7 +9,6 @@ namespace Android.Net
 	{
 		readonly string text;
 		Uri (string text) { this.text = text; }
-		public static Uri Parse (string text) { return new Uri (text); }
 		public static Uri FromFile (Java.IO.File file) { return new Uri ("file://" + file.AbsolutePath); }
 		public string Scheme { get { int i = text.IndexOf (':'); return i < 0 ? null : text.Substring (0, i); } }
 		public string Path { get { return Scheme == null ? text : System.Uri.UnescapeDataString (text.Substring (text.IndexOf (':') + 1).TrimStart ('/').Insert (0, "/")); } }
@@ -22,35 +20,7 @@ namespace Android.Net
 
 namespace Android.Text
 {
-	[Flags]
-	public enum InputTypes { ClassText = 1, ClassNumber = 2, TextFlagCapCharacters = 4096, TextFlagCapSentences = 16384, TextFlagMultiLine = 131072, TextVariationPersonName = 96 }
-
-	public interface IEditable : Java.Lang.ICharSequence { }
-
-	sealed class Editable : Java.Lang.Object, IEditable
-	{
-		readonly string text;
-		public Editable (string text) { this.text = text; }
-		public int Length () { return text.Length; }
-		public override string ToString () { return text; }
-		public IEnumerator<char> GetEnumerator () { return text.GetEnumerator (); }
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () { return text.GetEnumerator (); }
-	}
-
-	public class TextChangedEventArgs : EventArgs
-	{
-		public TextChangedEventArgs (IEnumerable<char> text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
-		public IEnumerable<char> Text { get; private set; }
-		public int Start { get; private set; }
-		public int BeforeCount { get; private set; }
-		public int AfterCount { get; private set; }
-	}
-
-	public class AfterTextChangedEventArgs : EventArgs
-	{
-		public AfterTextChangedEventArgs (IEditable editable) { Editable = editable; }
-		public IEditable Editable { get; private set; }
-	}
+	public class TextChangedEventArgs : EventArgs { }
 }
 
 namespace Android.Webkit
@@ -61,7 +31,6 @@ namespace Android.Webkit
 		public WebView (Context context) : base (context) { }
 		public string Url { get; private set; }
 		public string PageText { get; private set; }
-		public WebSettings Settings { get; } = new WebSettings ();
 		public void LoadUrl (string url)
 		{
 			Url = url;
@@ -73,12 +42,6 @@ namespace Android.Webkit
 			PageText = System.Text.RegularExpressions.Regex.Replace (PageText, "\\s+", " ");
 		}
 		public override string Describe () { return Url + " \"" + PageText + "\""; }
-	}
-
-	public class WebSettings : Java.Lang.Object
-	{
-		public bool JavaScriptEnabled { get; set; }
-		public bool BuiltInZoomControls { get; set; }
 	}
 }
 

@@ -10,6 +10,7 @@ namespace Android.Text.Format { static class NamespaceHolder { } }
 namespace Android.Text.Method { static class NamespaceHolder { } }
 namespace Android.Text.Style { static class NamespaceHolder { } }
 namespace Android.Animation { static class NamespaceHolder { } }
+namespace Android.Views.Animations { static class NamespaceHolder { } }
 namespace Android.Database.Sqlite { static class NamespaceHolder { } }
 namespace Java.Math { static class NamespaceHolder { } }
 namespace Java.Sql { static class NamespaceHolder { } }

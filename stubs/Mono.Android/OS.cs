@@ -12,16 +12,8 @@ namespace Android.OS
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
 		public void PutInt (string key, int value) { values [key] = value; }
-		public void PutString (string key, string value) { values [key] = value; }
-		public void PutBoolean (string key, bool value) { values [key] = value; }
-		public void PutLong (string key, long value) { values [key] = value; }
 		public int GetInt (string key) { return GetInt (key, 0); }
 		public int GetInt (string key, int defaultValue) { return values.TryGetValue (key, out var v) ? (int)v : defaultValue; }
-		public long GetLong (string key) { return values.TryGetValue (key, out var v) ? (long)v : 0; }
-		public string GetString (string key) { return values.TryGetValue (key, out var v) ? (string)v : null; }
-		public bool GetBoolean (string key) { return values.TryGetValue (key, out var v) && (bool)v; }
-		public bool ContainsKey (string key) { return values.ContainsKey (key); }
-		internal void PutAll (Bundle other) { foreach (var kv in other.values) values [kv.Key] = kv.Value; }
 		internal void Put (string key, object value) { values [key] = value; }
 		internal object Get (string key) { return values.TryGetValue (key, out var v) ? v : null; }
 	}
@@ -40,8 +32,6 @@ namespace Android.OS
 		Thread thread;
 
 		public static Looper MainLooper { get { return main; } }
-		public static Looper MyLooper () { return main; }
-		public Thread Thread { get { return thread; } }
 
 		/// <summary>Makes the calling thread the UI thread, with a SynchronizationContext that posts here.</summary>
 		public static void PrepareMainLooper ()
@@ -138,22 +128,13 @@ namespace Android.OS
 
 	public class Handler : Java.Lang.Object
 	{
-		public Handler () { }
-		public Handler (Looper looper) { }
-		public bool Post (Action action) { Looper.MainLooper.Enqueue (action, 0); return true; }
-		public bool Post (Java.Lang.IRunnable runnable) { return Post (runnable.Run); }
 		public bool PostDelayed (Action action, long delayMillis) { Looper.MainLooper.Enqueue (action, delayMillis); return true; }
-		public bool PostDelayed (Java.Lang.IRunnable runnable, long delayMillis) { return PostDelayed (runnable.Run, delayMillis); }
 	}
 
 	/// <summary>Storage: external storage is $HOME/sdcard.</summary>
 	public static class Environment
 	{
 		public const string DirectoryPictures = "Pictures";
-		public const string DirectoryDownloads = "Download";
-		public const string DirectoryDocuments = "Documents";
-		public const string MediaMounted = "mounted";
-		public static string ExternalStorageState { get { return MediaMounted; } }
 		public static Java.IO.File ExternalStorageDirectory
 		{
 			get {
@@ -167,11 +148,4 @@ namespace Android.OS
 			return new Java.IO.File (ExternalStorageDirectory, type);
 		}
 	}
-
-	public static class Build
-	{
-		public static class VERSION { public static BuildVersionCodes SdkInt { get { return BuildVersionCodes.Kitkat; } } }
-	}
-
-	public enum BuildVersionCodes { Honeycomb = 11, IceCreamSandwich = 14, JellyBean = 16, Kitkat = 19, Lollipop = 21 }
 }

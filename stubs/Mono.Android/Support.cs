@@ -17,8 +17,6 @@ namespace Android.Support.V4.App
 		FragmentManager fragments;
 		public override FragmentManager SupportFragmentManager { get { return fragments ?? (fragments = new FragmentManager (this, null)); } }
 
-		public Intent SupportParentActivityIntent () { return ParentActivityIntent; }
-
 		internal override void PerformResume (bool restart)
 		{
 			bool was = Resumed;
@@ -45,7 +43,6 @@ namespace Android.Support.V4.App
 	{
 		internal FragmentManager Manager;
 		internal FragmentManager Children;
-		internal ViewGroup Container;
 		internal bool Added, Detached, Created, Started, ResumedState;
 
 		public Fragment () { }
@@ -55,24 +52,9 @@ namespace Android.Support.V4.App
 		public Android.Views.View View { get; private set; }
 		public string Tag { get; internal set; }
 		public int Id { get; internal set; }
-		public Bundle Arguments { get; set; }
-		public bool IsAdded { get { return Added && !Detached; } }
-		public bool IsVisible { get { return IsAdded && View != null; } }
-		public bool IsResumed { get { return ResumedState; } }
-		public bool IsDetached { get { return Detached; } }
-		public bool IsRemoving { get; internal set; }
-		public bool UserVisibleHint { get; set; } = true;
-		public bool RetainInstance { get; set; }
-		public bool HasOptionsMenu { get; set; }
-		public Fragment ParentFragment { get { return Manager?.Parent; } }
 		public FragmentManager FragmentManager { get { return Manager; } }
 		public FragmentManager ChildFragmentManager { get { return Children ?? (Children = new FragmentManager (Manager?.Activity, this)); } }
 		public Android.Content.Res.Resources Resources { get { return Android.Content.Res.Resources.Instance; } }
-		public LayoutInflater LayoutInflater { get { return new LayoutInflater (Activity); } }
-
-		public string GetString (int resId) { return Resources.GetString (resId); }
-		public void SetMenuVisibility (bool visible) { }
-		public void SetHasOptionsMenu (bool has) { HasOptionsMenu = has; }
 
 		public virtual void OnAttach (Activity activity) { }
 		public virtual void OnAttach (Context context) { }
@@ -90,8 +72,6 @@ namespace Android.Support.V4.App
 		public virtual void OnSaveInstanceState (Bundle outState) { }
 		public virtual void OnConfigurationChanged (Android.Content.Res.Configuration newConfig) { }
 		public virtual void OnActivityResult (int requestCode, int resultCode, Intent data) { }
-		public virtual void OnHiddenChanged (bool hidden) { }
-		public virtual bool OnOptionsItemSelected (IMenuItem item) { return false; }
 
 		public void StartActivity (Intent intent) { Host.StartActivity (Activity, intent, -1, null); }
 		public void StartActivityForResult (Intent intent, int requestCode) { Host.StartActivity (Activity, intent, requestCode, this); }
@@ -107,7 +87,6 @@ namespace Android.Support.V4.App
 
 		internal void PerformCreateView (ViewGroup container)
 		{
-			Container = container;
 			var view = OnCreateView (new LayoutInflater (Activity), container, null);
 			View = view;
 			if (view != null) {
@@ -155,7 +134,6 @@ namespace Android.Support.V4.App
 			if (View != null && View.ParentGroup != null)
 				View.ParentGroup.RemoveView (View);
 			View = null;
-			Container = null;
 		}
 
 		internal void PerformDestroy ()
@@ -171,8 +149,6 @@ namespace Android.Support.V4.App
 	public class DialogFragment : Fragment, IDialogInterfaceOnDismissListener
 	{
 		public Dialog Dialog { get; private set; }
-		public bool ShowsDialog { get; set; } = true;
-		public bool Cancelable { get; set; } = true;
 
 		public virtual Dialog OnCreateDialog (Bundle savedInstanceState) { return new Dialog (Activity); }
 
@@ -220,11 +196,6 @@ namespace Android.Support.V4.App
 
 		public FragmentTransaction BeginTransaction () { return new FragmentTransaction (this); }
 		public Fragment FindFragmentByTag (string tag) { return Fragments.LastOrDefault (f => f.Tag == tag); }
-		public Fragment FindFragmentById (int id) { return Fragments.LastOrDefault (f => f.Id == id); }
-		public bool ExecutePendingTransactions () { return false; }
-		public int BackStackEntryCount { get { return 0; } }
-		public void PopBackStack () { }
-		public IList<Fragment> AllFragments { get { return Fragments.ToList (); } }
 
 		bool HostResumed { get { return Parent != null ? Parent.ResumedState : Activity != null && Activity.Resumed; } }
 		bool HostHasView { get { return Parent == null || Parent.View != null; } }
@@ -251,7 +222,6 @@ namespace Android.Support.V4.App
 			f.Id = containerId;
 			f.Added = true;
 			f.Detached = false;
-			f.IsRemoving = false;
 			Fragments.Add (f);
 			BringUp (f);
 		}
@@ -270,7 +240,6 @@ namespace Android.Support.V4.App
 		internal void RemoveFragment (Fragment f)
 		{
 			if (!Fragments.Remove (f)) return;
-			f.IsRemoving = true;
 			(f as DialogFragment)?.DestroyDialog ();
 			f.PerformDestroy ();
 			f.Added = false;
@@ -311,10 +280,8 @@ namespace Android.Support.V4.App
 		bool committed;
 		internal FragmentTransaction (FragmentManager manager) { this.manager = manager; }
 
-		public FragmentTransaction Add (int containerViewId, Fragment fragment) { return Add (containerViewId, fragment, null); }
 		public FragmentTransaction Add (int containerViewId, Fragment fragment, string tag) { ops.Add (() => manager.AddFragment (fragment, containerViewId, tag)); return this; }
 		public FragmentTransaction Add (Fragment fragment, string tag) { return Add (0, fragment, tag); }
-		public FragmentTransaction Replace (int containerViewId, Fragment fragment) { return Replace (containerViewId, fragment, null); }
 		public FragmentTransaction Replace (int containerViewId, Fragment fragment, string tag)
 		{
 			ops.Add (() => {
@@ -327,11 +294,6 @@ namespace Android.Support.V4.App
 		public FragmentTransaction Remove (Fragment fragment) { ops.Add (() => manager.RemoveFragment (fragment)); return this; }
 		public FragmentTransaction Detach (Fragment fragment) { ops.Add (() => (fragment.Manager ?? manager).DetachFragment (fragment)); return this; }
 		public FragmentTransaction Attach (Fragment fragment) { ops.Add (() => manager.AttachFragment (fragment)); return this; }
-		public FragmentTransaction Show (Fragment fragment) { ops.Add (() => { if (fragment.View != null) fragment.View.Visibility = ViewStates.Visible; }); return this; }
-		public FragmentTransaction Hide (Fragment fragment) { ops.Add (() => { if (fragment.View != null) fragment.View.Visibility = ViewStates.Gone; }); return this; }
-		public FragmentTransaction AddToBackStack (string name) { return this; }
-		public FragmentTransaction SetTransition (int transit) { return this; }
-		public FragmentTransaction SetCustomAnimations (int enter, int exit) { return this; }
 
 		public int Commit ()
 		{
@@ -340,28 +302,24 @@ namespace Android.Support.V4.App
 			foreach (var op in ops) op ();
 			return 0;
 		}
-		public int CommitAllowingStateLoss () { return Commit (); }
-		public void CommitNow () { Commit (); }
 	}
 
 	public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
 	{
 		readonly FragmentManager manager;
-		FragmentTransaction current;
 		protected FragmentPagerAdapter (FragmentManager fm) { manager = fm; }
 		public abstract Fragment GetItem (int position);
 		public virtual long GetItemId (int position) { return position; }
 
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
-			var fm = container is Android.Support.V4.View.ViewPager ? manager : manager;
 			string name = "android:switcher:" + container.Id + ":" + GetItemId (position);
-			var fragment = fm.FindFragmentByTag (name);
+			var fragment = manager.FindFragmentByTag (name);
 			if (fragment != null) {
-				fm.BeginTransaction ().Attach (fragment).Commit ();
+				manager.BeginTransaction ().Attach (fragment).Commit ();
 			} else {
 				fragment = GetItem (position);
-				fm.BeginTransaction ().Add (container.Id, fragment, name).Commit ();
+				manager.BeginTransaction ().Add (container.Id, fragment, name).Commit ();
 			}
 			return fragment;
 		}
@@ -373,11 +331,6 @@ namespace Android.Support.V4.App
 		}
 
 		public override bool IsViewFromObject (Android.Views.View view, Java.Lang.Object objectValue) { return ((Fragment)objectValue).View == view; }
-	}
-
-	public abstract class FragmentStatePagerAdapter : FragmentPagerAdapter
-	{
-		protected FragmentStatePagerAdapter (FragmentManager fm) : base (fm) { }
 	}
 }
 
@@ -396,7 +349,6 @@ namespace Android.Support.V4.View
 		public virtual void StartUpdate (ViewGroup container) { }
 		public virtual void FinishUpdate (ViewGroup container) { }
 		public virtual void SetPrimaryItem (ViewGroup container, int position, Java.Lang.Object objectValue) { }
-		public virtual Java.Lang.ICharSequence GetPageTitleFormatted (int position) { return null; }
 		public virtual void NotifyDataSetChanged () { Changed?.Invoke (this, EventArgs.Empty); }
 	}
 
@@ -413,7 +365,6 @@ namespace Android.Support.V4.View
 		bool populatePending, firstLayout = true;
 
 		public ViewPager (Context context) : base (context) { }
-		public ViewPager (Context context, Android.Util.IAttributeSet attrs) : base (context) { }
 
 		public event EventHandler<PageSelectedEventArgs> PageSelected;
 		public int PageMargin { get; set; }
@@ -444,9 +395,6 @@ namespace Android.Support.V4.View
 		}
 
 		public void AddOnPageChangeListener (IOnPageChangeListener listener) { listeners.Add (listener); }
-		public void SetOnPageChangeListener (IOnPageChangeListener listener) { listeners.Clear (); listeners.Add (listener); }
-		public void RemoveOnPageChangeListener (IOnPageChangeListener listener) { listeners.Remove (listener); }
-		public void SetPageTransformer (bool reverse, Java.Lang.Object transformer) { }
 
 		public void SetCurrentItem (int item, bool smoothScroll)
 		{
@@ -476,7 +424,6 @@ namespace Android.Support.V4.View
 
 		void OnChanged (object sender, EventArgs e)
 		{
-			bool needPopulate = false;
 			adapter.StartUpdate (this);
 			foreach (var item in items.ToList ()) {
 				int pos = adapter.GetItemPosition (item.Item2);
@@ -484,12 +431,11 @@ namespace Android.Support.V4.View
 				if (pos == PagerAdapter.PositionNone) {
 					items.Remove (item);
 					adapter.DestroyItem (this, item.Item1, item.Item2);
-					needPopulate = true;
 				}
 			}
 			adapter.FinishUpdate (this);
 			if (current >= adapter.Count) current = Math.Max (0, adapter.Count - 1);
-			if (needPopulate || items.Count == 0 || true) RequestPopulate ();
+			RequestPopulate ();
 		}
 
 		void RequestPopulate ()

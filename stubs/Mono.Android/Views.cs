@@ -15,62 +15,24 @@ namespace Android.Views
 	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
 	[Flags]
-	public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, Center = 17, CenterHorizontal = 1, CenterVertical = 16, Start = 8388611, End = 8388613, FillHorizontal = 7 }
+	public enum GravityFlags { NoGravity = 0 }
 
-	public enum FocusSearchDirection { Up = 33, Down = 130, Left = 17, Right = 66, Forward = 2, Backward = 1 }
-	public enum WindowFeatures { NoTitle = 1 }
-	[Flags]
-	public enum SoftInput { AdjustPan = 32, AdjustResize = 16, StateHidden = 2, StateAlwaysHidden = 3 }
-	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-	public enum Keycode { Back = 4, Enter = 66 }
+	public enum FocusSearchDirection { Down = 130 }
+	public enum MotionEventActions { Down = 0, Up = 1 }
 
 	public class MotionEvent : Java.Lang.Object
 	{
-		public MotionEvent (MotionEventActions action, float x = 0, float y = 0) { Action = action; mx = x; my = y; }
-		readonly float mx, my;
+		public MotionEvent (MotionEventActions action) { Action = action; }
 		public MotionEventActions Action { get; private set; }
-		public MotionEventActions ActionMasked { get { return Action; } }
-		public float GetX () { return mx; }
-		public float GetY () { return my; }
-		public float RawX { get { return mx; } }
-		public float RawY { get { return my; } }
-		public float GetX (int pointer) { return mx; }
-		public float GetY (int pointer) { return my; }
 	}
 
-	public interface IMenu : Android.Runtime.IJavaObject { }
 	public interface IMenuItem : Android.Runtime.IJavaObject { int ItemId { get; } }
-	internal class MenuItem : Java.Lang.Object, IMenuItem { public int ItemId { get; set; } }
 
 	public interface IViewParent : Android.Runtime.IJavaObject { void RequestDisallowInterceptTouchEvent (bool disallow); }
 
 	public class Window : Java.Lang.Object
 	{
-		public void SetSoftInputMode (SoftInput mode) { }
 		public void SetBackgroundDrawable (Drawable drawable) { }
-		public void SetBackgroundDrawableResource (int resId) { }
-		public void AddFlags (WindowManagerFlags flags) { }
-		public void ClearFlags (WindowManagerFlags flags) { }
-		public void SetLayout (int width, int height) { }
-		public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams ();
-		public View DecorView { get { return null; } }
-	}
-
-	[Flags]
-	public enum WindowManagerFlags { DimBehind = 2, Fullscreen = 1024 }
-	public class WindowManagerLayoutParams : ViewGroup.LayoutParams { public WindowManagerLayoutParams () : base (-1, -1) { } public GravityFlags Gravity { get; set; } }
-
-	public class WindowManager : Java.Lang.Object
-	{
-		public Display DefaultDisplay { get { return new Display (); } }
-	}
-
-	public class Display : Java.Lang.Object
-	{
-		public int Width { get { return Android.Util.DisplayMetrics.ScreenWidth; } }
-		public int Height { get { return Android.Util.DisplayMetrics.ScreenHeight; } }
-		public void GetMetrics (Android.Util.DisplayMetrics metrics) { }
-		public void GetSize (Android.Graphics.Point size) { size.X = Width; size.Y = Height; }
 	}
 
 	public class View : Java.Lang.Object
@@ -79,11 +41,9 @@ namespace Android.Views
 		ViewGroup parent;
 		Drawable background;
 		bool focused;
-		internal Activity OwnerActivity;
 		internal bool Attached;
 
 		public View (Context context) { this.context = context; }
-		public View (Context context, Android.Util.IAttributeSet attrs) : this (context) { }
 
 		public Context Context { get { return context; } }
 		public virtual int Id { get; set; } = -1;
@@ -91,28 +51,10 @@ namespace Android.Views
 		public virtual bool Enabled { get; set; } = true;
 		public bool Focusable { get; set; } = true;
 		public bool FocusableInTouchMode { get; set; }
-		public bool Clickable { get; set; }
-		public bool LongClickable { get; set; }
-		public bool Selected { get; set; }
-		public bool Activated { get; set; }
-		public float Alpha { get; set; } = 1;
-		public float Rotation { get; set; }
-		public float TranslationX { get; set; }
-		public float TranslationY { get; set; }
-		public float ScaleX { get; set; } = 1;
-		public float ScaleY { get; set; } = 1;
 		public int Left { get; set; }
 		public int Top { get; set; }
-		public int Right { get { return Left + Width; } }
-		public int Bottom { get { return Top + Height; } }
 		public int Width { get; set; }
 		public int Height { get; set; }
-		public int MeasuredWidth { get { return Width; } }
-		public int MeasuredHeight { get { return Height; } }
-		public int PaddingLeft { get; private set; }
-		public int PaddingTop { get; private set; }
-		public int PaddingRight { get; private set; }
-		public int PaddingBottom { get; private set; }
 		public Java.Lang.Object Tag { get; set; }
 		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
 		public IViewParent Parent { get { return parent; } }
@@ -122,29 +64,21 @@ namespace Android.Views
 		public bool IsFocused { get { return focused; } }
 		public bool HasFocus { get { return focused; } }
 		public bool IsShown { get { for (var v = this; v != null; v = v.parent) if (v.Visibility != ViewStates.Visible) return false; return true; } }
-		public Android.Content.Res.Resources Resources { get { return context?.Resources ?? Android.Content.Res.Resources.Instance; } }
-		public ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver ();
 
 		public virtual Drawable Background { get { return background; } set { background = value; } }
 		public void SetBackgroundDrawable (Drawable drawable) { background = drawable; }
 		public void SetBackgroundColor (Android.Graphics.Color color) { background = new ColorDrawable (color); }
 		public void SetBackgroundResource (int resId) { background = resId == 0 ? null : Drawable.FromResource (resId); }
-		public void SetPadding (int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-		public void SetMinimumHeight (int h) { }
-		public void SetMinimumWidth (int w) { }
+		public void SetPadding (int left, int top, int right, int bottom) { }
 
 		public event EventHandler Click;
-		public event EventHandler<LongClickEventArgs> LongClick;
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 		public event EventHandler<TouchEventArgs> Touch;
-		public event EventHandler<KeyEventArgs> KeyPress;
 		IOnTouchListener touchListener;
-		IOnClickListener clickListener;
 
 		public void SetOnTouchListener (IOnTouchListener listener) { touchListener = listener; }
-		public void SetOnClickListener (IOnClickListener listener) { clickListener = listener; }
 
-		public bool HasClickHandler { get { return Click != null || clickListener != null; } }
+		public bool HasClickHandler { get { return Click != null; } }
 
 		/// <summary>A tap: touch down and up, then the click, as Android delivers them.</summary>
 		public virtual bool PerformClick ()
@@ -154,29 +88,22 @@ namespace Android.Views
 			if (DispatchTouch (new MotionEvent (MotionEventActions.Up)))
 				return true;
 			if (Focusable && FocusableInTouchMode) RequestFocus ();
-			bool handled = Click != null || clickListener != null;
+			bool handled = Click != null;
 			Click?.Invoke (this, EventArgs.Empty);
-			clickListener?.OnClick (this);
 			return handled || OnClickDefault ();
 		}
 
 		internal virtual bool OnClickDefault () { return false; }
 
-		public bool PerformLongClick ()
-		{
-			if (!Enabled) return false;
-			var e = new LongClickEventArgs (true);
-			if (LongClick == null) return false;
-			LongClick (this, e);
-			return e.Handled;
-		}
+		/// <summary>A long press: no view of the app listens for one.</summary>
+		public bool PerformLongClick () { return false; }
 
 		internal bool DispatchTouch (MotionEvent e)
 		{
 			if (touchListener != null && touchListener.OnTouch (this, e))
 				return true;
 			if (Touch != null) {
-				var args = new TouchEventArgs (true, e);
+				var args = new TouchEventArgs (true);
 				Touch (this, args);
 				if (args.Handled) return true;
 			}
@@ -200,7 +127,7 @@ namespace Android.Views
 		{
 			focused = hasFocus;
 			OnFocusChanged (hasFocus);
-			FocusChange?.Invoke (this, new FocusChangeEventArgs (true, hasFocus));
+			FocusChange?.Invoke (this, new FocusChangeEventArgs (hasFocus));
 		}
 		internal virtual void OnFocusChanged (bool hasFocus) { }
 		public virtual View FindFocus () { return focused ? this : null; }
@@ -210,36 +137,13 @@ namespace Android.Views
 		public virtual View FindViewWithTag (Java.Lang.Object tag) { return Equals (Tag, tag) ? this : null; }
 
 		public bool Post (Action action) { Looper.MainLooper.Enqueue (action, 0); return true; }
-		public bool PostDelayed (Action action, long delay) { Looper.MainLooper.Enqueue (action, delay); return true; }
-		public void Invalidate () { }
-		public void RequestLayout () { }
 		public void RefreshDrawableState () { }
-		public void BringToFront () { }
-		public void Measure (int w, int h) { }
-		public void Layout (int l, int t, int r, int b) { Left = l; Top = t; Width = r - l; Height = b - t; }
 		public void GetLocationOnScreen (int[] location) { location [0] = Left; location [1] = Top; }
-		public void GetLocationInWindow (int[] location) { location [0] = Left; location [1] = Top; }
-		public void StartAnimation (Android.Views.Animations.Animation animation) { }
-		public void ClearAnimation () { }
-		public void SetX (float x) { Left = (int)x; }
-		public void SetY (float y) { Top = (int)y; }
-		public float GetX () { return Left; }
-		public float GetY () { return Top; }
-		public int GetTop () { return Top; }
-		public int GetBottom () { return Bottom; }
 
 		internal virtual void DispatchAttached () { if (!Attached) { Attached = true; OnAttachedToWindow (); } }
 		internal virtual void DispatchDetached () { if (Attached) { Attached = false; OnDetachedFromWindow (); } }
 		protected virtual void OnAttachedToWindow () { }
 		protected virtual void OnDetachedFromWindow () { }
-
-		/// <summary>The owning activity, through the parents.</summary>
-		internal Activity FindActivity ()
-		{
-			for (var v = this; v != null; v = v.parent)
-				if (v.OwnerActivity != null) return v.OwnerActivity;
-			return context as Activity;
-		}
 
 		/// <summary>What the phone's screen line says of this view beyond its type and id.</summary>
 		public virtual string Describe () { return null; }
@@ -247,52 +151,29 @@ namespace Android.Views
 		public class FocusChangeEventArgs : EventArgs
 		{
 			public FocusChangeEventArgs (bool hasFocus) { HasFocus = hasFocus; }
-			internal FocusChangeEventArgs (bool handled, bool hasFocus) { Handled = handled; HasFocus = hasFocus; }
-			public bool Handled { get; set; }
 			public bool HasFocus { get; private set; }
-		}
-
-		public class LongClickEventArgs : EventArgs
-		{
-			public LongClickEventArgs (bool handled) { Handled = handled; }
-			public bool Handled { get; set; }
 		}
 
 		public class TouchEventArgs : EventArgs
 		{
-			public TouchEventArgs (bool handled, MotionEvent e) { Handled = handled; Event = e; }
+			public TouchEventArgs (bool handled) { Handled = handled; }
 			public bool Handled { get; set; }
-			public MotionEvent Event { get; private set; }
-		}
-
-		public class KeyEventArgs : EventArgs
-		{
-			public bool Handled { get; set; }
-			public Keycode KeyCode { get; set; }
 		}
 
 		public interface IOnTouchListener : Android.Runtime.IJavaObject { bool OnTouch (View v, MotionEvent e); }
-		public interface IOnClickListener : Android.Runtime.IJavaObject { void OnClick (View v); }
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+		public enum BufferType { Normal = 0 }
 	}
 
 	public class IBinder : Java.Lang.Object { }
-
-	public class ViewTreeObserver : Java.Lang.Object
-	{
-		public event EventHandler GlobalLayout;
-	}
 
 	public class ViewGroup : View, IViewParent
 	{
 		protected readonly List<View> children = new List<View> ();
 		public ViewGroup (Context context) : base (context) { }
-		public ViewGroup (Context context, Android.Util.IAttributeSet attrs) : base (context) { }
 
 		public int ChildCount { get { return children.Count; } }
 		public View GetChildAt (int index) { return index >= 0 && index < children.Count ? children [index] : null; }
 		public IReadOnlyList<View> Children { get { return children; } }
-		public bool DescendantFocusability { get; set; }
 
 		public virtual void AddView (View child) { AddView (child, children.Count); }
 		public virtual void AddView (View child, int index)
@@ -303,22 +184,15 @@ namespace Android.Views
 			children.Insert (index, child);
 			if (Attached) child.DispatchAttached ();
 		}
-		public void AddView (View child, LayoutParams p) { child.LayoutParameters = p; AddView (child); }
-		public void AddView (View child, int index, LayoutParams p) { child.LayoutParameters = p; AddView (child, index); }
-		public void AddView (View child, int width, int height) { AddView (child, new LayoutParams (width, height)); }
 		public virtual void RemoveView (View child)
 		{
 			if (child == null || !children.Remove (child)) return;
 			child.ParentGroup = null;
 			child.DispatchDetached ();
 		}
-		public void RemoveViewAt (int index) { RemoveView (GetChildAt (index)); }
 		public virtual void RemoveAllViews () { foreach (var c in children.ToList ()) RemoveView (c); }
-		public void RemoveAllViewsInLayout () { RemoveAllViews (); }
-		public int IndexOfChild (View child) { return children.IndexOf (child); }
 		public virtual void RequestDisallowInterceptTouchEvent (bool disallow) { }
 		public void SetClipToPadding (bool clip) { }
-		public void SetClipChildren (bool clip) { }
 
 		public override View FindViewById (int id)
 		{
@@ -359,7 +233,6 @@ namespace Android.Views
 		public class LayoutParams : Java.Lang.Object
 		{
 			public const int MatchParent = -1;
-			public const int FillParent = -1;
 			public const int WrapContent = -2;
 			public LayoutParams (int width, int height) { Width = width; Height = height; }
 			public LayoutParams (LayoutParams source) : this (source.Width, source.Height) { }
@@ -372,10 +245,7 @@ namespace Android.Views
 			public MarginLayoutParams (int width, int height) : base (width, height) { }
 			public MarginLayoutParams (LayoutParams source) : base (source) { }
 			public int LeftMargin { get; set; }
-			public int TopMargin { get; set; }
 			public int RightMargin { get; set; }
-			public int BottomMargin { get; set; }
-			public void SetMargins (int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
 		}
 	}
 
@@ -385,9 +255,6 @@ namespace Android.Views
 		static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
 		readonly Context context;
 		public LayoutInflater (Context context) { this.context = context; }
-		public Context Context { get { return context; } }
-
-		public static LayoutInflater From (Context context) { return new LayoutInflater (context); }
 
 		public View Inflate (int resource, ViewGroup root) { return Inflate (resource, root, root != null); }
 
@@ -435,9 +302,6 @@ namespace Android.Views
 			var text = (string)e.Attribute (android + "text");
 			if (text != null && view is Android.Widget.TextView tv)
 				tv.Text = text.StartsWith ("@string/") ? context.Resources.GetString (Host.ResourceId ("string", text.Substring (8))) : text;
-			var hint = (string)e.Attribute (android + "hint");
-			if (hint != null && view is Android.Widget.TextView hv)
-				hv.Hint = hint.StartsWith ("@string/") ? context.Resources.GetString (Host.ResourceId ("string", hint.Substring (8))) : hint;
 			var visibility = (string)e.Attribute (android + "visibility");
 			if (visibility != null)
 				view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
@@ -449,16 +313,13 @@ namespace Android.Views
 			if (src != null && src.StartsWith ("@drawable/") && view is Android.Widget.ImageView iv)
 				iv.SetImageResource (Host.ResourceId ("drawable", src.Substring (10)));
 			var isChecked = (string)e.Attribute (android + "checked");
-			if (isChecked == "true" && view is Android.Widget.ICheckable c)
+			if (isChecked == "true" && view is Android.Widget.CompoundButton c)
 				c.Checked = true;
 			var enabled = (string)e.Attribute (android + "enabled");
 			if (enabled == "false") view.Enabled = false;
 			var max = (string)e.Attribute (android + "max");
 			if (max != null && view is Android.Widget.ProgressBar pb)
 				pb.Max = int.Parse (max);
-			var orientation = (string)e.Attribute (android + "orientation");
-			if (orientation != null && view is Android.Widget.LinearLayout ll)
-				ll.Orientation = orientation == "horizontal" ? Android.Widget.Orientation.Horizontal : Android.Widget.Orientation.Vertical;
 			view.LayoutParameters = new ViewGroup.MarginLayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
 			foreach (var child in e.Elements ()) {
 				if (!(view is ViewGroup group))
@@ -474,65 +335,26 @@ namespace Android.Views
 
 namespace Android.Views.InputMethods
 {
-	public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
-	public enum ShowFlags { Implicit = 1, Forced = 2 }
-	public enum ImeAction { Done = 6, Next = 5 }
-
 	public class InputMethodManager : Java.Lang.Object
 	{
-		public bool HideSoftInputFromWindow (Android.Views.IBinder token, HideSoftInputFlags flags) { return true; }
 		public bool HideSoftInputFromWindow (Android.Views.IBinder token, int flags) { return true; }
-		public bool ShowSoftInput (Android.Views.View view, ShowFlags flags) { return true; }
-		public void ToggleSoftInput (ShowFlags show, HideSoftInputFlags hide) { }
 	}
-}
-
-namespace Android.Views.Animations
-{
-	public class Animation : Java.Lang.Object { public long Duration { get; set; } }
 }
 
 namespace Android.Util
 {
-	public interface IAttributeSet : Android.Runtime.IJavaObject { }
-
 	public class DisplayMetrics : Java.Lang.Object
 	{
 		internal const int ScreenWidth = 1080, ScreenHeight = 1920;
 		public int WidthPixels { get; set; } = ScreenWidth;
-		public int HeightPixels { get; set; } = ScreenHeight;
-		public float Density { get; set; } = 3;
-		public float ScaledDensity { get; set; } = 3;
-		public int DensityDpi { get; set; } = 480;
-		public float Xdpi { get; set; } = 480;
-		public float Ydpi { get; set; } = 480;
-	}
-
-	public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
-
-	public static class TypedValue
-	{
-		public static float ApplyDimension (ComplexUnitType unit, float value, DisplayMetrics metrics)
-		{
-			return unit == ComplexUnitType.Px ? value : value * metrics.Density;
-		}
 	}
 
 	[Flags]
-	public enum Base64Flags { Default = 0, NoWrap = 2 }
+	public enum Base64Flags { Default = 0 }
 
 	public static class Base64
 	{
 		public static string EncodeToString (byte[] input, Base64Flags flags) { return Convert.ToBase64String (input); }
-		public static byte[] Decode (string input, Base64Flags flags) { return Convert.FromBase64String (input); }
-	}
-
-	public static class Log
-	{
-		public static int Debug (string tag, string message) { return 0; }
-		public static int Info (string tag, string message) { return 0; }
-		public static int Error (string tag, string message) { return 0; }
-		public static int Warn (string tag, string message) { return 0; }
 	}
 }
 
@@ -543,7 +365,6 @@ namespace Android.Views
 	{
 		readonly IOnGestureListener listener;
 		public GestureDetector (IOnGestureListener listener) { this.listener = listener; }
-		public GestureDetector (Context context, IOnGestureListener listener) { this.listener = listener; }
 		public bool OnTouchEvent (MotionEvent e)
 		{
 			if (e.Action == MotionEventActions.Down) return listener.OnDown (e);

@@ -34,17 +34,13 @@ namespace Xamarin.InAppBilling
 		public InAppBillingServiceConnection (Activity activity, string publicKey) { }
 
 		public event Action OnConnected;
-		public bool Connected { get; private set; }
 		public InAppBillingHandler BillingHandler { get; private set; }
 
 		public void Connect ()
 		{
-			Connected = true;
 			BillingHandler = new InAppBillingHandler ();
 			OnConnected?.Invoke ();
 		}
-
-		public void Disconnect () { Connected = false; }
 
 		/// <summary>For tests only: the store reports the product as bought.</summary>
 		public static void SetOwnedForTest (string productId, bool isOwned)

@@ -59,7 +59,6 @@ namespace Xamarin.Media
 
 		public MediaPicker (Context context) { }
 		public bool IsCameraAvailable { get { return true; } }
-		public bool PhotosSupported { get { return true; } }
 
 		public Intent GetTakePhotoUI (StoreCameraMediaOptions options)
 		{
