@@ -694,16 +694,20 @@ namespace RensaVan
 						document.Add(new Paragraph("Attachments", fontSectionTitle));
 						foreach (AttachedObject ao in screenplay.AttachedObjects)
 						{
-							Image img_ao = Image.GetInstance(ao.GetFullImageBytes());
-							img_ao.Alignment = Image.ALIGN_CENTER;
-							// Full images are fitted within 400×300 points with their aspect ratio
-							// kept. For example, 1600×900 becomes 400×225.
-							img_ao.ScaleToFit(400,300);
-							document.Add(img_ao);
+							// Only a picture (ObjectType 1) is drawn; a shared file or an empty pick prints its text alone.
+							if (ao.ObjectType == 1)
+							{
+								Image img_ao = Image.GetInstance(ao.GetFullImageBytes());
+								img_ao.Alignment = Image.ALIGN_CENTER;
+								// Full images are fitted within 400×300 points with their aspect ratio
+								// kept. For example, 1600×900 becomes 400×225.
+								img_ao.ScaleToFit(400,300);
+								document.Add(img_ao);
+							}
 							Paragraph p1 = new Paragraph(ao.Title, fontSectionObject);
 							p1.Alignment = Element.ALIGN_CENTER;
 							document.Add(p1);
-							if (ao.TextDescription.Length > 0)
+							if (ao.Description.Length > 0)
 							{
 								p1 = new Paragraph(ao.Description, fontText);
 								p1.Alignment = Element.ALIGN_CENTER;
@@ -723,9 +727,9 @@ namespace RensaVan
 						foreach (StickyNote sn in screenplay.StickyNotes)
 						{
 							document.Add(new Paragraph(sn.Title, fontSectionObject));
-							if (sn.Note.Length > 0)
+							if (sn.TextNote.Length > 0)
 							{
-								document.Add(new Paragraph(sn.Note,fontText));
+								document.Add(new Paragraph(sn.TextNote,fontText));
 							}
 						}
 						document.Add(Chunk.Newline);

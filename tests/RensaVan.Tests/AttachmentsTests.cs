@@ -11,13 +11,6 @@ namespace RensaVan.Tests
 	/// <summary>H: attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
 	public class AttachmentsTests : PhoneTest
 	{
-		static string Pdf ()
-		{
-			var path = Path.Combine (Home, "notes.pdf");
-			File.WriteAllText (path, "%PDF-1.4\n%%EOF\n");
-			return path;
-		}
-
 		static void AddFromGallery (Device.Phone phone, string picture)
 		{
 			phone.Photo (picture);

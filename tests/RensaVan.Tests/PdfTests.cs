@@ -14,14 +14,16 @@ namespace RensaVan.Tests
 	{
 		static string Report (string title) { return Path.Combine (Home, "sdcard", title + ".pdf"); }
 
-		/// <summary>Runs a poppler tool (pdftotext, pdfimages) on the file and returns what it prints.</summary>
+		/// <summary>Runs a poppler tool (pdftotext, pdfimages) on the file and returns what it prints; it must find no error.</summary>
 		static string Poppler (string tool, string file, string args)
 		{
-			var info = new ProcessStartInfo (tool, args.Replace ("FILE", "\"" + file + "\"")) { RedirectStandardOutput = true, UseShellExecute = false };
+			var info = new ProcessStartInfo (tool, args.Replace ("FILE", "\"" + file + "\"")) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 			using (var p = Process.Start (info)) {
 				var text = p.StandardOutput.ReadToEnd ();
+				var errors = p.StandardError.ReadToEnd ();
 				p.WaitForExit ();
 				Assert.Equal (0, p.ExitCode);
+				Assert.Equal ("", errors);
 				return text;
 			}
 		}
@@ -50,7 +52,7 @@ namespace RensaVan.Tests
 		}
 
 		[Fact]
-		public void OwnedReportAddsCardsLitterBoxCharactersAttachmentsAndChecklist ()
+		public void OwnedReportAddsCardsLitterBoxCharactersAttachmentsNotesAndChecklist ()
 		{
 			var phone = OpenBoard ();
 			var db = ((ProjectActionBarActivity)phone.Activity).db;
@@ -60,7 +62,17 @@ namespace RensaVan.Tests
 			phone.Type ("tfSceneHeading", "INT. DINING CAR - NIGHT");
 			phone.Tap ("cmdDelete");
 			phone.PressDialog ("Move to Litter Box");
-			phone.Send (Picture ("ticket.png", ImageFormat.Png, 40, 20), "image/png");
+			phone.Tab (8);
+			phone.Photo (Picture ("ticket.png", ImageFormat.Png, 40, 20));
+			phone.Tap ("cmdAdd");
+			phone.Tap ("btnGallery");
+			phone.Type ("tfTitle", "Ticket stub");
+			phone.Type ("tfDescription", "Found under seat twelve");
+			phone.Send (Pdf (), "application/pdf");
+			phone.Tab (9);
+			phone.Tap ("cmdAdd");
+			phone.Type ("tvAttachmentTitle", "Idea");
+			phone.Type ("tvAttachmentNote", "Open on rain at the station");
 			phone.Tab (10);
 			phone.Item ("lvChecklist", 1);
 			phone.Tab (0);
@@ -68,7 +80,8 @@ namespace RensaVan.Tests
 
 			var text = Poppler ("pdftotext", Report ("My Script"), "FILE -");
 			foreach (var words in new [] { "Genre: Dude with a Problem", "Log Lines", "Beat text 15", "Characters", "SAM", "The night porter",
-				"Scene Cards", "SCENE HEADING", "Theme Stated", "Attachments", "ticket.png", "Greenlight Checklist" })
+				"Scene Cards", "SCENE HEADING", "Theme Stated", "Attachments", "Ticket stub", "Found under seat twelve", "notes.pdf",
+				"Notes", "Idea", "Open on rain at the station", "Greenlight Checklist" })
 				Assert.Contains (words, text);
 			int litter = text.IndexOf ("Litter Box"), attachments = text.IndexOf ("Attachments", litter);
 			Assert.True (litter > text.IndexOf ("Scene Cards") && attachments > litter);

@@ -73,6 +73,14 @@ namespace RensaVan.Tests
 			return path;
 		}
 
+		/// <summary>A small file that is not a picture, as another app shares it.</summary>
+		protected static string Pdf ()
+		{
+			var path = Path.Combine (Home, "notes.pdf");
+			File.WriteAllText (path, "%PDF-1.4\n%%EOF\n");
+			return path;
+		}
+
 		protected static string ProjectFile (string name = "My Script") { return Path.Combine (Home, name + ".stcsf"); }
 
 		protected static object Scalar (string sql, string name = "My Script")
