@@ -592,18 +592,14 @@ namespace RensaVan
 				payoff.Save();
 
 				// With more than one pay-off in the table, the activity rebuilds its pay-off
-				// screens so the change shows everywhere. With one or none, refilling this card is
-				// enough.
+				// screens when their order changed; this card is refilled either way.
 				SqliteCommand count_cmd = new SqliteCommand("SELECT COUNT(ScenePayoffID) FROM ScenePayoff ", myActionBarActivity.db);
 				count_cmd.Parameters.Clear();
 				if (Convert.ToInt32(count_cmd.ExecuteScalar()) > 1)
 				{
 					myActionBarActivity.ResetPayoffs();
 				}
-				else
-				{
-					FillCardForCurrentlyViewingPayoff();
-				}
+				FillCardForCurrentlyViewingPayoff();
 			});
 
 			alert.Show();
@@ -735,17 +731,14 @@ namespace RensaVan
 						payoff.Save();
 
 						// Same rule as in the other handlers: more than one pay-off means the
-						// activity resets; otherwise only this card is refilled.
+						// activity resets when the order changed; this card is refilled either way.
 						SqliteCommand count_cmd = new SqliteCommand("SELECT COUNT(ScenePayoffID) FROM ScenePayoff ", myActionBarActivity.db);
 						count_cmd.Parameters.Clear();
 						if (Convert.ToInt32(count_cmd.ExecuteScalar()) > 1)
 						{
 							myActionBarActivity.ResetPayoffs();
 						}
-						else
-						{
-							FillCardForCurrentlyViewingPayoff();
-						}
+						FillCardForCurrentlyViewingPayoff();
 						break;
 					}
 				case (int)ObjectTypes.Setup:

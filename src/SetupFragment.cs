@@ -618,10 +618,7 @@ namespace RensaVan
 	            {
 	                myActionBarActivity.ResetSetups();
 	            }
-	            else
-	            {
-		            FillCardForCurrentlyViewingSetup();
-		        }
+	            FillCardForCurrentlyViewingSetup();
             });
                    
             builder.Show();
@@ -801,17 +798,13 @@ namespace RensaVan
 						sqlNumcmd.Parameters.Clear();	
 						var setupCount = Convert.ToInt32(sqlNumcmd.ExecuteScalar());	
 						        
-						// With more than one set-up the activity rebuilds the set-up pages instead
-						// of refreshing this card; with a single set-up the card is refilled in
-						// place.
+						// With more than one set-up the activity rebuilds the set-up pages when
+						// their order changed; this card is refilled in place either way.
 						if (setupCount > 1) 	
 						{	
 							myActionBarActivity.ResetSetups();	
 						}	
-						else	
-						{	
-							FillCardForCurrentlyViewingSetup();	
-						}	
+						FillCardForCurrentlyViewingSetup();	
 						break;	
 						
 				case SCENEFORPAYOFF:	
@@ -928,7 +921,7 @@ namespace RensaVan
                     cmdLinkToPayoff.Visibility = ViewStates.Visible;
                     cmdRemoveLinkToPayoff.Visibility = ViewStates.Gone;
 
-                    cmdPayoffLinkToScene.Visibility = ViewStates.Gone;
+                    rlPayoffLinkToScene.Visibility = ViewStates.Gone;
                     cmdGotoPayoffScene.Visibility = ViewStates.Gone;
 				}
 

@@ -85,8 +85,16 @@ namespace RensaVan.Tests
 		[Fact]
 		public void SetupAndPayoffAreLinkedToEachOtherAndToScenesThenUnlinked ()
 		{
+			// Two of each, so each link and removal goes through the activity's reset of the pages.
 			var phone = OpenBoard ();
+			phone.Tab (7);
+			phone.Tap ("cmdAdd");
+			phone.Type ("tfPayoff", "A reply");
+			phone.Tap ("cmdAdd");
+			phone.Type ("tfPayoff", "She fires it");
 			phone.Tab (6);
+			phone.Tap ("cmdAddSetup");
+			phone.Type ("cardSetup", "A letter");
 			phone.Tap ("cmdAddSetup");
 			phone.Type ("cardSetup", "The gun");
 			phone.Tap ("cmdLinkMainToScene");
@@ -94,18 +102,23 @@ namespace RensaVan.Tests
 			Assert.True (phone.Shows ("lstSelectSceneCard"));
 			phone.Item ("lstSelectSceneCard", 5);
 			Assert.Equal ("Theme Stated\nBeat text 2", phone.Text ("tfSetupSceneDescription"));
+			Assert.False (phone.Shows ("cmdLinkMainToScene"));
 
 			phone.Tab (7);
-			phone.Tap ("cmdAdd");
-			phone.Type ("tfPayoff", "She fires it");
+			Assert.Equal ("She fires it", phone.Text ("tfPayoff"));
 			phone.Tap ("cmdLinkToSetup");
-			phone.Item ("lstSelectSetup", 0);
+			phone.Item ("lstSelectSetup", 1);
 			Assert.Equal ("The gun", phone.Text ("tfSetup"));
 			phone.Tap ("cmdLinkMainToScene");
 			phone.Item ("lstSelectSceneCards", 35);
 			Assert.Equal ("Final Image\nBeat text 15", phone.Text ("tfPayoffSceneDescription"));
-			Assert.Equal ("2|1", Rows ("SELECT SceneCardID || '|' || ScenePayoffID AS x FROM SceneSetup"));
-			Assert.Equal (15L, Scalar ("SELECT SceneCardID FROM ScenePayoff"));
+			Assert.Equal ("0|0,2|2", Rows ("SELECT group_concat(SceneCardID || '|' || ScenePayoffID) AS x FROM SceneSetup"));
+			Assert.Equal (15L, Scalar ("SELECT SceneCardID FROM ScenePayoff WHERE ScenePayoffID = 2"));
+			phone.Tap ("cmdDeletePayoffScene");
+			phone.PressDialog ("Yes");
+			Assert.False (phone.Shows ("tfPayoffSceneDescription"));
+			phone.Tap ("cmdLinkMainToScene");
+			phone.Item ("lstSelectSceneCards", 35);
 
 			phone.Tab (6);
 			Assert.Equal ("She fires it", phone.Text ("cardPayoff"));
@@ -124,8 +137,15 @@ namespace RensaVan.Tests
 			phone.PressDialog ("Yes");
 			Assert.True (phone.Shows ("cmdLinkToPayoff"));
 			Assert.True (phone.Shows ("cmdLinkMainToScene"));
-			Assert.Equal ("0|0", Rows ("SELECT SceneCardID || '|' || ScenePayoffID AS x FROM SceneSetup"));
-			Assert.Equal (0L, Scalar ("SELECT SceneCardID FROM ScenePayoff"));
+			Assert.False (phone.Shows ("tfSetupSceneDescription"));
+			Assert.Equal ("0|0,0|0", Rows ("SELECT group_concat(SceneCardID || '|' || ScenePayoffID) AS x FROM SceneSetup"));
+			Assert.Equal (0L, Scalar ("SELECT SUM(SceneCardID) FROM ScenePayoff"));
+
+			// Link to Pay-off with a pay-off that has no scene offers its link to a scene.
+			phone.Tap ("cmdLinkToPayoff");
+			phone.Item ("lstSelectPayoff", 0);
+			Assert.Equal ("A reply", phone.Text ("cardPayoff"));
+			Assert.True (phone.Shows ("cmdPayoffLinkToScene"));
 		}
 
 		[Fact]
