@@ -112,7 +112,7 @@ namespace RensaVan.Tests
 			phone.Tap ("cmdLinkMainToScene");
 			phone.Item ("lstSelectSceneCards", 35);
 			Assert.Equal ("Final Image\nBeat text 15", phone.Text ("tfPayoffSceneDescription"));
-			Assert.Equal ("0|0,2|2", Rows ("SELECT group_concat(SceneCardID || '|' || ScenePayoffID) AS x FROM SceneSetup"));
+			Assert.Equal ("0:0|2:2", Rows ("SELECT SceneCardID || ':' || ScenePayoffID AS x FROM SceneSetup"));
 			Assert.Equal (15L, Scalar ("SELECT SceneCardID FROM ScenePayoff WHERE ScenePayoffID = 2"));
 			phone.Tap ("cmdDeletePayoffScene");
 			phone.PressDialog ("Yes");
@@ -138,7 +138,7 @@ namespace RensaVan.Tests
 			Assert.True (phone.Shows ("cmdLinkToPayoff"));
 			Assert.True (phone.Shows ("cmdLinkMainToScene"));
 			Assert.False (phone.Shows ("tfSetupSceneDescription"));
-			Assert.Equal ("0|0,0|0", Rows ("SELECT group_concat(SceneCardID || '|' || ScenePayoffID) AS x FROM SceneSetup"));
+			Assert.Equal ("0:0|0:0", Rows ("SELECT SceneCardID || ':' || ScenePayoffID AS x FROM SceneSetup"));
 			Assert.Equal (0L, Scalar ("SELECT SUM(SceneCardID) FROM ScenePayoff"));
 
 			// Link to Pay-off with a pay-off that has no scene offers its link to a scene.
