@@ -556,7 +556,7 @@ namespace RensaVan
 		}
 		
 		/// <summary>
-		/// Returns null when no row matches. The reader and command are never closed here.
+		/// Returns null when no row matches. The reader and command are closed before returning.
 		/// </summary>
 		public byte[] GetThumbnail()
 		{
@@ -574,6 +574,9 @@ namespace RensaVan
 				ret = GetBytes(r);
 				stream = new MemoryStream(ret);
 			}
+			r.Close();
+			r.Dispose();
+			cmd.Dispose();
 			
 			return ret;
 		}
