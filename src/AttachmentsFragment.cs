@@ -158,6 +158,12 @@ namespace RensaVan
 			cmdColorCode = view.FindViewById<ImageButton>(Resource.Id.cmdColorCode);
 			cmdColorCode.Click += cmdColorCode_Click;
 
+			cmdPrevious = view.FindViewById<Button>(Resource.Id.cmdPrevious);
+			cmdPrevious.Click += cmdPrevious_Click;
+
+			cmdNext = view.FindViewById<Button>(Resource.Id.cmdNext);
+			cmdNext.Click += cmdNext_Click;
+
 			tfTitle.FocusChange += tfTitle_FocusChange;
 			tfDescription.FocusChange += tfDescription_FocusChange;
 
@@ -340,6 +346,7 @@ namespace RensaVan
 
 			// Each swatch's Tag holds its colour index, from 1 to 10.
 			attachmedObject.Color = Convert.ToInt16(myButton.Tag);
+			attachmedObject.Save();
 
 			colorPicker.Dismiss ();
 
@@ -586,7 +593,7 @@ namespace RensaVan
 		void imgAttachment_Click(object sender, EventArgs e)
 		{
 			// The handler is detached while the source chooser is open so a second tap cannot open
-			// another dialog. It is attached again only when Camera or Gallery is chosen.
+			// another dialog. It is attached again once the chooser closes.
 			imgAttachment.Click -= imgAttachment_Click;
 
 			SourceChooserAlertDialog dialog = new SourceChooserAlertDialog(thisContext);
@@ -601,6 +608,10 @@ namespace RensaVan
 						else if (x.Result == SourceChooserEnum.Camera)
 						{
 							TakePhoto();
+							imgAttachment.Click += imgAttachment_Click;
+						}
+						else
+						{
 							imgAttachment.Click += imgAttachment_Click;
 						}
 					});
@@ -762,6 +773,7 @@ namespace RensaVan
 					tfTitle.Text = attachedObject.Title;
 					tfDescription.Text = attachedObject.Description;
 
+					imgAttachment.SetImageDrawable(null);
 					DisposeBitmapReference();
 
 		         	((GradientDrawable)llMainCard.Background).SetColor(
@@ -813,7 +825,7 @@ namespace RensaVan
 
 			using(MemoryStream stream = new MemoryStream())
 			{
-				_BitmapReference.Compress(Bitmap.CompressFormat.Jpeg, 0, stream);
+				_BitmapReference.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
 				attachedObject.SaveThumbnail(stream);
 
 				attachedObject.SaveObject(stream);

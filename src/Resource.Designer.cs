@@ -1032,6 +1032,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f080151
 			public const int cmdMainRemoveSub = 2131231057;
 			
+			// aapt resource value: 0x7f08024b
+			public const int cmdNext = 2131231307;
+			
 			// aapt resource value: 0x7f0801ce
 			public const int cmdOptionalProceed = 2131231182;
 			
@@ -1040,6 +1043,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f080002
 			public const int cmdPhotos = 2131230722;
+			
+			// aapt resource value: 0x7f08024c
+			public const int cmdPrevious = 2131231308;
 			
 			// aapt resource value: 0x7f0801d0
 			public const int cmdPrimaryImage = 2131231184;

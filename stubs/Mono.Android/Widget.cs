@@ -97,6 +97,7 @@ namespace Android.Widget
 		public int ImageResource { get; private set; }
 		public void SetImageResource (int resId) { ImageResource = resId; ImageBitmap = null; if (resId != 0) Drawable.FromResource (resId); }
 		public void SetImageBitmap (Bitmap bitmap) { ImageBitmap = bitmap; }
+		public void SetImageDrawable (Drawable drawable) { ImageBitmap = null; ImageResource = 0; }
 		public void SetScaleType (ScaleType type) { }
 		public override string Describe ()
 		{
