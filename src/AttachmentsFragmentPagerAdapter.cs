@@ -399,7 +399,13 @@ namespace RensaVan
 		}
 		public virtual void OnConfigurationChanged (View view, ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (FragmentManager, myActionBarActivity, thisContext);
+			var pager = (ViewPager)container;
+			var adapter = new AttachmentsFragmentPagerAdapter (FragmentManager, myActionBarActivity, thisContext);
+			adapter.viewPager = pager;
+			pager.RemoveOnPageChangeListener (this);
+			pager.Adapter = adapter;
+			pager.AddOnPageChangeListener (adapter);
+			adapter.PageToCurrentAttachedObject ();
 		}
 		public virtual void OnColorPickerClicked (View view, ViewGroup container, AttachedObject attachedObject)
 		{

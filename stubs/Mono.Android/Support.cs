@@ -395,6 +395,7 @@ namespace Android.Support.V4.View
 		}
 
 		public void AddOnPageChangeListener (IOnPageChangeListener listener) { listeners.Add (listener); }
+		public void RemoveOnPageChangeListener (IOnPageChangeListener listener) { listeners.Remove (listener); }
 
 		public void SetCurrentItem (int item, bool smoothScroll)
 		{
