@@ -97,10 +97,9 @@ namespace RensaVan
 				return view;
 			}
 			catch (Exception e) {
+				Android.Util.Log.Error ("AttachmentsListAdapter", e.ToString ());
+				throw;
 			}
-			// Reached only when building the row threw; the caller then receives no view for this
-			// position.
-			return null;
 		}
 
 		public AttachedObject GetItemAtPosition (int position)

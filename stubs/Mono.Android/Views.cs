@@ -356,6 +356,11 @@ namespace Android.Util
 	{
 		public static string EncodeToString (byte[] input, Base64Flags flags) { return Convert.ToBase64String (input); }
 	}
+
+	public static class Log
+	{
+		public static int Error (string tag, string msg) { Console.Error.WriteLine ("E/" + tag + ": " + msg); return 0; }
+	}
 }
 
 namespace Android.Views
