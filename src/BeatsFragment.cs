@@ -72,6 +72,7 @@ namespace RensaVan
 
 			tfBeat = view.FindViewById<EditText>(Resource.Id.tfBeat);
 			tfBeat.FocusChange += new EventHandler<View.FocusChangeEventArgs>(tfBeat_FocusChange);
+			tfBeat.TextChanged += (sender, e) => { this.currentBeatChanged = true; };
 
 			tfLogline = view.FindViewById<EditText> (Resource.Id.tfLogline);
 			tfLogline.Enabled = false;
@@ -298,8 +299,8 @@ namespace RensaVan
 			if (this.beats.IndexOf (b) < (this.beats.Count - 1)) {
 				cmdNext.Visibility = ViewStates.Visible;
 			}
-			// Nothing in this fragment sets this flag to true, so SaveCurrentlyEditingBeat returns
-			// before saving unless it is set elsewhere.
+			// Editing the beat text sets this flag to true again, so SaveCurrentlyEditingBeat saves
+			// only after an edit.
 			this.currentBeatChanged = false;
 		}
 		
