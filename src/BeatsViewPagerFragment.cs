@@ -163,10 +163,10 @@ namespace RensaVan
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
 
-            // Pages are added through the activity's SupportFragmentManager, not the manager given
-            // to the base class, each with the tag "fragment:" plus its position.
+            // Pages are added through the same manager given to the base class, each with the tag
+            // "fragment:" plus its position.
             Android.Support.V4.App.Fragment fragment = GetItem(position);
-            var trans = myActionBarActivity.SupportFragmentManager.BeginTransaction();
+            var trans = fragmentManager.BeginTransaction();
             trans.Add(container.Id, fragment, "fragment:" + position);
             trans.Commit();
             return fragment;
