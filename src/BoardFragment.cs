@@ -1865,10 +1865,9 @@ namespace RensaVan
 					//loop thru the list above it until you get to the first SceneCard. Reorder based on that one
 					var currentIndex = sceneCardListObjects.IndexOf (sceneCardListObject);
 					var firstSceneCardOfSection = false;
-					// The loop walks upward from the tapped row and moves the card after each
-					// scene-card row it passes. The last move, the one nearest the top, decides
-					// the final index. If the adjusted index passes the card's own position, it is
-					// reduced by one to make up for the Remove.
+					// The loop walks upward from the tapped row and moves the card after the
+					// nearest scene-card row it meets, then stops. If the adjusted index passes
+					// the card's own position, it is reduced by one to make up for the Remove.
 					for (int x = currentIndex - 1; x > 1; x--) {
 						var sceneCardObject = sceneCardListObjects [x];
 						if (sceneCardObject.ObjectType == 3) {
@@ -1879,12 +1878,14 @@ namespace RensaVan
 							sceneCards.Remove (sceneCard);
 							sceneCards.Insert (i, sceneCard);
 							firstSceneCardOfSection = true;
+							break;
 						}
 					}
 
 					// If no scene card appears above the target, the card goes to the very front
 					// of the list.
 					if (!firstSceneCardOfSection) {
+						sceneCards.Remove (sceneCard);
 						sceneCards.Insert (0, sceneCard);
 					}
 					break;
