@@ -64,9 +64,10 @@ namespace RensaVan
 
 
 				ImageView	imgPreview 				= view.FindViewById<ImageView>(Resource.Id.imgPreview);
-				// Recycled rows keep their earlier handlers, so each reuse adds another
-				// subscription to the same view.
-				imgPreview.Touch 					+= new EventHandler<View.TouchEventArgs>(this.ImgAttachment_Touch);
+				// Recycled rows keep their earlier handlers, so handlers are attached only when
+				// the row is first inflated.
+				if (convertView == null)
+					imgPreview.Touch 				+= new EventHandler<View.TouchEventArgs>(this.ImgAttachment_Touch);
 
 				TextView 	txtAttachment			= view.FindViewById<TextView> (Resource.Id.txtAttachment);
 				TextView	txtAttachmentDescription= view.FindViewById<TextView> (Resource.Id.txtAttachmentDescription);
@@ -76,11 +77,13 @@ namespace RensaVan
 				// Every optional control is hidden first, because a recycled row may still show
 				// the state of the item it held before.
 				cmdGoToAttachment.Visibility	 	= ViewStates.Gone;
-				cmdGoToAttachment.Click  			+= new EventHandler(this.CmdGoTo_Click);
+				if (convertView == null)
+					cmdGoToAttachment.Click  		+= new EventHandler(this.CmdGoTo_Click);
 
 				ImageButton cmdGoToDescription		= view.FindViewById<ImageButton>(Resource.Id.cmdGoToDescription);
 				cmdGoToDescription.Visibility	 	= ViewStates.Gone;
-				cmdGoToDescription.Click  			+= new EventHandler(this.CmdGoToDescription_Click);
+				if (convertView == null)
+					cmdGoToDescription.Click  		+= new EventHandler(this.CmdGoToDescription_Click);
 
 				ImageButton cmdPrimaryImage			= view.FindViewById<ImageButton>(Resource.Id.cmdPrimaryImage);
 				cmdPrimaryImage.Visibility	 		= ViewStates.Gone;
@@ -131,8 +134,9 @@ namespace RensaVan
 
 				byte[] ba =  attachedObject.GetThumbNailImageBytes ();
 
-				// An empty thumbnail leaves the image view as it was, so a recycled row can still
-				// show an earlier thumbnail.
+				// The image view is cleared first, so a recycled row does not show an earlier
+				// thumbnail when this one is empty.
+				imgPreview.SetImageDrawable (null);
 				if (ba.Length > 0) {
 
 					// Thumbnails are decoded at 128 by 96.
