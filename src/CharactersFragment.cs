@@ -171,6 +171,21 @@ namespace RensaVan
 			lblNotes = view.FindViewById<TextView> (Resource.Id.tvClick9);
 			lblNotes.SetOnTouchListener (this);
 
+			cmdDelete = view.FindViewById<ImageButton> (Resource.Id.cmdDelete);
+			cmdDelete.Click += cmdDelete_Click;
+
+			cmdAdvice = view.FindViewById<ImageButton> (Resource.Id.cmdAdvice);
+			cmdAdvice.Click += cmdAdvice_Click;
+
+			cmdView = view.FindViewById<ImageButton> (Resource.Id.cmdView);
+			cmdView.Click += cmdView_Click;
+
+			cmdAdd = view.FindViewById<ImageButton> (Resource.Id.cmdAdd);
+			cmdAdd.Click += cmdAdd_Click;
+
+			cmdPrevious = view.FindViewById<Button> (Resource.Id.cmdPrevious);
+			cmdNext = view.FindViewById<Button> (Resource.Id.cmdNext);
+
 			// Handle the Previous button
 			cmdPrevious.Click += cmdPrevious_Click;
 
@@ -1223,6 +1238,8 @@ namespace RensaVan
 		// User clicked the Next button
 		private void cmdNext_Click(object sender, System.EventArgs e)
 		{
+			ForceFocusChangeOnEditTextWithFocus ();
+
 			foreach (Character thisCharacter in characters) {
 				// Make sure it's not last
 				if (thisCharacter.CharacterID == viewingCharacterID) {
@@ -1238,6 +1255,8 @@ namespace RensaVan
 		// User clicked the Previous button
 		private void cmdPrevious_Click(object sender, System.EventArgs e)
 		{
+			ForceFocusChangeOnEditTextWithFocus ();
+
 			foreach (Character thisCharacter in characters) {
 				// Make sure it's not first
 				if (thisCharacter.CharacterID == viewingCharacterID) {
