@@ -162,7 +162,7 @@ namespace RensaVan
 			cObject.InitWithID(characterObjectID, characterList[0].database);
 			for (int i =0; i < characterList.Count; i++) {
 				if (characterList [i].CharacterID == cObject.CharacterID) {
-					fragments [i].RefreshCharacterObjects ();
+					if (fragments [i] != null) fragments [i].RefreshCharacterObjects ();
 					return;
 				}
 			}
@@ -207,7 +207,7 @@ namespace RensaVan
 		{
 			var charFragment = GetItem (position);
 
-			var transaction = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
+			var transaction = fragmentManager.BeginTransaction ();
 			transaction.Add (container.Id, charFragment, "fragment:" + position);
 			transaction.Commit ();
 
