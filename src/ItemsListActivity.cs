@@ -439,6 +439,9 @@ namespace RensaVan
 				if (e.Position <= 1) {
 					return;
 				}
+				if (movingSceneCard == null) {
+					return;
+				}
 				SceneCardListObject selectedItem = sceneCardListObjects [e.Position];
 				// A beat label directly below a section label means the beat before it is empty;
 				// that case is rejected, per the existing note.
@@ -560,9 +563,9 @@ namespace RensaVan
 				if (sceneCard.CurrentBeatSection == theSceneCard.CurrentBeatSection) {
 					j++;
 					sceneCard.PageNumber = Convert.ToInt16 (_utilityFunctions.BeginningPageNumberForBoardBeat (theSceneCard.CurrentBeatSection) + (pageDistanceBetweenCards * (j - 1)));
-					// Every card in the beat gets the same left offset, one spacing step past the
-					// beat's left edge; only PageNumber changes with j.
-					sceneCard.PositionLeft = Convert.ToInt16 (_utilityFunctions.LeftForBoardBeatSection (theSceneCard.CurrentBeatSection) + screenDistanceBetweenCards);
+					// Each card in the beat is placed one spacing step further right than the one
+					// before, in step with PageNumber.
+					sceneCard.PositionLeft = Convert.ToInt16 (_utilityFunctions.LeftForBoardBeatSection (theSceneCard.CurrentBeatSection) + (screenDistanceBetweenCards * (j - 1)));
 					sceneCard.PercentageHorizontal = (float)sceneCard.PositionLeft / _utilityFunctions.BoardWidthForBoardBeatSection (theSceneCard.CurrentBeatSection);
 					sceneCard.PositionTop = _utilityFunctions.TopForBoardBeatSection (theSceneCard.CurrentBeatSection);
 					sceneCard.PercentageVertical = (float)sceneCard.PositionTop / (float)screenplay.BoardHeight;
