@@ -63,18 +63,20 @@ namespace RensaVan
                 _utilityFunctions = new UtilityFunctions();
 
                 ImageView imgAttachment = view.FindViewById<ImageView>(Resource.Id.imgLocationAttachment);
-                // The handler is added each time GetView runs, including on a recycled
-                // convertView, so a reused row can carry several subscriptions and raise the
-                // selection more than once per touch.
+                // The handler is removed before being added, so a recycled convertView keeps
+                // a single subscription and raises the selection once per touch.
+                imgAttachment.Touch -= ImgAttachment_Touch;
                 imgAttachment.Touch += ImgAttachment_Touch;
                 TextView titleView = view.FindViewById<TextView>(Resource.Id.txtLocationAttachmentTitle);
 
                 ImageButton cmdGoTo = view.FindViewById<ImageButton>(Resource.Id.cmdLocationGoTo);
                 cmdGoTo.Visibility = ViewStates.Gone;
+                cmdGoTo.Click -= CmdGoTo_Click;
                 cmdGoTo.Click += CmdGoTo_Click;
 
                 ImageButton cmdGoToDescription = view.FindViewById<ImageButton>(Resource.Id.cmdLocationGoToDescription);
                 cmdGoToDescription.Visibility = ViewStates.Gone;
+                cmdGoToDescription.Click -= CmdGoToDescription_Click;
                 cmdGoToDescription.Click += CmdGoToDescription_Click;
 
                 ImageButton cmdPrimaryImage = view.FindViewById<ImageButton>(Resource.Id.cmdLocationPrimaryImage);
@@ -140,8 +142,9 @@ namespace RensaVan
                 attachedObject.InitWithID(locationObject.AttachedObjectID, locationObject.database);
 
                 byte[] imageByteData = attachedObject.GetThumbNailImageBytes();
-                // An empty byte array means no thumbnail; the view keeps whatever bitmap it
-                // already had, so a recycled row can show the previous item's image.
+                // An empty byte array means no thumbnail; the view is cleared first so a
+                // recycled row does not show the previous item's image.
+                imgAttachment.SetImageDrawable(null);
                 if (imageByteData.Length > 0)
                 {
                     // Decoded at 128 by 96 for the row thumbnail.
@@ -156,11 +159,12 @@ namespace RensaVan
 
                 return view;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Android.Util.Log.Error("LocationAttachmentsListAdapter", ex.ToString());
+                // A plain row view is returned instead.
+                return convertView ?? activity.LayoutInflater.Inflate(Resource.Layout.LocationEditAttachmentLayout, null);
             }
-            // Any exception while building the row returns null instead of a view.
-            return null;
         }
 
         /// <summary>
@@ -169,7 +173,7 @@ namespace RensaVan
         /// </summary>
         void ImgAttachment_Touch(object sender, View.TouchEventArgs e)
         {
-            if (!ShowingAll)
+            if (!ShowingAll && e.Event.Action == MotionEventActions.Up)
             {
                 ImageView imgView = (ImageView)sender;
 

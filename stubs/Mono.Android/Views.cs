@@ -103,7 +103,7 @@ namespace Android.Views
 			if (touchListener != null && touchListener.OnTouch (this, e))
 				return true;
 			if (Touch != null) {
-				var args = new TouchEventArgs (true);
+				var args = new TouchEventArgs (true, e);
 				Touch (this, args);
 				if (args.Handled) return true;
 			}
@@ -156,8 +156,9 @@ namespace Android.Views
 
 		public class TouchEventArgs : EventArgs
 		{
-			public TouchEventArgs (bool handled) { Handled = handled; }
+			public TouchEventArgs (bool handled, MotionEvent e) { Handled = handled; Event = e; }
 			public bool Handled { get; set; }
+			public MotionEvent Event { get; private set; }
 		}
 
 		public interface IOnTouchListener : Android.Runtime.IJavaObject { bool OnTouch (View v, MotionEvent e); }
