@@ -566,6 +566,7 @@ namespace RensaVan
 				}
 				if(sender==tfLocation) {
 					cmdView.Visibility=ViewStates.Visible;
+					redoLocationName=false;
 					// The name is compared without regard to case, because names are stored
 					// upper-case. Changing only the case is not a change.
 					if(string.Compare(location.Location.ToUpper(), tfLocation.Text.ToString().ToUpper()) == 0) {
@@ -657,6 +658,7 @@ namespace RensaVan
 				cmdAddAttachment.Visibility=ViewStates.Invisible;
 			}
 			else if(chkShowAllAttachments.Checked==false) {
+				lstAttachments.Visibility=ViewStates.Visible;
 				lblNoAttachments.Visibility=ViewStates.Gone;
 				cmdAddAttachment.Visibility=ViewStates.Visible;//require the use of the Add button.
 			}
