@@ -117,11 +117,10 @@ namespace RensaVan
 
 			bool doReset = true;
 
-			// The loop indexes sceneLocationList with the database count, so both lists are
-			// expected to be the same length; a location added in the database since the last load
-			// would index past the end.
+			// The loop runs over the database count; a location added in the database since the
+			// last load counts as a mismatch once sceneLocationList runs out.
 			for (int i = 0; i < sceneLocationsFromDatabase.Count; i++) {
-				if (sceneLocationsFromDatabase [i].SceneLocationID != sceneLocationList [i].SceneLocationID) {
+				if (i >= sceneLocationList.Count || sceneLocationsFromDatabase [i].SceneLocationID != sceneLocationList [i].SceneLocationID) {
 					doReset = false;
 
 					for (int j = 0; j < fragments.Count (); j++) {
@@ -179,7 +178,9 @@ namespace RensaVan
 			for (int i = 0; i < sceneLocationList.Count; i++) {
 				if (sceneLocationList [i].SceneLocationID == sceneLocationObject.SceneLocationID) {
 
-					fragments [i].RefreshLocationObjects ();
+					if (fragments [i] != null) {
+						fragments [i].RefreshLocationObjects ();
+					}
 					break;
 				}
 			}
@@ -229,6 +230,8 @@ namespace RensaVan
 
 			}
 
+			fragmentManager.BeginTransaction ().Remove ((Android.Support.V4.App.Fragment) objectValue).Commit ();
+
 			base.DestroyItem (container, position, objectValue);
 		}				
 
@@ -236,7 +239,7 @@ namespace RensaVan
 		{
 			var fragment = GetItem (position);
 
-			var transaction = myActionBarActivity.SupportFragmentManager.BeginTransaction();
+			var transaction = fragmentManager.BeginTransaction();
 
 			// The tag carries the position, e.g. "location:3"; a position reused after a removal
 			// gets a tag equal to one added before.
