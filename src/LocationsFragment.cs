@@ -185,8 +185,10 @@ namespace RensaVan
 				cmdAdd = view.FindViewById<ImageButton>(Resource.Id.cmdAdd);
 				cmdAdd.Click += new EventHandler(cmdAdd_Click);
 				
+				cmdPreviousLocation = view.FindViewById<Button>(Resource.Id.cmdPreviousLocation);
         		cmdPreviousLocation.Click += new EventHandler(cmdPrevious_Click);
         		
+				cmdNextLocation = view.FindViewById<Button>(Resource.Id.cmdNextLocation);
         		cmdNextLocation.Click += new EventHandler(cmdNext_Click);
         			
 				imgSceneLocation = view.FindViewById<ImageButton>(Resource.Id.imgSceneLocation);

@@ -1035,6 +1035,9 @@ namespace RensaVan {
 			// aapt resource value: 0x7f08024b
 			public const int cmdNext = 2131231307;
 			
+			// aapt resource value: 0x7f08024d
+			public const int cmdNextLocation = 2131231309;
+			
 			// aapt resource value: 0x7f0801ce
 			public const int cmdOptionalProceed = 2131231182;
 			
@@ -1046,6 +1049,9 @@ namespace RensaVan {
 			
 			// aapt resource value: 0x7f08024c
 			public const int cmdPrevious = 2131231308;
+			
+			// aapt resource value: 0x7f08024e
+			public const int cmdPreviousLocation = 2131231310;
 			
 			// aapt resource value: 0x7f0801d0
 			public const int cmdPrimaryImage = 2131231184;
