@@ -357,8 +357,7 @@ namespace RensaVan {
 		}
 
 		/// <summary>
-		/// The new color is set on the note in memory and the list is re-sorted. The note is not
-		/// saved here, so the change persists only if a later Save() on this note occurs.
+		/// The new color is set on the note, the note is saved, and the list is re-sorted.
 		/// </summary>
 		void ColorCode_Click(object sender, EventArgs e) {
 
@@ -366,6 +365,7 @@ namespace RensaVan {
 
 			Button btnSender = (Button)sender;
 			note.Color = Convert.ToInt16 ( btnSender.Tag);
+			note.Save ();
 
 			colorPicker.Dismiss ();
 
