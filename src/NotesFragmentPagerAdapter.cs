@@ -173,7 +173,9 @@ namespace RensaVan
 					fragments[position] = null;
 				}
 			}
-			base.DestroyItem(container, position, objectValue);
+			Android.Support.V4.App.FragmentTransaction ft = myActionBarActivity.SupportFragmentManager.BeginTransaction();
+			ft.Remove((Android.Support.V4.App.Fragment)objectValue);
+			ft.Commit();
 		}
 
 		public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
