@@ -362,7 +362,7 @@ namespace RensaVan
 			{
 				// The set-up is saved only when its text changed and the field has just lost
 				// focus.
-				if (String.Compare(setupForPayoff.Description, tfSetup.Text) != 0)
+				if (setupForPayoff != null && String.Compare(setupForPayoff.Description, tfSetup.Text) != 0)
 				{
 					setupForPayoff.Description = tfSetup.Text;
 					setupForPayoff.Save();
@@ -461,6 +461,7 @@ namespace RensaVan
 				payoff.SceneSetupID = 0;
 
 				setupForPayoff.ScenePayoffID = 0;
+				setupForPayoff.Description = tfSetup.Text;
 				setupForPayoff.Save();
 				setupForPayoff = null;
 
