@@ -101,12 +101,6 @@ namespace RensaVan
 
 		public void ResetPayoffs ()
 		{
-			// A list with exactly one entry is left as it is. This includes the placeholder with
-			// ID 0.
-			if (payoffList.Count == 1) {
-				return;
-			}
-
 			SortScenePayoffsBySceneCardID sceneCardsComparer = new SortScenePayoffsBySceneCardID ();
 			List<ScenePayoff> newPayoffs = GetPayoffs ();
 			newPayoffs.Sort (sceneCardsComparer);
@@ -183,18 +177,19 @@ namespace RensaVan
 
 		public override void DestroyItem (ViewGroup container, int position, Java.Lang.Object objectValue)
 		{
-			// The array can already be shorter than position after a removal, so the index is
-			// checked before the cleanup.
-			if (fragments.Length > position) {
-				if (fragments [position] != null) {
-					fragments [position].PayoffRemoved -= OnRemovePayoff;
-					fragments [position].ConfigurationChanged -= OnConfigurationChanged;
-					fragments [position].cmdViewClick -= OnCmdViewClick;
-					fragments [position].lstPayoffItemClick -= OnlstAttachmentsItemClick;
-					fragments [position].AddNewPayoff -= OnAddNewPayoff;
-					// The event handlers are detached so a destroyed fragment no longer calls into
-					// this adapter.
-					fragments [position] = null;
+			// Positions can shift after a removal, so the fragment is looked up by object.
+			PayOffFragment fragment = objectValue as PayOffFragment;
+			if (fragment != null) {
+				fragment.PayoffRemoved -= OnRemovePayoff;
+				fragment.ConfigurationChanged -= OnConfigurationChanged;
+				fragment.cmdViewClick -= OnCmdViewClick;
+				fragment.lstPayoffItemClick -= OnlstAttachmentsItemClick;
+				fragment.AddNewPayoff -= OnAddNewPayoff;
+				// The event handlers are detached so a destroyed fragment no longer calls into
+				// this adapter.
+				int index = Array.IndexOf (fragments, fragment);
+				if (index >= 0) {
+					fragments [index] = null;
 				}
 			}
 			base.DestroyItem (container as ViewGroup, position, objectValue as Java.Lang.Object);
@@ -203,7 +198,7 @@ namespace RensaVan
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
-			FragmentTransaction ft = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
+			FragmentTransaction ft = fragmentManager.BeginTransaction ();
 			ft.Add (container.Id, fragment, "fragment:" + position);
 			ft.Commit ();
 			return fragment;
@@ -357,7 +352,7 @@ namespace RensaVan
 
 		public virtual void OnConfigurationChanged (Android.Views.View view, Android.Views.ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (fragmentManager, myActionBarActivity, thisContext);
+			((ViewPager)container).Adapter = this;
 		}
 
 		public virtual void OnColorPickerClicked (Android.Views.View view, Android.Views.ViewGroup container, StickyNote attachedObject)
