@@ -49,7 +49,7 @@ namespace RensaVan
 		/// Holds DateTime.MinValue. A scene card date equal to it counts as unset and is left blank
 		/// in the report.
 		/// </summary>
-		private DateTime blankDate = Convert.ToDateTime("1/1/0001 12:00:00 am");
+		private DateTime blankDate = DateTime.MinValue;
 
 		public PdfGenerator(ProjectActionBarActivity _myActionBarActivity, Context _context)
 		{
