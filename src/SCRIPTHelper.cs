@@ -234,7 +234,7 @@ namespace RensaVan
         /// </summary>
         public void Copy(ref SceneCardCharacter CopyToSceneCardCharacter)
         {
-            CopyToSceneCardCharacter.SceneCardID = _sceneCardCharacterID;
+            CopyToSceneCardCharacter.SceneCardID = _sceneCardID;
             CopyToSceneCardCharacter.CharacterID = _characterID;
             CopyToSceneCardCharacter.Description = Description;
         }
