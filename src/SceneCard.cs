@@ -566,8 +566,12 @@ namespace RensaVan
 		{
             if (mySceneCard.CurrentBeatSection == inSceneCard.CurrentBeatSection)
             {
-                // Equal SortOrder values within one section return 1, not 0.
-                if (mySceneCard.SortOrder >= inSceneCard.SortOrder)
+                // Equal SortOrder values within one section return 0.
+                if (mySceneCard.SortOrder == inSceneCard.SortOrder)
+                {
+                    return 0;
+                }
+                if (mySceneCard.SortOrder > inSceneCard.SortOrder)
                 {
                     return 1;
                 }
@@ -594,8 +598,12 @@ namespace RensaVan
         {
             if (mySceneCard.CurrentBeatSection == inSceneCard.CurrentBeatSection)
             {
-                // Equal horizontal fractions within one section return 1, not 0.
-                if (mySceneCard.PercentageHorizontal >= inSceneCard.PercentageHorizontal)
+                // Equal horizontal fractions within one section return 0.
+                if (mySceneCard.PercentageHorizontal == inSceneCard.PercentageHorizontal)
+                {
+                    return 0;
+                }
+                if (mySceneCard.PercentageHorizontal > inSceneCard.PercentageHorizontal)
                 {
                     return 1;
                 }
