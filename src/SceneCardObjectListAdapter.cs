@@ -109,8 +109,9 @@ namespace RensaVan
 				attachment.InitWithID (o.AttachedObjectID, o.database);
 
 				byte[] cover = attachment.GetThumbNailImageBytes ();
-				// An empty byte array means no thumbnail. The old image is then not cleared, so a
-				// recycled cell can still show the previous row's picture.
+				// An empty byte array means no thumbnail. The old image is cleared first, so a
+				// recycled cell does not show the previous row's picture.
+				thumbNail.SetImageBitmap (null);
 				if (cover.Length != 0) {
 					// The cover is scaled to 128 by 96.
 					Bitmap _coverImage = _utilityFunctions.bytesToUIImage (cover, 128, 96);
@@ -122,9 +123,9 @@ namespace RensaVan
 
 				return view;
 			} catch (System.Exception ex) {
-				
+				Android.Util.Log.Error ("SceneCardObjectListAdapter", ex.ToString ());
+				throw;
 			}
-			return null;
 		}
 
 		/// <summary>
