@@ -154,7 +154,7 @@ namespace RensaVan
 				if (sceneCardList [i].SceneCardID == sceneCardObject.SceneCardID)
 				{
 					// A matching page that has not been created yet has a null fragment slot.
-					fragments [i].RefreshSceneCardObjects ();
+					if (fragments [i] != null) fragments [i].RefreshSceneCardObjects ();
 					return;
 				}
 			}
@@ -169,7 +169,7 @@ namespace RensaVan
 			{
 				if (sceneCardList [i].SceneCardID == sceneCardCharacter.SceneCardID)
 				{
-					fragments [i].RefreshSceneCardCharacters ();
+					if (fragments [i] != null) fragments [i].RefreshSceneCardCharacters ();
 					return;
 				}
 			}
@@ -220,8 +220,8 @@ namespace RensaVan
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position) ;
 
-			// Commits through the activity's fragment manager, with the page position as the tag.
-			var ft = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
+			// Commits through the adapter's fragment manager, with the page position as the tag.
+			var ft = fragmentManager.BeginTransaction ();
 			ft.Add (container.Id, fragment, "fragment:" + position);
 			ft.Commit ();
 			return fragment;
@@ -431,7 +431,7 @@ namespace RensaVan
 			}
 			finally
 			{
-				command.Dispose ();
+				if (command != null) command.Dispose ();
 			}
 		}
 
