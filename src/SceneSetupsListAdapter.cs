@@ -107,9 +107,9 @@ namespace RensaVan
 
 				return view;
 			} catch (System.Exception ex) {
-				
+				Android.Util.Log.Error ("SceneSetupsListAdapter", ex.ToString ());
+				throw;
 			}
-			return null;
 		}
 
 		void ImgSubGoTo_Click (object sender, EventArgs e)
