@@ -1700,9 +1700,10 @@ namespace RensaVan
 
 				// The beat check comes first, so a project with every beat filled reaches stage 2
 				// even when its title, logline or genre is still empty.
+				Logline currentLogline = CurrentLogline;
 				if (allBeatsfilled)
 					ProgressStage = 2;
-				else if (ScreenplayTitle.Length > 0 && CurrentLogline.LogLine.Length > 0 && Genre.Length > 0)
+				else if (ScreenplayTitle.Length > 0 && currentLogline != null && currentLogline.LogLine.Length > 0 && Genre.Length > 0)
 					ProgressStage = 1;
 				else
 					ProgressStage = 0;
