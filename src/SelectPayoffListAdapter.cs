@@ -60,12 +60,14 @@ namespace RensaVan
 
 			ScenePayoff p = scenePayoffs [position];
 			txtDescription.Text = p.Description;
-			// Only rows with a scene card set the subtitle, so a recycled cell can keep the
+			// Rows without a scene card clear the subtitle, so a recycled cell does not keep the
 			// previous row's heading. The card is also read from the database on each bind.
 			if (p.SceneCardID > 0) {
 				SceneCard sceneCard = new SceneCard ();
 				sceneCard.InitWithID (p.SceneCardID, p.database);
 				txtDescriptionSubText.Text = sceneCard.Heading;
+			} else {
+				txtDescriptionSubText.Text = "";
 			}
 
 			return view;
