@@ -60,12 +60,14 @@ namespace RensaVan
 
 			SceneSetup s = sceneSetups [position];
 			txtDescription.Text = s.Description;
-			// The subtitle is set only when a card is linked, so recycled cells may show a stale
-			// heading. The card is loaded from the database on each bind.
+			// The subtitle shows the linked card's heading and is cleared when no card is linked.
+			// The card is loaded from the database on each bind.
 			if (s.SceneCardID > 0) {
 				SceneCard sceneCard = new SceneCard ();
 				sceneCard.InitWithID (s.SceneCardID, s.database);
 				txtDescriptionSubText.Text = sceneCard.Heading;
+			} else {
+				txtDescriptionSubText.Text = "";
 			}
 
 			return view;
