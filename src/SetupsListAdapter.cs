@@ -72,13 +72,15 @@ namespace RensaVan
 				SceneSetup o = sceneSetups[position];
 				txtDescription.Text = o.Description;
 
-				// The payoff is loaded only when one is linked. Otherwise the label is left as it
-				// was, so a recycled cell can show another row's payoff.
+				// The payoff is loaded only when one is linked. Otherwise the label is cleared,
+				// so a recycled cell never shows another row's payoff.
 				if (o.ScenePayoffID > 0) {
 					ScenePayoff payoff = new ScenePayoff ();
 					payoff.InitWithID (o.ScenePayoffID, o.database);
 					txtLinkedPayoff.Text = payoff.Description;
-				} 
+				} else {
+					txtLinkedPayoff.Text = "";
+				}
 
 				// The marker is set both ways on every bind, so recycling never leaves it stale.
 				// An ID of zero would match any setup whose ID is also zero.
