@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Data;
 using System.Text;
+using System.Globalization;
 
 using Android.OS;
 using Android.App;
@@ -1423,7 +1424,7 @@ namespace RensaVan
             if (top >= 0 && top < (section3Top - 16))
             {
                 pageNumber = (Convert.ToDouble(left - 4) / this.BoardWidthForSection(1));
-                pageString = string.Format("{0}", pageNumber * (_section1To - _section1From + 1));
+                pageString = string.Format(CultureInfo.InvariantCulture, "{0}", pageNumber * (_section1To - _section1From + 1));
                 // The page offset is truncated by cutting the formatted number at the decimal
                 // point rather than rounding it.
                 if (pageString.IndexOf(".") > 0)
@@ -1433,7 +1434,7 @@ namespace RensaVan
             else if ((top >= (section3Top-16)) && (top < (section2Top-16)))
             {
                 pageNumber = (Convert.ToDouble(left - 4) / this.BoardWidthForSection(2));
-                pageString = string.Format("{0}", pageNumber * (_section2To - _section2From + 1));
+                pageString = string.Format(CultureInfo.InvariantCulture, "{0}", pageNumber * (_section2To - _section2From + 1));
                 if (pageString.IndexOf(".") > 0)
                     pageString = pageString.Substring(0,pageString.IndexOf("."));
                 returnValue = Convert.ToInt16(Convert.ToInt16(pageString) + _section2From);
@@ -1441,7 +1442,7 @@ namespace RensaVan
             else if ((top >= (section2Top-16)) && (top < (section4Top-16)))
             {
                 pageNumber = (Convert.ToDouble(left - 4) / this.BoardWidthForSection(3));
-                pageString = string.Format("{0}", pageNumber * (_section3To - _section3From + 1));
+                pageString = string.Format(CultureInfo.InvariantCulture, "{0}", pageNumber * (_section3To - _section3From + 1));
                 if (pageString.IndexOf(".") > 0)
                     pageString = pageString.Substring(0,pageString.IndexOf("."));
                 returnValue = Convert.ToInt16(Convert.ToInt16(pageString) + _section3From);
@@ -1449,7 +1450,7 @@ namespace RensaVan
             else if (top >= (section4Top-16))
             {
                 pageNumber = (Convert.ToDouble(left - 4) / this.BoardWidthForSection(4));
-                pageString = string.Format("{0}", pageNumber * (_section4To - _section4From + 1));
+                pageString = string.Format(CultureInfo.InvariantCulture, "{0}", pageNumber * (_section4To - _section4From + 1));
                 if (pageString.IndexOf(".") > 0)
                     pageString = pageString.Substring(0,pageString.IndexOf("."));
                 returnValue = Convert.ToInt16(Convert.ToInt16(pageString) + _section4From);
