@@ -183,7 +183,7 @@ namespace RensaVan
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
 
-			Android.Support.V4.App.FragmentTransaction fragmentTransaction = (this.myActionBarActivity).SupportFragmentManager.BeginTransaction ();
+			Android.Support.V4.App.FragmentTransaction fragmentTransaction = this.FragmentManager.BeginTransaction ();
 			// The tag carries the position, so after removals it may no longer match the item
 			// shown.
 			fragmentTransaction.Add(container.Id, fragment, "fragment:" + position);

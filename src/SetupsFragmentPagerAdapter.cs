@@ -169,9 +169,9 @@ namespace RensaVan
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
-			Android.Support.V4.App.FragmentTransaction fragmentTransaction = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
-			// The tag carries the position, e.g. "fragment:2", and is added through the activity's
-			// manager, not the one given to the base adapter.
+			Android.Support.V4.App.FragmentTransaction fragmentTransaction = fragmentManager.BeginTransaction ();
+			// The tag carries the position, e.g. "fragment:2", and is added through the manager
+			// given to the base adapter, which detaches it again.
 			fragmentTransaction.Add (container.Id, fragment, "fragment:" + position);
 			fragmentTransaction.Commit ();
 			return (Java.Lang.Object)fragment;
