@@ -468,7 +468,7 @@ namespace RensaVan
 		public virtual void OnConfigurationChanged(View view, ViewGroup container)
 		{
 			Android.Support.V4.View.ViewPager pager = (Android.Support.V4.View.ViewPager)container;
-			pager.Adapter = new AttachmentsFragmentPagerAdapter (fragmentManager, myActionBarActivity, thisContext);
+			pager.Adapter = this;
 		}
 
 		public virtual LocationsListAdapter OnCmdViewClick(SceneLocation sceneLocation)

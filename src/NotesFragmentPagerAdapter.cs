@@ -392,7 +392,7 @@ namespace RensaVan
 
 		public virtual void OnConfigurationChanged(Android.Views.View view, ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter(fragmentManager, myActionBarActivity, thisContext);
+			((ViewPager)container).Adapter = this;
 		}
 
 

@@ -343,7 +343,7 @@ namespace RensaVan
 
 		public virtual void OnConfigurationChanged (View view, ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (fragmentManager, myActionBarActivity, thisContext);
+			((ViewPager)container).Adapter = this;
 		}
 
 		public virtual void OnColorPickerClicked (View view, ViewGroup container, StickyNote attachedObject)
