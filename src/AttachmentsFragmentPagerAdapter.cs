@@ -71,10 +71,6 @@ namespace RensaVan
 		public void ResetAttachments()
 		{
 			var comparer = new SortAttachmentsByColor();
-			// A single attachment is treated as a fresh install, so no reload or comparison
-			// happens.
-			if (attachments.Count == 1)
-				return; //Don't do this if this is a frest install.
 
 			var tempAttachments = GetAttachmentObjects();
 			tempAttachments.Sort(comparer);
