@@ -523,7 +523,7 @@ namespace RensaVan
 
 			// DateTime.MinValue is used as the "no date set" marker. When it is set, the picker
 			// opens at the current time instead.
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.EndDateTime, end) == 0) {
 				timeFragment = new TimePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -539,7 +539,7 @@ namespace RensaVan
 			pickingForDate = (short)2;
 			DatePickerDialogFragment dateFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.EndDateTime, end) == 0) {
 				dateFragment = new DatePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -555,7 +555,7 @@ namespace RensaVan
 			pickingForDate = (short)1;
 			TimePickerDialogFragment timeFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.StartDateTime, end) == 0) {
 				timeFragment = new TimePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -571,7 +571,7 @@ namespace RensaVan
 			pickingForDate = (short)1;
 			DatePickerDialogFragment dateFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.StartDateTime, end) == 0) {
 				dateFragment = new DatePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -2919,7 +2919,7 @@ namespace RensaVan
 				}
 				// This matches DateTime.MinValue, the stored "not set" value, and shows it as
 				// empty fields.
-				var empty = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+				var empty = DateTime.MinValue;
 				if (DateTime.Compare (sceneCard.StartDateTime, empty) == 0) {
 					tfStartDate.Text = "";
 					tfStartTime.Text = "";
@@ -3331,7 +3331,7 @@ namespace RensaVan
 			var sceneCard = SceneCardForCurrentlyViewingSceneCardID ();
 			if (!e.HasFocus) {
 				if (tfEndDate.Text.Length == 0) {
-					var nullDate = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+					var nullDate = DateTime.MinValue;
 					sceneCard.EndDateTime = nullDate;
 					sceneCard.Save ();
 					tfEndTime.Text = "";
@@ -3347,7 +3347,7 @@ namespace RensaVan
 			var sceneCard = SceneCardForCurrentlyViewingSceneCardID ();
 			if (!e.HasFocus) {
 				if (tfStartDate.Text.Length == 0) {
-					var nullDate = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+					var nullDate = DateTime.MinValue;
 					sceneCard.StartDateTime = nullDate;
 					sceneCard.Save ();
 					tfStartTime.Text = "";
