@@ -184,7 +184,7 @@ namespace RensaVan
             myScreenplay.InitWithDatabase(myActionBarActivity.db);
             // If the project has no title, logline or genre yet, a single blank beat is returned.
             // This gives the pager one page, where BeatFragment shows the help layout.
-            if (myScreenplay.ScreenplayTitle.Length == 0 || myScreenplay.CurrentLogline.LogLine.Length == 0 || myScreenplay.Genre.Length == 0)
+            if (myScreenplay.ScreenplayTitle.Length == 0 || myScreenplay.CurrentLogline == null || myScreenplay.CurrentLogline.LogLine.Length == 0 || myScreenplay.Genre.Length == 0)
             {
                 var blankBeat = new Beat();
                 beatList.Add(blankBeat);
@@ -341,7 +341,7 @@ namespace RensaVan
             utilityFunctions.PageCount = screenplay.PageCount;
 
             currentLogline = screenplay.CurrentLogline;
-            if (screenplay.ScreenplayTitle.Length == 0 || currentLogline.LogLine.Length == 0 || screenplay.Genre.Length == 0)
+            if (screenplay.ScreenplayTitle.Length == 0 || currentLogline == null || currentLogline.LogLine.Length == 0 || screenplay.Genre.Length == 0)
             // this project hasn't been defined yet; we need to show the help screens instead of the beat card screens
             {
                 llMainCard.Visibility = ViewStates.Gone;

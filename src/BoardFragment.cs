@@ -424,7 +424,7 @@ namespace RensaVan
 
 			// Cards stay hidden until the title, logline, genre and every beat have been filled
 			// in.
-			if (screenplay.ScreenplayTitle.Length == 0 || (currentLogline.LogLine.Length == 0) || (screenplay.Genre.Length == 0) || (screenplay.AnyBeatsNotFilledIn())) {
+			if (screenplay.ScreenplayTitle.Length == 0 || currentLogline == null || (currentLogline.LogLine.Length == 0) || (screenplay.Genre.Length == 0) || (screenplay.AnyBeatsNotFilledIn())) {
 				llMainCard.Visibility = ViewStates.Gone;
 				cmdFilter.Visibility = ViewStates.Gone;
 				cmdView.Visibility = ViewStates.Gone;
