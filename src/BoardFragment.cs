@@ -3230,6 +3230,7 @@ namespace RensaVan
 				lblNoAttachments.Visibility = ViewStates.Gone;
 				cmdAddAttachment.Visibility = ViewStates.Invisible;
 			} else if (!chkShowAllAttachments.Checked) {
+				lstAttachments.Visibility = ViewStates.Visible;
 				lblNoAttachments.Visibility = ViewStates.Gone;
 				cmdAddAttachment.Visibility = ViewStates.Visible;
 			}
@@ -3313,6 +3314,7 @@ namespace RensaVan
 				lblNoCharacters.Visibility = ViewStates.Gone;
 				cmdAddCharacter.Visibility = ViewStates.Invisible;
 			} else if (!chkShowAllCharacters.Checked) {
+				lstCharacters.Visibility = ViewStates.Visible;
 				lblNoCharacters.Visibility = ViewStates.Gone;
 				cmdAddCharacter.Visibility = ViewStates.Visible;
 			}

@@ -1168,6 +1168,7 @@ namespace RensaVan
             }
             else if (chkShowAllAttachments.Checked == false)
             {
+                lstAttachments.Visibility = ViewStates.Visible;
                 lblNoAttachments.Visibility = ViewStates.Gone;
                 cmdAddAttachment.Visibility = ViewStates.Visible;
             }
