@@ -73,8 +73,9 @@ namespace RensaVan
 				// size without the adapter being notified.
 				AttachedObject ao = this.attachments [position];
 				byte[] thumbnailBytes = ao.GetThumbNailImageBytes ();
-				// A thumbnail that fails to decode leaves the image view as it was, so a recycled
-				// row can keep the previous item's picture.
+				// The image view is cleared first, so a recycled row does not keep the previous
+				// item's picture when a thumbnail fails to decode.
+				iv.SetImageDrawable (null);
 				if (thumbnailBytes.Length > 0) {
 					Bitmap bm = this._utilityFunctions.bytesToUIImage (thumbnailBytes, 128, 96);
 					if (bm != null) {
