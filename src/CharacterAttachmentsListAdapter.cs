@@ -151,11 +151,10 @@ namespace RensaVan
 				txtAttachment.Text 	= attachedObject.Title;
 				return view;
 
-			} catch (System.Exception) {
-
+			} catch (System.Exception ex) {
+				Android.Util.Log.Error ("CharacterAttachmentsListAdapter", ex.ToString ());
+				throw;
 			}
-			// Any failure while building the row ends here and returns null instead of a view.
-			return null;
 		}
 
 

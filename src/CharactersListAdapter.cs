@@ -110,9 +110,10 @@ namespace RensaVan
 
 				return view; 
 			}
-			catch(System.Exception) {
+			catch(System.Exception ex) {
+				Android.Util.Log.Error ("CharactersListAdapter", ex.ToString ());
+				throw;
 			}
-			return null; 
 		}
 		public Character GetItemAtPosition(int position) {
 

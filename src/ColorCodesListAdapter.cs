@@ -58,9 +58,10 @@ namespace RensaVan
 
 				return view; 
 			}
-			catch(System.Exception) {
+			catch(System.Exception ex) {
+				Android.Util.Log.Error ("ColorCodesListAdapter", ex.ToString ());
+				throw;
 			}
-			return null; 
 		}
 		public ColorCode GetItemAtPosition(int position) {
 

@@ -121,11 +121,9 @@ namespace RensaVan
 			}
 			catch (System.Exception ex)
 			{
-
+				Android.Util.Log.Error ("LocationsListAdapter", ex.ToString ());
+				throw;
 			}
-
-			// Reached only when binding threw inside the try block.
-			return null;
 		}
 		public SceneLocation GetItemAtPosition(int position)
 		{

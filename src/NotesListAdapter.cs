@@ -93,11 +93,10 @@ namespace RensaVan {
 
 				return thisView;
 			}
-			catch (System.Exception){
-				
+			catch (System.Exception ex){
+				Android.Util.Log.Error ("NotesListAdapter", ex.ToString ());
+				throw;
 			}
-
-			return null;
 		}
 
 		public StickyNote GetItemAtPosition(int position) {

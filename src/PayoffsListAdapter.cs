@@ -109,12 +109,11 @@ namespace RensaVan
 
 				return view;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Android.Util.Log.Error ("PayoffsListAdapter", ex.ToString ());
+				throw;
 			}
-
-			// Reached only when building the row threw.
-			return null;
 		}
         
 		public ScenePayoff GetItemAtPosition (int position)

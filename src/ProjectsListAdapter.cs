@@ -84,9 +84,9 @@ namespace RensaVan
 
                 return view;
             } catch (System.Exception ex) {
-			
+                Android.Util.Log.Error ("ProjectsListAdapter", ex.ToString ());
+                throw;
             }
-            return null;
         }
 
         public Project GetItemAtPostion (int position)

@@ -84,9 +84,9 @@ namespace RensaVan
 
 					return view;
 				} catch (System.Exception ex) {
-				
+					Android.Util.Log.Error ("SceneCardsListAdapter", ex.ToString ());
+					throw;
 				}
-				break;
 
 			case 2://SCENESEQUENCE
 				View view2 = convertView;
@@ -109,9 +109,9 @@ namespace RensaVan
 
 					return view2;
 				} catch (System.Exception ex) {
-				
+					Android.Util.Log.Error ("SceneCardsListAdapter", ex.ToString ());
+					throw;
 				}
-				break;
 
 			case 3://SCENECARD
 				View view3 = convertView;
@@ -164,10 +164,10 @@ namespace RensaVan
 				
 					return view3;
 				} catch (System.Exception ex) {
-				
+					Android.Util.Log.Error ("SceneCardsListAdapter", ex.ToString ());
+					throw;
 				}
-				break;
-			// An unknown ObjectType, or a failed bind below, returns null.
+			// An unknown ObjectType returns null.
 			default:
 				return null;
 			}
