@@ -160,8 +160,9 @@ namespace RensaVan
 
 		private void ImgAttachment_Touch (object sender, View.TouchEventArgs e)
 		{
-			// Touching the preview selects the character object only when ShowingAll is false.
-			if (this.ShowingAll == false) {
+			// Lifting the finger off the preview selects the character object, only when
+			// ShowingAll is false.
+			if (this.ShowingAll == false && e.Event.Action == MotionEventActions.Up) {
 
 
 				ImageView 	cmdFakeButton	= (ImageView)sender;
