@@ -126,6 +126,12 @@ namespace RensaVan.Tests
 			Assert.Contains ("page 2 of 3", phone.Screen ());
 			Assert.Equal ("notes.pdf", phone.Text ("lblFileName"));
 
+			phone = OpenNewProject (owned: true);
+			phone.Tab (8);
+			AddFromGallery (phone, Picture ("a.png", ImageFormat.Png));
+			phone.Send (Pdf (), "application/pdf");
+			Assert.Equal ("notes.pdf", phone.Text ("lblFileName"));
+
 			phone = OpenNewProject ();
 			phone.Tab (8);
 			phone.Send (Pdf (), "application/pdf");

@@ -163,6 +163,11 @@ namespace RensaVan.Tests
 		public void ShowAllLinksCharactersSetupsAndPayoffsAndALinksDescriptionIsEdited ()
 		{
 			var phone = OpenBoard ();
+			foreach (var section in new [] { "Attachments", "Characters" }) {
+				phone.Check ("chkShowAll" + section);
+				phone.Check ("chkShowAll" + section);
+				Assert.True (phone.Shows ("lst" + section));
+			}
 			InProject (db => {
 				new Character { CharacterName = "ANNA" }.InsertIntoDatabase (db);
 				new Character { CharacterName = "BOB" }.InsertIntoDatabase (db);
@@ -342,6 +347,7 @@ namespace RensaVan.Tests
 			Assert.Equal (7, moved.CurrentBeatSection);
 			Assert.Equal (Card (6).SortOrder - 1, moved.SortOrder);
 			Assert.True (moved.PercentageHorizontal > 0);
+			Assert.True (moved.PercentageHorizontal < Card (6).PercentageHorizontal);
 		}
 
 		// ---- E7 ----

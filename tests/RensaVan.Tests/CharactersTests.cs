@@ -39,6 +39,9 @@ namespace RensaVan.Tests
 			var phone = OpenTab (4);
 			Assert.True (phone.Shows ("llNoCharacters"));
 			Add (phone, "tfName", "bob");
+			phone.Check ("chkShowAllAttachments");
+			phone.Check ("chkShowAllAttachments");
+			Assert.True (phone.Shows ("lstAttachments"));
 			var fields = new [] { "tfAge", "tfDescription", "tfNotes", "tfWants", "tfNeeds", "tfFirstFix", "tfFirstFixNotes", "tfSecondFix", "tfSecondFixNotes",
 				"tfThirdFix", "tfThirdFixNotes", "tfFourthFix", "tfFourthFixNotes", "tfFifthFix", "tfFifthFixNotes", "tfSixthFix", "tfSixthFixNotes" };
 			foreach (var f in fields) phone.Type (f, f + " text");
@@ -158,6 +161,9 @@ namespace RensaVan.Tests
 			var phone = OpenTab (5);
 			Assert.True (phone.Shows ("rlNoLocations"));
 			Add (phone, "tfLocation", "kitchen");
+			phone.Check ("chkShowAllAttachments");
+			phone.Check ("chkShowAllAttachments");
+			Assert.True (phone.Shows ("lstLocationAttachments"));
 			phone.Type ("tfDescription", "small");
 			phone.Type ("tfNotes", "smells of coffee");
 			Add (phone, "tfLocation", "attic");
@@ -183,6 +189,9 @@ namespace RensaVan.Tests
 			phone.PressDialog ("OK");
 			Assert.Equal ("", phone.Text ("tfLocation"));
 			Assert.Equal (1L, Scalar ("SELECT COUNT(*) FROM SceneLocation WHERE UPPER(Location) = 'KITCHEN'"));
+			phone.Type ("tfLocation", "pantry");
+			phone.Type ("tfDescription", "cold");
+			Assert.Equal ("cold", Scalar ("SELECT Description FROM SceneLocation WHERE Location = 'PANTRY'"));
 		}
 
 		[Fact]
