@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>H: attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
+	/// <summary>Attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
 	public class AttachmentsTests : PhoneTest
 	{
 		static void AddFromGallery (Device.Phone phone, string picture)

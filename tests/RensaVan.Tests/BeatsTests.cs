@@ -6,7 +6,7 @@ using ViewPager = Android.Support.V4.View.ViewPager;
 
 namespace RensaVan.Tests
 {
-	/// <summary>C: the beat sheet (tab 1); D: the advice pages.</summary>
+	/// <summary>The beat sheet (tab 1); the advice pages.</summary>
 	public class BeatsTests : PhoneTest
 	{
 

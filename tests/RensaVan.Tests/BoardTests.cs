@@ -10,7 +10,7 @@ using ViewPager = Android.Support.V4.View.ViewPager;
 
 namespace RensaVan.Tests
 {
-	/// <summary>E: the board and the litter box (tabs 2 and 3, behind the purchase).</summary>
+	/// <summary>The board and the litter box (tabs 2 and 3, behind the purchase).</summary>
 	public class BoardTests : PhoneTest
 	{
 		static ViewPager Cards (Phone phone) { return phone.Find<ViewPager> (Pager); }
@@ -47,8 +47,6 @@ namespace RensaVan.Tests
 					foreach (var s in Texts (c)) yield return s;
 		}
 
-		// ---- E1 ----
-
 		[Fact]
 		public void SeedingMakesACardPerBeatPlusTheTickedSetAndTheLastCardIsRemembered ()
 		{
@@ -82,8 +80,6 @@ namespace RensaVan.Tests
 			Assert.True (phone.Shows ("rlNoSceneCards"));
 			Assert.False (phone.Shows ("cmdToTheBoard"));
 		}
-
-		// ---- E2 ----
 
 		[Fact]
 		public void EditingACardSavesItsFieldsAndColoursAndCopiesTheDescriptionToItsBeat ()
@@ -156,8 +152,6 @@ namespace RensaVan.Tests
 			phone.Type ("tfStartTime", "");
 			Assert.Equal (new DateTime (2024, 2, 3), Card (1).StartDateTime);
 		}
-
-		// ---- E3 ----
 
 		[Fact]
 		public void ShowAllLinksCharactersSetupsAndPayoffsAndALinksDescriptionIsEdited ()
@@ -254,8 +248,6 @@ namespace RensaVan.Tests
 			Assert.Equal ("In the box", phone.Text ("_BoardCardAttachmentCellDescriptionLabel"));
 		}
 
-		// ---- E4 ----
-
 		[Fact]
 		public void CardsAreAddedBeforeOrAfterAndDeleted ()
 		{
@@ -300,8 +292,6 @@ namespace RensaVan.Tests
 			Assert.Equal ("Set-Up\nBeat text 3", phone.Text ("tfDescription"));
 		}
 
-		// ---- E5 ----
-
 		[Fact]
 		public void TheCardListsGoToTheTappedCardOnTheBoardAndInTheLitterBox ()
 		{
@@ -328,8 +318,6 @@ namespace RensaVan.Tests
 			Assert.Equal ("9", Scalar ("SELECT SettingValue FROM DefaultSetting WHERE Setting = 'LastVisibleLitterBoxCardID'"));
 		}
 
-		// ---- E6 ----
-
 		[Fact]
 		public void RearrangingPutsTheCardBeforeTheTappedOneInItsBeat ()
 		{
@@ -349,8 +337,6 @@ namespace RensaVan.Tests
 			Assert.True (moved.PercentageHorizontal > 0);
 			Assert.True (moved.PercentageHorizontal < Card (6).PercentageHorizontal);
 		}
-
-		// ---- E7 ----
 
 		[Fact]
 		public void FilteringByColourThenCharacterNarrowsTheBoard ()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>F: characters (tab 4) and locations (tab 5), behind the purchase gate.</summary>
+	/// <summary>Characters (tab 4) and locations (tab 5), behind the purchase gate.</summary>
 	public class CharactersTests : PhoneTest
 	{
 		static Phone OpenTab (int tab)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>I: the greenlight checklist (tab 10) and the colour codes (tab 11), behind the gate.</summary>
+	/// <summary>The greenlight checklist (tab 10) and the colour codes (tab 11), behind the gate.</summary>
 	public class ChecklistTests : PhoneTest
 	{
 		static string Answer (int questionNumber)

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>J: the PDF report from the Title tab's share-report button, read back with pdftotext.</summary>
+	/// <summary>The PDF report from the Title tab's share-report button, read back with pdftotext.</summary>
 	public class PdfTests : PhoneTest
 	{
 		static string Report (string title) { return Path.Combine (Home, "sdcard", title + ".pdf"); }

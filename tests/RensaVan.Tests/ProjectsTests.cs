@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>A: the start, projects, the gate.</summary>
+	/// <summary>The start, projects, the gate.</summary>
 	public class ProjectsTests : PhoneTest
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>G: set-ups and pay-offs (tabs 6 and 7), behind the gate.</summary>
+	/// <summary>Set-ups and pay-offs (tabs 6 and 7), behind the gate.</summary>
 	public class SetupsTests : PhoneTest
 	{
 		static string Rows (string sql) { return (string)Scalar ("SELECT group_concat(x, '|') FROM (" + sql + ")"); }

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>B: the title and logline tab.</summary>
+	/// <summary>The title and logline tab.</summary>
 	public class TitleLoglineTests : PhoneTest
 	{
 		[Fact]
