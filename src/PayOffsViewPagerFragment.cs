@@ -34,7 +34,7 @@ namespace RensaVan
 			myActionBarActivity = (ProjectActionBarActivity)Activity;
 
 			payoffsFragmentPagerAdapter = new PayOffsFragmentPagerAdapter (ChildFragmentManager, myActionBarActivity, thisContext);
-			payoffsFragmentPagerAdapter.viewPager.SetBackgroundResource (2130837520);
+			payoffsFragmentPagerAdapter.viewPager.SetBackgroundResource (Resource.Drawable.cork_repeating_02);
 			// Side padding of 5% of the screen width, with clipping off, lets the neighbouring
 			// pages peek in. For example, a width of 1080 gives 54 px on each side.
 			int margin = (int)Math.Round (App.ScreenWidth * .05);

@@ -34,7 +34,7 @@ namespace RensaVan
 			myActionBarActivity = (ProjectActionBarActivity)this.Activity;
 
 			setupsFragmentPagerAdapter = new SetupsFragmentPagerAdapter (ChildFragmentManager, myActionBarActivity, thisContext);
-			setupsFragmentPagerAdapter.viewPager.SetBackgroundResource (2130837520);
+			setupsFragmentPagerAdapter.viewPager.SetBackgroundResource (Resource.Drawable.cork_repeating_02);
 			// Side padding is 5% of screen width, e.g. 54 px on a 1080 px screen. With clipping
 			// off, the neighbouring pages show in that padding.
 			int padding = (int)Math.Round (App.ScreenWidth * 0.05);
