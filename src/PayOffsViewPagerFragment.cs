@@ -192,7 +192,7 @@ namespace RensaVan
 					fragments [index] = null;
 				}
 			}
-			base.DestroyItem (container as ViewGroup, position, objectValue as Java.Lang.Object);
+			base.DestroyItem (container, position, objectValue);
 		}
 
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)

@@ -174,7 +174,7 @@ namespace RensaVan
 			// given to the base adapter, which detaches it again.
 			fragmentTransaction.Add (container.Id, fragment, "fragment:" + position);
 			fragmentTransaction.Commit ();
-			return (Java.Lang.Object)fragment;
+			return fragment;
 		}
 
 		public override void NotifyDataSetChanged ()
