@@ -178,7 +178,7 @@ namespace RensaVan
 		{
 			// Fragments are created lazily, and handlers are attached once per instance.
 			if (fragments[position] == null) {
-				fragments[position] = CharacterFragment.NewCharacterFragment(GetAttachmentAtPosition(position));
+				fragments[position] = CharacterFragment.NewCharacterFragment(GetCharacterAtPosition(position));
 				fragments[position].CharacterRemoved +=  OnCharacterRemoved;
 				fragments[position].cmdViewClick += OnCmdViewClick;
 				fragments[position].lstCharactersItemClick += OnlstCharactersItemClick;
@@ -218,7 +218,7 @@ namespace RensaVan
 			base.NotifyDataSetChanged ();
 		}
 
-		public Character GetAttachmentAtPosition (int position)
+		public Character GetCharacterAtPosition (int position)
 		{
 			return characterList[position];
 		}

@@ -97,7 +97,7 @@ namespace RensaVan
 		bool redoLocationName;
 		PopupWindow picker;
 
-		public static LocationFragment NewAttachmentFragment(SceneLocation sceneLocation) {
+		public static LocationFragment NewLocationFragment(SceneLocation sceneLocation) {
 			var fragment = new LocationFragment{
 				SceneLocation = sceneLocation
 			};

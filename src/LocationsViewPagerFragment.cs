@@ -201,7 +201,7 @@ namespace RensaVan
 			// and unwired in DestroyItem, so a page is never subscribed twice.
 			if (fragments [position] == null) {
 			
-				fragments [position] = LocationFragment.NewAttachmentFragment (GetSceneLocationAtPosition( position ) );
+				fragments [position] = LocationFragment.NewLocationFragment (GetSceneLocationAtPosition( position ) );
 
 				fragments [position].LocationSceneRemoved += OnRemoveLocationFragment;
 				fragments [position].cmdViewClick += OnCmdViewClick;

@@ -59,7 +59,7 @@ namespace RensaVan
 
 		public StickyNote StickyNote;
 
-		public static NoteFragment NewAttachmentFragment(StickyNote _attachedObject)
+		public static NoteFragment NewNoteFragment(StickyNote _attachedObject)
 		{
 			NoteFragment fragment = new NoteFragment();
 			fragment.StickyNote = _attachedObject;

@@ -144,14 +144,14 @@ namespace RensaVan
 			// when it is made. DestroyItem detaches them and clears the slot.
 			if (fragments[position] == null)
 			{
-				fragments[position] = NoteFragment.NewAttachmentFragment(GetAttachmentAtPosition(position));
+				fragments[position] = NoteFragment.NewNoteFragment(GetStickyNoteAtPosition(position));
 
 				fragments[position].AttachmentRemoved += OnRemoveAttachmentFragment;
 				fragments[position].ColorPickerClicked += OnColorPickerClicked;
 				fragments[position].ConfigurationChanged += OnConfigurationChanged;
 				fragments[position].cmdViewClick += OnCmdViewClick;
 				fragments[position].lstAttachmentsItemClick += OnlstAttachmentsItemClick;
-				fragments[position].AddNewStickyNote += OnAddNewAttachmentFragment;
+				fragments[position].AddNewStickyNote += OnAddNewStickyNote;
 			}
 			return fragments[position];
 		}
@@ -169,7 +169,7 @@ namespace RensaVan
 					fragments[position].ConfigurationChanged -= OnConfigurationChanged;
 					fragments[position].cmdViewClick -= OnCmdViewClick;
 					fragments[position].lstAttachmentsItemClick -= OnlstAttachmentsItemClick;
-					fragments[position].AddNewStickyNote -= OnAddNewAttachmentFragment;
+					fragments[position].AddNewStickyNote -= OnAddNewStickyNote;
 					fragments[position] = null;
 				}
 			}
@@ -198,7 +198,7 @@ namespace RensaVan
 
 		#region Attachment Fragment
 
-		public StickyNote GetAttachmentAtPosition(int position)
+		public StickyNote GetStickyNoteAtPosition(int position)
 		{
 			return stickyNotes[position];
 		}
@@ -266,7 +266,7 @@ namespace RensaVan
 			Array.Resize(ref fragments, fragments.Length - 1);
 		}
 
-		public virtual void OnAddNewAttachmentFragment()
+		public virtual void OnAddNewStickyNote()
 		{
 			//See if the default sticky note with ID 0 needs to be deleted
 			StickyNote defaultSticky = stickyNotes.Where(x => x.StickyNoteID == 0).FirstOrDefault();

@@ -116,7 +116,7 @@ namespace RensaVan
 		/// The host creates the fragment through this method so the pay-off to show is attached
 		/// before the view is built.
 		/// </summary>
-		public static PayOffFragment NewAttachmentFragment(ScenePayoff _attachedObject)
+		public static PayOffFragment NewPayOffFragment(ScenePayoff _attachedObject)
 		{
 			var fragment = new PayOffFragment()
 			{
@@ -142,7 +142,7 @@ namespace RensaVan
 		{
 
             // After a configuration change or process restore, the pay-off passed to
-            // NewAttachmentFragment is gone, so it is rebuilt from the saved ID.
+            // NewPayOffFragment is gone, so it is rebuilt from the saved ID.
             if (savedInstanceState != null)
             {
                 int restoredID = savedInstanceState.GetInt("_PayoffID");

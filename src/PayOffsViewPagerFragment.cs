@@ -146,9 +146,9 @@ namespace RensaVan
 		{
 			// If no saved ID is found, the result is 0. That matches only the placeholder, so
 			// otherwise the pager stays where it is.
-			int attachedObjectID = GetLastVisiblePayoffID ();
+			int scenePayoffID = GetLastVisiblePayoffID ();
 			for (int i = 0; i < payoffList.Count; i++) {
-				if(payoffList [i].ScenePayoffID == attachedObjectID){
+				if(payoffList [i].ScenePayoffID == scenePayoffID){
 					viewPager.SetCurrentItem (i, true);
 					return; 
 				}
@@ -162,12 +162,12 @@ namespace RensaVan
 		public override Android.Support.V4.App.Fragment GetItem (int position)
 		{
 			if (fragments [position] == null) {
-				fragments [position] = PayOffFragment.NewAttachmentFragment (GetAttachmentAtPosition (position));
+				fragments [position] = PayOffFragment.NewPayOffFragment (GetPayoffAtPosition (position));
 
 				fragments [position].PayoffRemoved += OnRemovePayoff;
 				fragments [position].ConfigurationChanged += OnConfigurationChanged;
 				fragments [position].cmdViewClick += OnCmdViewClick;
-				fragments [position].lstPayoffItemClick += OnlstAttachmentsItemClick;
+				fragments [position].lstPayoffItemClick += OnlstPayoffItemClick;
 
 				fragments [position].AddNewPayoff += OnAddNewPayoff;
 
@@ -183,7 +183,7 @@ namespace RensaVan
 				fragment.PayoffRemoved -= OnRemovePayoff;
 				fragment.ConfigurationChanged -= OnConfigurationChanged;
 				fragment.cmdViewClick -= OnCmdViewClick;
-				fragment.lstPayoffItemClick -= OnlstAttachmentsItemClick;
+				fragment.lstPayoffItemClick -= OnlstPayoffItemClick;
 				fragment.AddNewPayoff -= OnAddNewPayoff;
 				// The event handlers are detached so a destroyed fragment no longer calls into
 				// this adapter.
@@ -209,7 +209,7 @@ namespace RensaVan
 			base.NotifyDataSetChanged ();
 		}
 
-		public ScenePayoff GetAttachmentAtPosition (int position)
+		public ScenePayoff GetPayoffAtPosition (int position)
 		{
 			return payoffList [position];	
 		}
@@ -321,14 +321,14 @@ namespace RensaVan
 			return scenePayoffsList;
 		}
 
-		public void UpdateLastVisiblePayoffId (int AttachedObjectID)
+		public void UpdateLastVisiblePayoffId (int scenePayoffID)
 		{
 			SqliteCommand updateCmd = new SqliteCommand ("UPDATE DefaultSetting SET SettingValue = @SettingValue WHERE Setting = 'LastVisiblePayoffID'", myActionBarActivity.db);
 			try {
 				updateCmd.Parameters.Add ("@SettingValue", DbType.String);
 				// The ID is stored as text and read back with Convert.ToInt32. Only an existing
 				// DefaultSetting row is updated.
-				updateCmd.Parameters ["@SettingValue"].Value = AttachedObjectID.ToString ();
+				updateCmd.Parameters ["@SettingValue"].Value = scenePayoffID.ToString ();
 				updateCmd.ExecuteNonQuery ();
 			} catch (Exception) {
 			} finally {
@@ -338,16 +338,16 @@ namespace RensaVan
 
 		public int GetLastVisiblePayoffID ()
 		{
-			int AttachedObjectID = 0;
+			int scenePayoffID = 0;
 			SqliteCommand selectCmd = new SqliteCommand ("SELECT SettingValue FROM DefaultSetting WHERE Setting = 'LastVisiblePayoffID'", myActionBarActivity.db);
 			try {
 				// A missing row or a failed query leaves the result at 0.
-				AttachedObjectID = Convert.ToInt32 (selectCmd.ExecuteScalar ());
+				scenePayoffID = Convert.ToInt32 (selectCmd.ExecuteScalar ());
 			} catch (Exception) {
 			} finally {
 				selectCmd.Dispose ();
 			}
-			return AttachedObjectID;
+			return scenePayoffID;
 		}
 
 		public virtual void OnConfigurationChanged (Android.Views.View view, Android.Views.ViewGroup container)
@@ -360,12 +360,12 @@ namespace RensaVan
 
 		}
 
-		public virtual PayoffsListAdapter OnCmdViewClick (ScenePayoff attachedObject)
+		public virtual PayoffsListAdapter OnCmdViewClick (ScenePayoff scenePayoff)
 		{
-			return new PayoffsListAdapter (myActionBarActivity, payoffList, attachedObject.ScenePayoffID);
+			return new PayoffsListAdapter (myActionBarActivity, payoffList, scenePayoff.ScenePayoffID);
 		}
 
-		public virtual void OnlstAttachmentsItemClick (int position)
+		public virtual void OnlstPayoffItemClick (int position)
 		{
 			for(int i = 0; i < payoffList.Count; i++){
 				// This looks up the index of the clicked entry's ID in payoffList and moves the
@@ -391,8 +391,8 @@ namespace RensaVan
 		{
 			// The ID of every page that is shown is saved, so PageToCurrentPayoff can restore it
 			// later.
-			int attachedObjectID = payoffList [position].ScenePayoffID;
-			UpdateLastVisiblePayoffId (attachedObjectID);
+			int scenePayoffID = payoffList [position].ScenePayoffID;
+			UpdateLastVisiblePayoffId (scenePayoffID);
 		}
 		#endregion
 	}

@@ -140,7 +140,7 @@ namespace RensaVan
 			if (fragments [position] == null)
 			{
 				fragments [position] = SetupFragment.NewSceneSetup (GetSetupAtPosition (position));
-				fragments[position].SceneSetupRemoved += OnRemoveAttachmentFragment;
+				fragments[position].SceneSetupRemoved += OnRemoveSceneSetup;
 				fragments[position].ConfigurationChanged += OnConfigurationChanged;
 				fragments [position].cmdViewClick += OnCmdViewClick;
 				fragments [position].lstSetupsItemClick += OnlstSetupItemClick;
@@ -155,7 +155,7 @@ namespace RensaVan
 			// ResetSetups before the pager destroys old pages.
 			if ((fragments.Length > position) && (fragments[position] != null))
 			{
-				fragments [position].SceneSetupRemoved -= OnRemoveAttachmentFragment;
+				fragments [position].SceneSetupRemoved -= OnRemoveSceneSetup;
 				fragments [position].ConfigurationChanged -= OnConfigurationChanged;
 				fragments [position].cmdViewClick -= OnCmdViewClick;
 				fragments [position].lstSetupsItemClick -= OnlstSetupItemClick;
@@ -188,7 +188,7 @@ namespace RensaVan
 		}
 
 		//****Callback and event functions****
-		public virtual void OnRemoveAttachmentFragment (View view, ViewGroup container, SceneSetup sceneSetup)
+		public virtual void OnRemoveSceneSetup (View view, ViewGroup container, SceneSetup sceneSetup)
 		{
 			//Find the fragment that contains the sceneSetup to be deleted
 			for (int i = 0; i < fragments.Length; i++)
