@@ -71,10 +71,6 @@ namespace RensaVan
 		public void ResetAttachments()
 		{
 			var comparer = new SortAttachmentsByColor();
-			// A single attachment is treated as a fresh install, so no reload or comparison
-			// happens.
-			if (attachments.Count == 1)
-				return; //Don't do this if this is a frest install.
 
 			var tempAttachments = GetAttachmentObjects();
 			tempAttachments.Sort(comparer);
@@ -183,7 +179,7 @@ namespace RensaVan
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
 
-			Android.Support.V4.App.FragmentTransaction fragmentTransaction = (this.myActionBarActivity).SupportFragmentManager.BeginTransaction ();
+			Android.Support.V4.App.FragmentTransaction fragmentTransaction = this.FragmentManager.BeginTransaction ();
 			// The tag carries the position, so after removals it may no longer match the item
 			// shown.
 			fragmentTransaction.Add(container.Id, fragment, "fragment:" + position);
@@ -399,7 +395,13 @@ namespace RensaVan
 		}
 		public virtual void OnConfigurationChanged (View view, ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (FragmentManager, myActionBarActivity, thisContext);
+			var pager = (ViewPager)container;
+			var adapter = new AttachmentsFragmentPagerAdapter (FragmentManager, myActionBarActivity, thisContext);
+			adapter.viewPager = pager;
+			pager.RemoveOnPageChangeListener (this);
+			pager.Adapter = adapter;
+			pager.AddOnPageChangeListener (adapter);
+			adapter.PageToCurrentAttachedObject ();
 		}
 		public virtual void OnColorPickerClicked (View view, ViewGroup container, AttachedObject attachedObject)
 		{

@@ -424,7 +424,7 @@ namespace RensaVan
 
 			// Cards stay hidden until the title, logline, genre and every beat have been filled
 			// in.
-			if (screenplay.ScreenplayTitle.Length == 0 || (currentLogline.LogLine.Length == 0) || (screenplay.Genre.Length == 0) || (screenplay.AnyBeatsNotFilledIn())) {
+			if (screenplay.ScreenplayTitle.Length == 0 || currentLogline == null || (currentLogline.LogLine.Length == 0) || (screenplay.Genre.Length == 0) || (screenplay.AnyBeatsNotFilledIn())) {
 				llMainCard.Visibility = ViewStates.Gone;
 				cmdFilter.Visibility = ViewStates.Gone;
 				cmdView.Visibility = ViewStates.Gone;
@@ -523,7 +523,7 @@ namespace RensaVan
 
 			// DateTime.MinValue is used as the "no date set" marker. When it is set, the picker
 			// opens at the current time instead.
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.EndDateTime, end) == 0) {
 				timeFragment = new TimePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -539,7 +539,7 @@ namespace RensaVan
 			pickingForDate = (short)2;
 			DatePickerDialogFragment dateFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.EndDateTime, end) == 0) {
 				dateFragment = new DatePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -555,7 +555,7 @@ namespace RensaVan
 			pickingForDate = (short)1;
 			TimePickerDialogFragment timeFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.StartDateTime, end) == 0) {
 				timeFragment = new TimePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -571,7 +571,7 @@ namespace RensaVan
 			pickingForDate = (short)1;
 			DatePickerDialogFragment dateFragment;
 
-			var end = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+			var end = DateTime.MinValue;
 			if (DateTime.Compare (sceneCard.StartDateTime, end) == 0) {
 				dateFragment = new DatePickerDialogFragment (this.Activity, System.DateTime.Now, this);
 			} else {
@@ -1865,10 +1865,9 @@ namespace RensaVan
 					//loop thru the list above it until you get to the first SceneCard. Reorder based on that one
 					var currentIndex = sceneCardListObjects.IndexOf (sceneCardListObject);
 					var firstSceneCardOfSection = false;
-					// The loop walks upward from the tapped row and moves the card after each
-					// scene-card row it passes. The last move, the one nearest the top, decides
-					// the final index. If the adjusted index passes the card's own position, it is
-					// reduced by one to make up for the Remove.
+					// The loop walks upward from the tapped row and moves the card after the
+					// nearest scene-card row it meets, then stops. If the adjusted index passes
+					// the card's own position, it is reduced by one to make up for the Remove.
 					for (int x = currentIndex - 1; x > 1; x--) {
 						var sceneCardObject = sceneCardListObjects [x];
 						if (sceneCardObject.ObjectType == 3) {
@@ -1879,12 +1878,14 @@ namespace RensaVan
 							sceneCards.Remove (sceneCard);
 							sceneCards.Insert (i, sceneCard);
 							firstSceneCardOfSection = true;
+							break;
 						}
 					}
 
 					// If no scene card appears above the target, the card goes to the very front
 					// of the list.
 					if (!firstSceneCardOfSection) {
+						sceneCards.Remove (sceneCard);
 						sceneCards.Insert (0, sceneCard);
 					}
 					break;
@@ -2918,7 +2919,7 @@ namespace RensaVan
 				}
 				// This matches DateTime.MinValue, the stored "not set" value, and shows it as
 				// empty fields.
-				var empty = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+				var empty = DateTime.MinValue;
 				if (DateTime.Compare (sceneCard.StartDateTime, empty) == 0) {
 					tfStartDate.Text = "";
 					tfStartTime.Text = "";
@@ -3229,6 +3230,7 @@ namespace RensaVan
 				lblNoAttachments.Visibility = ViewStates.Gone;
 				cmdAddAttachment.Visibility = ViewStates.Invisible;
 			} else if (!chkShowAllAttachments.Checked) {
+				lstAttachments.Visibility = ViewStates.Visible;
 				lblNoAttachments.Visibility = ViewStates.Gone;
 				cmdAddAttachment.Visibility = ViewStates.Visible;
 			}
@@ -3312,6 +3314,7 @@ namespace RensaVan
 				lblNoCharacters.Visibility = ViewStates.Gone;
 				cmdAddCharacter.Visibility = ViewStates.Invisible;
 			} else if (!chkShowAllCharacters.Checked) {
+				lstCharacters.Visibility = ViewStates.Visible;
 				lblNoCharacters.Visibility = ViewStates.Gone;
 				cmdAddCharacter.Visibility = ViewStates.Visible;
 			}
@@ -3330,7 +3333,7 @@ namespace RensaVan
 			var sceneCard = SceneCardForCurrentlyViewingSceneCardID ();
 			if (!e.HasFocus) {
 				if (tfEndDate.Text.Length == 0) {
-					var nullDate = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+					var nullDate = DateTime.MinValue;
 					sceneCard.EndDateTime = nullDate;
 					sceneCard.Save ();
 					tfEndTime.Text = "";
@@ -3346,7 +3349,7 @@ namespace RensaVan
 			var sceneCard = SceneCardForCurrentlyViewingSceneCardID ();
 			if (!e.HasFocus) {
 				if (tfStartDate.Text.Length == 0) {
-					var nullDate = Convert.ToDateTime ("1/1/0001 12:00:00 am");
+					var nullDate = DateTime.MinValue;
 					sceneCard.StartDateTime = nullDate;
 					sceneCard.Save ();
 					tfStartTime.Text = "";

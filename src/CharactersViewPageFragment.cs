@@ -162,7 +162,7 @@ namespace RensaVan
 			cObject.InitWithID(characterObjectID, characterList[0].database);
 			for (int i =0; i < characterList.Count; i++) {
 				if (characterList [i].CharacterID == cObject.CharacterID) {
-					fragments [i].RefreshCharacterObjects ();
+					if (fragments [i] != null) fragments [i].RefreshCharacterObjects ();
 					return;
 				}
 			}
@@ -178,7 +178,7 @@ namespace RensaVan
 		{
 			// Fragments are created lazily, and handlers are attached once per instance.
 			if (fragments[position] == null) {
-				fragments[position] = CharacterFragment.NewCharacterFragment(GetAttachmentAtPosition(position));
+				fragments[position] = CharacterFragment.NewCharacterFragment(GetCharacterAtPosition(position));
 				fragments[position].CharacterRemoved +=  OnCharacterRemoved;
 				fragments[position].cmdViewClick += OnCmdViewClick;
 				fragments[position].lstCharactersItemClick += OnlstCharactersItemClick;
@@ -207,7 +207,7 @@ namespace RensaVan
 		{
 			var charFragment = GetItem (position);
 
-			var transaction = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
+			var transaction = fragmentManager.BeginTransaction ();
 			transaction.Add (container.Id, charFragment, "fragment:" + position);
 			transaction.Commit ();
 
@@ -218,7 +218,7 @@ namespace RensaVan
 			base.NotifyDataSetChanged ();
 		}
 
-		public Character GetAttachmentAtPosition (int position)
+		public Character GetCharacterAtPosition (int position)
 		{
 			return characterList[position];
 		}

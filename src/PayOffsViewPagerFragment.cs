@@ -34,7 +34,7 @@ namespace RensaVan
 			myActionBarActivity = (ProjectActionBarActivity)Activity;
 
 			payoffsFragmentPagerAdapter = new PayOffsFragmentPagerAdapter (ChildFragmentManager, myActionBarActivity, thisContext);
-			payoffsFragmentPagerAdapter.viewPager.SetBackgroundResource (2130837520);
+			payoffsFragmentPagerAdapter.viewPager.SetBackgroundResource (Resource.Drawable.cork_repeating_02);
 			// Side padding of 5% of the screen width, with clipping off, lets the neighbouring
 			// pages peek in. For example, a width of 1080 gives 54 px on each side.
 			int margin = (int)Math.Round (App.ScreenWidth * .05);
@@ -101,12 +101,6 @@ namespace RensaVan
 
 		public void ResetPayoffs ()
 		{
-			// A list with exactly one entry is left as it is. This includes the placeholder with
-			// ID 0.
-			if (payoffList.Count == 1) {
-				return;
-			}
-
 			SortScenePayoffsBySceneCardID sceneCardsComparer = new SortScenePayoffsBySceneCardID ();
 			List<ScenePayoff> newPayoffs = GetPayoffs ();
 			newPayoffs.Sort (sceneCardsComparer);
@@ -152,9 +146,9 @@ namespace RensaVan
 		{
 			// If no saved ID is found, the result is 0. That matches only the placeholder, so
 			// otherwise the pager stays where it is.
-			int attachedObjectID = GetLastVisiblePayoffID ();
+			int scenePayoffID = GetLastVisiblePayoffID ();
 			for (int i = 0; i < payoffList.Count; i++) {
-				if(payoffList [i].ScenePayoffID == attachedObjectID){
+				if(payoffList [i].ScenePayoffID == scenePayoffID){
 					viewPager.SetCurrentItem (i, true);
 					return; 
 				}
@@ -168,12 +162,12 @@ namespace RensaVan
 		public override Android.Support.V4.App.Fragment GetItem (int position)
 		{
 			if (fragments [position] == null) {
-				fragments [position] = PayOffFragment.NewAttachmentFragment (GetAttachmentAtPosition (position));
+				fragments [position] = PayOffFragment.NewPayOffFragment (GetPayoffAtPosition (position));
 
 				fragments [position].PayoffRemoved += OnRemovePayoff;
 				fragments [position].ConfigurationChanged += OnConfigurationChanged;
 				fragments [position].cmdViewClick += OnCmdViewClick;
-				fragments [position].lstPayoffItemClick += OnlstAttachmentsItemClick;
+				fragments [position].lstPayoffItemClick += OnlstPayoffItemClick;
 
 				fragments [position].AddNewPayoff += OnAddNewPayoff;
 
@@ -183,27 +177,28 @@ namespace RensaVan
 
 		public override void DestroyItem (ViewGroup container, int position, Java.Lang.Object objectValue)
 		{
-			// The array can already be shorter than position after a removal, so the index is
-			// checked before the cleanup.
-			if (fragments.Length > position) {
-				if (fragments [position] != null) {
-					fragments [position].PayoffRemoved -= OnRemovePayoff;
-					fragments [position].ConfigurationChanged -= OnConfigurationChanged;
-					fragments [position].cmdViewClick -= OnCmdViewClick;
-					fragments [position].lstPayoffItemClick -= OnlstAttachmentsItemClick;
-					fragments [position].AddNewPayoff -= OnAddNewPayoff;
-					// The event handlers are detached so a destroyed fragment no longer calls into
-					// this adapter.
-					fragments [position] = null;
+			// Positions can shift after a removal, so the fragment is looked up by object.
+			PayOffFragment fragment = objectValue as PayOffFragment;
+			if (fragment != null) {
+				fragment.PayoffRemoved -= OnRemovePayoff;
+				fragment.ConfigurationChanged -= OnConfigurationChanged;
+				fragment.cmdViewClick -= OnCmdViewClick;
+				fragment.lstPayoffItemClick -= OnlstPayoffItemClick;
+				fragment.AddNewPayoff -= OnAddNewPayoff;
+				// The event handlers are detached so a destroyed fragment no longer calls into
+				// this adapter.
+				int index = Array.IndexOf (fragments, fragment);
+				if (index >= 0) {
+					fragments [index] = null;
 				}
 			}
-			base.DestroyItem (container as ViewGroup, position, objectValue as Java.Lang.Object);
+			base.DestroyItem (container, position, objectValue);
 		}
 
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
-			FragmentTransaction ft = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
+			FragmentTransaction ft = fragmentManager.BeginTransaction ();
 			ft.Add (container.Id, fragment, "fragment:" + position);
 			ft.Commit ();
 			return fragment;
@@ -214,7 +209,7 @@ namespace RensaVan
 			base.NotifyDataSetChanged ();
 		}
 
-		public ScenePayoff GetAttachmentAtPosition (int position)
+		public ScenePayoff GetPayoffAtPosition (int position)
 		{
 			return payoffList [position];	
 		}
@@ -326,14 +321,14 @@ namespace RensaVan
 			return scenePayoffsList;
 		}
 
-		public void UpdateLastVisiblePayoffId (int AttachedObjectID)
+		public void UpdateLastVisiblePayoffId (int scenePayoffID)
 		{
 			SqliteCommand updateCmd = new SqliteCommand ("UPDATE DefaultSetting SET SettingValue = @SettingValue WHERE Setting = 'LastVisiblePayoffID'", myActionBarActivity.db);
 			try {
 				updateCmd.Parameters.Add ("@SettingValue", DbType.String);
 				// The ID is stored as text and read back with Convert.ToInt32. Only an existing
 				// DefaultSetting row is updated.
-				updateCmd.Parameters ["@SettingValue"].Value = AttachedObjectID.ToString ();
+				updateCmd.Parameters ["@SettingValue"].Value = scenePayoffID.ToString ();
 				updateCmd.ExecuteNonQuery ();
 			} catch (Exception) {
 			} finally {
@@ -343,21 +338,21 @@ namespace RensaVan
 
 		public int GetLastVisiblePayoffID ()
 		{
-			int AttachedObjectID = 0;
+			int scenePayoffID = 0;
 			SqliteCommand selectCmd = new SqliteCommand ("SELECT SettingValue FROM DefaultSetting WHERE Setting = 'LastVisiblePayoffID'", myActionBarActivity.db);
 			try {
 				// A missing row or a failed query leaves the result at 0.
-				AttachedObjectID = Convert.ToInt32 (selectCmd.ExecuteScalar ());
+				scenePayoffID = Convert.ToInt32 (selectCmd.ExecuteScalar ());
 			} catch (Exception) {
 			} finally {
 				selectCmd.Dispose ();
 			}
-			return AttachedObjectID;
+			return scenePayoffID;
 		}
 
 		public virtual void OnConfigurationChanged (Android.Views.View view, Android.Views.ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (fragmentManager, myActionBarActivity, thisContext);
+			((ViewPager)container).Adapter = this;
 		}
 
 		public virtual void OnColorPickerClicked (Android.Views.View view, Android.Views.ViewGroup container, StickyNote attachedObject)
@@ -365,12 +360,12 @@ namespace RensaVan
 
 		}
 
-		public virtual PayoffsListAdapter OnCmdViewClick (ScenePayoff attachedObject)
+		public virtual PayoffsListAdapter OnCmdViewClick (ScenePayoff scenePayoff)
 		{
-			return new PayoffsListAdapter (myActionBarActivity, payoffList, attachedObject.ScenePayoffID);
+			return new PayoffsListAdapter (myActionBarActivity, payoffList, scenePayoff.ScenePayoffID);
 		}
 
-		public virtual void OnlstAttachmentsItemClick (int position)
+		public virtual void OnlstPayoffItemClick (int position)
 		{
 			for(int i = 0; i < payoffList.Count; i++){
 				// This looks up the index of the clicked entry's ID in payoffList and moves the
@@ -396,8 +391,8 @@ namespace RensaVan
 		{
 			// The ID of every page that is shown is saved, so PageToCurrentPayoff can restore it
 			// later.
-			int attachedObjectID = payoffList [position].ScenePayoffID;
-			UpdateLastVisiblePayoffId (attachedObjectID);
+			int scenePayoffID = payoffList [position].ScenePayoffID;
+			UpdateLastVisiblePayoffId (scenePayoffID);
 		}
 		#endregion
 	}

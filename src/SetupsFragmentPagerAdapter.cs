@@ -140,7 +140,7 @@ namespace RensaVan
 			if (fragments [position] == null)
 			{
 				fragments [position] = SetupFragment.NewSceneSetup (GetSetupAtPosition (position));
-				fragments[position].SceneSetupRemoved += OnRemoveAttachmentFragment;
+				fragments[position].SceneSetupRemoved += OnRemoveSceneSetup;
 				fragments[position].ConfigurationChanged += OnConfigurationChanged;
 				fragments [position].cmdViewClick += OnCmdViewClick;
 				fragments [position].lstSetupsItemClick += OnlstSetupItemClick;
@@ -155,7 +155,7 @@ namespace RensaVan
 			// ResetSetups before the pager destroys old pages.
 			if ((fragments.Length > position) && (fragments[position] != null))
 			{
-				fragments [position].SceneSetupRemoved -= OnRemoveAttachmentFragment;
+				fragments [position].SceneSetupRemoved -= OnRemoveSceneSetup;
 				fragments [position].ConfigurationChanged -= OnConfigurationChanged;
 				fragments [position].cmdViewClick -= OnCmdViewClick;
 				fragments [position].lstSetupsItemClick -= OnlstSetupItemClick;
@@ -169,12 +169,12 @@ namespace RensaVan
 		public override Java.Lang.Object InstantiateItem (ViewGroup container, int position)
 		{
 			Android.Support.V4.App.Fragment fragment = GetItem (position);
-			Android.Support.V4.App.FragmentTransaction fragmentTransaction = myActionBarActivity.SupportFragmentManager.BeginTransaction ();
-			// The tag carries the position, e.g. "fragment:2", and is added through the activity's
-			// manager, not the one given to the base adapter.
+			Android.Support.V4.App.FragmentTransaction fragmentTransaction = fragmentManager.BeginTransaction ();
+			// The tag carries the position, e.g. "fragment:2", and is added through the manager
+			// given to the base adapter, which detaches it again.
 			fragmentTransaction.Add (container.Id, fragment, "fragment:" + position);
 			fragmentTransaction.Commit ();
-			return (Java.Lang.Object)fragment;
+			return fragment;
 		}
 
 		public override void NotifyDataSetChanged ()
@@ -188,7 +188,7 @@ namespace RensaVan
 		}
 
 		//****Callback and event functions****
-		public virtual void OnRemoveAttachmentFragment (View view, ViewGroup container, SceneSetup sceneSetup)
+		public virtual void OnRemoveSceneSetup (View view, ViewGroup container, SceneSetup sceneSetup)
 		{
 			//Find the fragment that contains the sceneSetup to be deleted
 			for (int i = 0; i < fragments.Length; i++)
@@ -343,7 +343,7 @@ namespace RensaVan
 
 		public virtual void OnConfigurationChanged (View view, ViewGroup container)
 		{
-			((ViewPager)container).Adapter = new AttachmentsFragmentPagerAdapter (fragmentManager, myActionBarActivity, thisContext);
+			((ViewPager)container).Adapter = this;
 		}
 
 		public virtual void OnColorPickerClicked (View view, ViewGroup container, StickyNote attachedObject)

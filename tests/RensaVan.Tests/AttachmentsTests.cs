@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RensaVan.Tests
 {
-	/// <summary>H: attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
+	/// <summary>Attachments and notes (tabs 8 and 9, behind the gate), and files shared into the app.</summary>
 	public class AttachmentsTests : PhoneTest
 	{
 		static void AddFromGallery (Device.Phone phone, string picture)
@@ -124,6 +124,12 @@ namespace RensaVan.Tests
 			AddFromGallery (phone, Picture ("b.png", ImageFormat.Png));
 			phone.Send (Pdf (), "application/pdf");
 			Assert.Contains ("page 2 of 3", phone.Screen ());
+			Assert.Equal ("notes.pdf", phone.Text ("lblFileName"));
+
+			phone = OpenNewProject (owned: true);
+			phone.Tab (8);
+			AddFromGallery (phone, Picture ("a.png", ImageFormat.Png));
+			phone.Send (Pdf (), "application/pdf");
 			Assert.Equal ("notes.pdf", phone.Text ("lblFileName"));
 
 			phone = OpenNewProject ();
