@@ -182,9 +182,10 @@ namespace RensaVan
 
             var myScreenplay = new Screenplay();
             myScreenplay.InitWithDatabase(myActionBarActivity.db);
+            var myLogline = myScreenplay.CurrentLogline;
             // If the project has no title, logline or genre yet, a single blank beat is returned.
             // This gives the pager one page, where BeatFragment shows the help layout.
-            if (myScreenplay.ScreenplayTitle.Length == 0 || myScreenplay.CurrentLogline == null || myScreenplay.CurrentLogline.LogLine.Length == 0 || myScreenplay.Genre.Length == 0)
+            if (myScreenplay.ScreenplayTitle.Length == 0 || myLogline == null || myLogline.LogLine.Length == 0 || myScreenplay.Genre.Length == 0)
             {
                 var blankBeat = new Beat();
                 beatList.Add(blankBeat);
