@@ -866,15 +866,12 @@ namespace RensaVan
 				// Button visibility marks the ends of the list, so a fling past the first or last
 				// character does nothing.
 				if (cmdNext.Visibility == ViewStates.Visible) {
-					// Save the focused field before the card is refilled with another character.
-					ForceFocusChangeOnEditTextWithFocus ();
 					cmdNext_Click (this, new EventArgs ());
 					return true;
 				}
 			}
 			if (velocityX > 500) {
 				if (cmdPrevious.Visibility == ViewStates.Visible) {
-					ForceFocusChangeOnEditTextWithFocus ();
 					cmdPrevious_Click (this, new EventArgs ());
 					return true;
 				}
