@@ -70,6 +70,12 @@ namespace RensaVan
 			cmdAdvice = view.FindViewById <ImageButton> (Resource.Id.cmdAdvice);
 			cmdAdvice.Click += new EventHandler (cmdAdvice_Click);
 
+			cmdPrevious = view.FindViewById <Button> (Resource.Id.cmdPrevious);
+			cmdPrevious.Click += new EventHandler (cmdPrevious_Click);
+
+			cmdNext = view.FindViewById <Button> (Resource.Id.cmdNext);
+			cmdNext.Click += new EventHandler (cmdNext_Click);
+
 			tfBeat = view.FindViewById<EditText>(Resource.Id.tfBeat);
 			tfBeat.FocusChange += new EventHandler<View.FocusChangeEventArgs>(tfBeat_FocusChange);
 			tfBeat.TextChanged += (sender, e) => { this.currentBeatChanged = true; };
@@ -88,8 +94,6 @@ namespace RensaVan
 			// card.
 			if ((screenplay.ScreenplayTitle.Length == 0) || (currentLogline.LogLine.Length == 0) || (screenplay.Genre.Length == 0)) {
 				llMainCard.Visibility = ViewStates.Gone;
-				// cmdNext and cmdPrevious are never looked up from the view in this fragment, so
-				// these fields hold whatever was assigned to them before this point.
 				cmdNext.Visibility = ViewStates.Gone;
 				cmdPrevious.Visibility = ViewStates.Gone;
 				rlBeatsMethodology.Visibility = ViewStates.Visible;
