@@ -139,6 +139,16 @@ namespace RensaVan {
 				cmdColorCode_Click();
 			};
 
+			cmdPrevious = view.FindViewById<Button> (Resource.Id.cmdPrevious);
+			cmdPrevious.Click += delegate {
+				cmdPrevious_Click();
+			};
+
+			cmdNext = view.FindViewById<Button> (Resource.Id.cmdNext);
+			cmdNext.Click += delegate {
+				cmdNext_Click();
+			};
+
 			myActionBarActivity = (ProjectActionBarActivity)Activity;
 			screenplay = new Screenplay ();
 			screenplay.InitWithDatabase (myActionBarActivity.db);
@@ -195,9 +205,6 @@ namespace RensaVan {
 				}
 				else {
 					llMainCardNote.Visibility = ViewStates.Gone;
-					// cmdNext and cmdPrevious are never assigned in this class, so these lines
-					// dereference null fields. The catch below swallows the exception, and the
-					// rest of this branch is skipped.
 					cmdNext.Visibility = ViewStates.Gone;
 					cmdPrevious.Visibility = ViewStates.Gone;
 					rlNoNotes.Visibility = ViewStates.Visible;
