@@ -28,13 +28,23 @@ namespace RensaVan
 
 		private Button cmdSave;
 
+		public EditColorFragment ()
+		{
+		}
+
 		/// <summary>
-		/// The code is held only through this constructor, so it is not brought back if Android
-		/// re-creates the fragment from saved state.
+		/// The code is held through this constructor; if Android re-creates the fragment, it is
+		/// reloaded from the ID saved in OnSaveInstanceState.
 		/// </summary>
 		public EditColorFragment (ColorCode colorCode)
 		{
 			_colorCode = colorCode;
+		}
+
+		public override void OnSaveInstanceState (Bundle outState)
+		{
+			base.OnSaveInstanceState (outState);
+			outState.PutInt ("_ColorCodeID", _colorCode.ColorCodeID);
 		}
 
 		public override void OnCreate (Bundle savedInstanceState)
@@ -45,6 +55,11 @@ namespace RensaVan
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
 
 			base.OnCreateView(inflater, container, savedInstanceState);
+
+			if (savedInstanceState != null) {
+				_colorCode = new ColorCode ();
+				_colorCode.InitWithID (savedInstanceState.GetInt ("_ColorCodeID"), ((ProjectActionBarActivity)Activity).db);
+			}
 
 			View view = inflater.Inflate(Resource.Layout.editColor, container, false);
 
