@@ -3516,17 +3516,17 @@ namespace RensaVan
             return value;
         }
 		
-        public Bitmap bytesToFullSizeImageSizeOnly(byte[] bytes)
+        public BitmapFactory.Options bytesToFullSizeImageSizeOnly(byte[] bytes)
         {
             BitmapFactory.Options options = new BitmapFactory.Options();
             // With InJustDecodeBounds, BitmapFactory fills only OutWidth and OutHeight and returns
-            // null, so this method never returns a bitmap; callers read the sizes from the
-            // options.
+            // null, so the options are returned and callers read the sizes from them.
             options.InJustDecodeBounds = true;
             options.InSampleSize = 1;
             options.InPurgeable = true;
 
-            return BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length, options);
+            BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length, options);
+            return options;
 
         }
 		
